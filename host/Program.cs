@@ -1,0 +1,184 @@
+// The start: does what Unity does for a built game (scene table, frames, input) and reads commands.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using TMPro;
+using TouchScript.Gestures;
+using TouchScript.Gestures.TransformGestures;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    /// <summary>The build settings' scene list, in SceneID order (the build index).</summary>
+    public static void RegisterScenes()
+    {
+        Engine.Scenes.Clear();
+        Engine.Scenes.Add(new Engine.SceneDef("InitScene", typeof(InitSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("Match3HexScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController)));
+        Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameController)));
+        Engine.Scenes.Add(new Engine.SceneDef("SolitaireScene", typeof(SolitaireSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("OldPlayfabLoaderScene", typeof(OldPlayfabLoaderSceneController)));
+    }
+
+    /// <summary>An empty world with the data folder and seed given, then scene 0 loaded.</summary>
+    public static void Boot(string dataDir, int seed = 0, bool debug = false)
+    {
+        Engine.Reset();
+        Engine.DataPath = dataDir;
+        Engine.Seed = seed;
+        Engine.DebugBuild = debug;
+        RegisterScenes();
+        Engine.LoadScene(0);
+        Engine.RunFrame();
+    }
+
+    /// <summary>Runs one command line; returns false on quit.</summary>
+    public static bool Run(string line, TextWriter output)
+    {
+        string[] parts = line.Trim().Split(' ', 2);
+        if (parts[0].Length == 0 || parts[0].StartsWith("#")) return true;
+        string rest = parts.Length > 1 ? parts[1].Trim() : "";
+        switch (parts[0]) {
+            case "wait":
+                Engine.RunSeconds(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            case "call": {
+                string[] a = rest.Split(' ', 3);
+                GameObject go = Find(a[0], output);
+                if (go != null && a.Length > 1) Call(go, a[1], a.Length > 2 ? a[2] : null, output);
+                Engine.RunFrame();
+                break;
+            }
+            case "click": {
+                GameObject go = Find(rest, output);
+                if (go == null) break;
+                Toggle toggle = go.GetComponent<Toggle>();
+                if (toggle != null) toggle.isOn = !toggle.isOn;
+                else if (go.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
+                else output.WriteLine("no button at " + rest);
+                Engine.RunFrame();
+                break;
+            }
+            case "tap": {
+                GameObject go = Find(rest, output);
+                TapGesture gesture = go == null ? null : go.GetComponentInParent<TapGesture>();
+                if (gesture != null) gesture.Tap(go.transform.position, go);
+                else if (go != null) output.WriteLine("no tap gesture at " + rest);
+                Engine.RunFrame();
+                break;
+            }
+            case "drag": {
+                string[] a = rest.Split(' ');
+                GameObject go = Find(a[0], output);
+                TransformGesture gesture = go == null ? null : go.GetComponentInParent<TransformGesture>();
+                if (gesture != null) gesture.Drag(new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0));
+                else if (go != null) output.WriteLine("no drag gesture at " + a[0]);
+                Engine.RunFrame();
+                break;
+            }
+            case "type": {
+                string[] a = rest.Split(' ', 2);
+                GameObject go = Find(a[0], output);
+                TMP_InputField field = go == null ? null : go.GetComponent<TMP_InputField>();
+                if (field != null) {
+                    field.text = a.Length > 1 ? a[1] : "";
+                    field.onEndEdit.Invoke(field.text);
+                } else if (go != null) output.WriteLine("no input field at " + a[0]);
+                Engine.RunFrame();
+                break;
+            }
+            case "key":
+                Engine.KeysDown.Add((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+                Engine.RunFrame();
+                break;
+            case "pause":
+                Engine.ApplicationPause(rest == "on");
+                Engine.RunFrame();
+                break;
+            case "tree":
+                if (rest.Length == 0) {
+                    foreach (GameObject root in Engine.Roots.Where(r => r.activeInHierarchy)) Tree(root.transform, 0, output);
+                } else if (Find(rest, output) is GameObject go) {
+                    Tree(go.transform, 0, output);
+                }
+                break;
+            case "quit":
+                return false;
+            default:
+                output.WriteLine("unknown command: " + parts[0]);
+                break;
+        }
+        return !Engine.QuitRequested;
+    }
+
+    static float ParseFloat(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+
+    static GameObject Find(string path, TextWriter output)
+    {
+        GameObject go = Engine.Find(path);
+        if (go == null) output.WriteLine("not found: " + path);
+        return go;
+    }
+
+    /// <summary>SendMessage, as an Inspector-wired button does, with the argument turned into the parameter's type.</summary>
+    static void Call(GameObject go, string method, string arg, TextWriter output)
+    {
+        object value = arg;
+        if (arg != null) {
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>()) {
+                MethodInfo m = mb.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == 1);
+                if (m == null) continue;
+                Type t = m.GetParameters()[0].ParameterType;
+                value = t.IsEnum ? Enum.Parse(t, arg, true) : t == typeof(string) || t == typeof(object) ? arg : Convert.ChangeType(arg, t, System.Globalization.CultureInfo.InvariantCulture);
+                break;
+            }
+        }
+        if (value == null) go.SendMessage(method, SendMessageOptions.RequireReceiver);
+        else go.SendMessage(method, value, SendMessageOptions.RequireReceiver);
+    }
+
+    static void Tree(Transform t, int depth, TextWriter output)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        var sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name).Append(" [");
+        sb.Append(string.Join(", ", t.gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name))).Append(']');
+        TMP_Text text = t.GetComponent<TMP_Text>();
+        if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
+        output.WriteLine(sb.ToString());
+        foreach (Transform child in t) Tree(child, depth + 1, output);
+    }
+
+    public static int Main(string[] args)
+    {
+        string dataDir = null, file = null;
+        int seed = 0;
+        bool debug = false;
+        for (int i = 0; i < args.Length; i++) {
+            if (args[i] == "--data") dataDir = args[++i];
+            else if (args[i] == "--seed") seed = int.Parse(args[++i]);
+            else if (args[i] == "--debug") debug = true;
+            else file = args[i];
+        }
+        dataDir ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".hogame");
+        Directory.CreateDirectory(dataDir);
+        Boot(dataDir, seed, debug);
+        TextReader input = file != null ? new StreamReader(file) : Console.In;
+        string line;
+        while ((line = input.ReadLine()) != null) {
+            if (file != null) Console.WriteLine("> " + line);
+            if (!Run(line, Console.Out)) break;
+        }
+        return 0;
+    }
+}
