@@ -72,7 +72,7 @@ public static class GameHost
             case "tap": {
                 GameObject go = Find(rest, output);
                 TapGesture gesture = go == null ? null : go.GetComponentInParent<TapGesture>();
-                if (gesture != null) gesture.Tap(go.transform.position, go);
+                if (gesture != null) gesture.Tap(new TouchScript.Hit.HitData(new RaycastHit2D { collider = go.GetComponent<Collider2D>(), point = go.transform.position }));
                 else if (go != null) output.WriteLine("no tap gesture at " + rest);
                 Engine.RunFrame();
                 break;

@@ -23,7 +23,7 @@ public class AmuletsDisplayManager : MonoBehaviour
     {
         int currentItemIdx = 0;
 
-        for(int i = (int)CooldownID.AmuletPanpipe; i <= (int)CooldownID.AmuletTransmutationCake; i++)
+        for(int i = (int)CooldownID.TortoiseToken; i <= (int)CooldownID.FourLeafClover; i++)
         {
             CooldownID cooldownID = (CooldownID)i;
             if (Core.Instance.cooldownManager.IsOnCooldown(cooldownID))

@@ -813,7 +813,7 @@ public class MessageBus
                 messageBus.Remove(label);
         }
     }
-    public void Send(string label, object[] args = null)
+    public void Send(string label, params object[] args)
     {
         // Sending a label that has no handlers does nothing; args may be null and reach the
         // handlers as null.

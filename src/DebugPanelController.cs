@@ -7,7 +7,6 @@ using Newtonsoft.Json;
 using Elvevan.HM4;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using I2.Loc;
 
 /// <summary>
 /// Developer-only panel that grants resources, items and chests, unlocks scenes, pages a log

@@ -105,7 +105,7 @@ public class DrawController : MonoBehaviour
             // The next helper draw comes after 4 to 9 more draws.
             drawHelperCount = UnityEngine.Random.Range(4, 10);
             for (var i = 0; i < solitaireSceneController.fieldCardContainer.cards.Count; i++) {
-                if (solitaireSceneController.fieldCardContainer.cards[i].state == CardObject.State.Normal) {
+                if (solitaireSceneController.fieldCardContainer.cards[i].state == CardObject.State.Open) {
                     int fieldCardNumber = solitaireSceneController.fieldCardContainer.cards[i].number;
                     // Sand cards are skipped while water cards remain, because they cannot be
                     // solved yet.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using TinyJson;
 using System;
 using DG.Tweening;
 

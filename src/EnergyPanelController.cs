@@ -4,7 +4,6 @@ using TMPro;
 using Lean.Localization;
 using DG.Tweening;
 using UnityEngine.Events;
-using Elvevan.HM4.GUIManager.UI;
 
 /// <summary>
 /// Energy counter with fill bar and refill or unlimited-energy timer. Max energy is read again on

@@ -1,6 +1,134 @@
 using UnityEngine;
 
 /// <summary>
+/// Row order of the AchievementsData sheet: a member's number is its row index.
+/// </summary>
+public enum AchievementID {
+	NumeroUnoFan,
+	ProfessionalNumismatist,
+	BiggestJumbleSaleEver,
+	MansionDecorator,
+	SweetBeekeeper,
+	SolitaireMania,
+	TreasureHunt,
+	HomeMakeoverGuru,
+	MaterialGirl,
+	HiddenObjectJedi
+}
+
+public enum AdsID {
+	Interstitial,
+	Helper,
+	SuccessLevelComplete,
+	SuccessLevelUp
+}
+
+/// <summary>
+/// Numbers follow the _Idx column of the BoosterData sheet. Its ExpressPass2 row shares _Idx 27 with
+/// ExpressPass and has no member here.
+/// </summary>
+public enum AmuletID {
+	Magnifier = 0,
+	Thermometer = 1,
+	Compass = 2,
+	Binocular = 3,
+	Magnet = 4,
+	Candy = 5,
+	Chocolate = 6,
+	Hamburger = 7,
+	RorysSandwich = 8,
+	RorysLunchbox = 9,
+	TortoiseToken = 10,
+	PhoenixToken = 11,
+	StaminaDrink = 12,
+	FairyPendant = 13,
+	Chronograph = 14,
+	Hourglass = 15,
+	FirstGradeOcha = 16,
+	ManekiNeko = 17,
+	CoinBox = 18,
+	ToyRabbitsFoot = 19,
+	SheepToken = 20,
+	BiggerSocks = 21,
+	SuperLoup = 22,
+	NanoBatteries = 23,
+	OwlToken = 24,
+	Picturesque = 25,
+	GraduationCap = 26,
+	ExpressPass = 27,
+	IsotonicDrink = 28,
+	Bomb = 29,
+	Detonator = 30,
+	ShuffleOrb = 31,
+	FourLeafClover = 32,
+	RegularPass = 33,
+	ExpertTicket = 34,
+	BigCrate = 35,
+	GiantCrate = 36,
+	EpicCrate = 37
+}
+
+/// <summary>
+/// The _Type texts of the BoosterData sheet, parsed ignoring case.
+/// </summary>
+public enum AmuletType {
+	Helper,
+	Consumable,
+	Booster,
+	Crate
+}
+
+/// <summary>
+/// Customers 1 to 24 carry the _ID of the CharacterData sheet; None (0) is no character.
+/// </summary>
+public enum CharacterID {
+	None = 0,
+	LittleBoy = 1,
+	Actor = 2,
+	BusinessWoman = 3,
+	BusinessMan = 4,
+	Grandma = 5,
+	Scientist = 6,
+	LittleGirl = 7,
+	AfricanAmerican = 8,
+	RichWoman = 9,
+	RichMan = 10,
+	Korean = 11,
+	Sportsman = 12,
+	Emma = 13,
+	Mary = 14,
+	Willy = 15,
+	Benji = 16,
+	Ryan = 17,
+	Gyl = 18,
+	Rory = 19,
+	Attorney = 20,
+	FamousModel = 21,
+	Mayor = 22,
+	Novelist = 23,
+	RichPrince = 24,
+	FoodCritic = 25
+}
+
+/// <summary>
+/// Row order of the TreasureChest sheet: a member's number is its row index. The lower-case name
+/// plus "_chest" or "_crate" names the chest's icon and skeleton.
+/// </summary>
+public enum ChestID {
+	Wood,
+	Silver,
+	Gold,
+	Platinum,
+	Halloween,
+	Thanksgiving,
+	Christmas,
+	Valentine,
+	Big,
+	Giant,
+	Epic
+}
+
+/// <summary>
 /// Members have no explicit values, so each one's number is its position; inserting or reordering
 /// shifts every later member, which breaks any saved or cast int.
 /// </summary>
@@ -39,6 +167,16 @@ public enum CooldownID {
 public enum CurrencyID {
 	Money,
 	Gem
+}
+
+/// <summary>
+/// The sub-tabs of the shop's currency pack tab, in WShop.subTabNames order.
+/// </summary>
+public enum CurrencyPackSubTabType {
+	Special,
+	Money,
+	Gems,
+	Item
 }
 
 /// <summary>
@@ -141,7 +279,8 @@ public enum Direction {
     Up,
     Down,
     Left,
-    Right
+    Right,
+    None
 }
 
 public enum EmmaOutfitID {
@@ -211,12 +350,6 @@ public enum GameState{
 	WaitForPotion,
 	PreFailed,
 	RegenLevel
-}
-
-public enum GiftBagType {
-	Golds,
-	Diamonds,
-	Other
 }
 
 public enum GlobalPanelType{
@@ -721,6 +854,14 @@ public enum ItemsTypes
     INGREDIENT
 }
 
+/// <summary>
+/// Gold is the normal star count, Emerald the mastery stars above it.
+/// </summary>
+public enum LevelStarType {
+	Gold,
+	Emerald
+}
+
 public enum LIMIT
 {
     MOVES,
@@ -840,6 +981,14 @@ public enum NotificationsID {
 	Item,
 	EventShop,
 	IAPTreat
+}
+
+/// <summary>
+/// The shop's tabs, in WShop.subTabNames order.
+/// </summary>
+public enum PageDisplayTabType {
+	Shop,
+	CurrencyPack
 }
 
 public enum PanelDirection{

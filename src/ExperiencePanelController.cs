@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Lean.Localization;
 using DG.Tweening;
 using UnityEngine.SceneManagement;
-using Elvevan.HM4.GUIManager.UI;
 
 /// <summary>
 /// Experience bar. When the animated value reaches the level threshold, it levels up, saves, shows

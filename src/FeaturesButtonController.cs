@@ -40,7 +40,7 @@ public class FeaturesButtonController : MonoBehaviour, IDeselectHandler
     void QuestStateChangedHandler(Quest quest, Quest.QuestState prevState)
     {
         // Rechecks only when a quest moves from INACTIVE to ACTIVE_NOT_READ.
-        if (prevState == Quest.QuestState.INACTIVE && quest.questState == Quest.QuestState.ACTIVE_NOT_READ)
+        if (prevState == Quest.QuestState.LOCKED && quest.questState == Quest.QuestState.ACTIVE_NOT_READ)
         {
             CheckAndSetButtonEnabled();
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Elvevan.HM4.GUIManager.UI;
 
 /// <summary>
 /// Gem counter. It jumps to the real total on each display update, and its add button opens the gem

@@ -183,7 +183,7 @@ public class GlobalPanelBase : MonoBehaviour
             {
                 // Gains are truncated to int when stored, so fractional amounts are lost for
                 // global panels.
-                if((int)type == (int)GlobalPanelType.Coin)
+                if((int)type == (int)GlobalPanelType.Money)
                     SaveManager.playerData.totalCoins += (int)amount;
                 else if(type == GlobalPanelType.Gem)
                     SaveManager.playerData.totalGems += (int)amount;
@@ -306,7 +306,7 @@ public class GlobalPanelBase : MonoBehaviour
         {
             // Each subtraction is clamped so the balance stops at 0 and never goes negative.
             // Experience and Influence are not reduced here.
-            if((int)type == (int)GlobalPanelType.Coin)
+            if((int)type == (int)GlobalPanelType.Money)
                 SaveManager.playerData.totalCoins -= (SaveManager.playerData.totalCoins < (int)amount)?
                 SaveManager.playerData.totalCoins : (int)amount;
             else if(type == GlobalPanelType.Gem)

@@ -136,7 +136,7 @@ public class GlobalPanelController : MonoBehaviour {
         // Global panels, and panels with no base, read player data. Local panels read the base's
         // own total. Unlisted types show 0.
         if (globalPanelBase == null || (globalPanelBase != null && globalPanelBase.isGlobal)) {
-            if (type == GlobalPanelType.Coin) {
+            if (type == GlobalPanelType.Money) {
                 return SaveManager.playerData.totalCoins;
             }
             else if (type == GlobalPanelType.Gem) {

@@ -26,7 +26,7 @@ public class GoldStarPanelController : MonoBehaviour {
 	}
 
 	void Render () {
-		int goldStarCount = HOUtilities.GetGlobalLevelStar (LevelStarType.Gold);
+		int goldStarCount = HOUtilities.GetGlobalLevelStar ((int)LevelStarType.Gold);
 		text.text = goldStarCount.ToString ();
 		// The panel is hidden while the player has no gold stars.
 		gameObject.SetActive (goldStarCount > 0);

@@ -1748,7 +1748,7 @@ public class HOSystem : MonoBehaviour
                     {
                         // In difference mode the item object stays in the scene, so no item is
                         // handed to the tween-out.
-                        cust.TweenOut(differenceMode ? null : item, showCompass: showCompass);
+                        cust.TweenOut(differenceMode ? null : item, showHint: showCompass);
                     });
                 }
             }
@@ -1774,7 +1774,7 @@ public class HOSystem : MonoBehaviour
                 {
                     DOVirtual.DelayedCall(0.2f, () =>
                     {
-                        cust.TweenOut(null, showCompass: false);
+                        cust.TweenOut(null, showHint: false);
                     });
                 }
                 bool showCompass = allItemsTo1Customer

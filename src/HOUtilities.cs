@@ -54,7 +54,7 @@ public static class HOUtilities
             // In story mode the item count grows with total games played: 6 below 35, 7 below 65,
             // and 8 after that.
             if (HOGameplayManager.storyMode) { if (HOUtilities.GetHOPlayedCount() < 35) { return 6; } else if (HOUtilities.GetHOPlayedCount() < 65) { return 7; } else return 8; }
-            if (HOGameplayManager.HODifficulty == GameDifficulty.Easy) { return 5; } else if (HOGameplayManager.HODifficulty == GameDifficulty.Normal) { return 6; } else { return 7; }
+            if (HOGameplayManager.HODifficulty == GameDifficulty.Casual) { return 5; } else if (HOGameplayManager.HODifficulty == GameDifficulty.Normal) { return 6; } else { return 7; }
         }
         else
         {

@@ -88,7 +88,7 @@ public class HiddenObjectSceneController : MonoBehaviour
 
         // Rounds count from zero, so VIP customers appear from the 26th round on, and only in
         // story mode with the normal game mode.
-        if (HOUtilities.GetHOPlayedCount() >= 25 && HOGameplayManager.storyMode && HOGameplayManager.HOGameMode == HOGameMode.Normal)
+        if (HOUtilities.GetHOPlayedCount() >= 25 && HOGameplayManager.storyMode && HOGameplayManager.HOGameMode == HOGameMode.Classic)
             HOCustomer.vipAvailable = true;
         else
             HOCustomer.vipAvailable = false;
@@ -555,7 +555,7 @@ public class HiddenObjectSceneController : MonoBehaviour
     {
         if (evt.Equals("window_opened"))
         {
-            if (Core.Instance.dialogueManager.currentDialogueId == (int)DialogueID.Buy_Around_Tutorial)
+            if (Core.Instance.dialogueManager.currentDialogueId == (int)DialogueID.Hint_Purchase_Tutorial)
             {
                 if (Core.Instance.windowManager.currentActiveWindow.name == "WBuyAmulet")
                 {

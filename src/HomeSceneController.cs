@@ -1066,8 +1066,8 @@ public class HomeSceneController : MonoBehaviour
 				}
 				
 				// The notification ids for blueprints are consecutive, starting at
-				// DECOR_BLUEPRINTS_1, one per blueprint slot.
-				Singleton<Core>.Instance.notificationsManager.UpdateNotification((NotificationsID) (NotificationsID.DECOR_BLUEPRINTS_1 + i));
+				// Blueprint1, one per blueprint slot.
+				Singleton<Core>.Instance.notificationsManager.UpdateNotification((NotificationsID) (NotificationsID.Blueprint1 + i));
 			} else {
 				blueprintTexts[i].transform.parent.gameObject.SetActive(false);
 			}

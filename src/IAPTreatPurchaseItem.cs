@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using Facebook.Unity;
 using Google2u;
 using Lean.Localization;
 using PlayFab;

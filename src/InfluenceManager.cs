@@ -4,7 +4,6 @@ using Lean.Localization;
 using Spine.Unity;
 using Google2u;
 using DG.Tweening;
-using MEC;
 using UnityEngine.Events;
 using DG.Tweening.Core;
 

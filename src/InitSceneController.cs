@@ -1,4 +1,3 @@
-using AlneBex;
 using UnityEngine;
 using UnityEngine.UI;
 

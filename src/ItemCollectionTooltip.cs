@@ -205,7 +205,7 @@ public class ItemCollectionTooltip : MonoBehaviour {
 	}
 
 	public void TryAddWishlist (string item) {
-		WInfo winfo = Singleton<Core>.Instance.windowManager.CreateAndShowMessageDialog();
+		WInfo winfo = Singleton<Core>.Instance.windowManager.CreateAndShowMessageDialog(string.Empty, false, true);
 
 		Singleton<Core>.Instance.playfabManager.AddToWishlist(item, result => {
 			// The server reports success in the JSON result; false is treated as a full wishlist.

@@ -139,7 +139,7 @@ public class MainQuestManager : QuestManager
 		if (quest.tasks.Count == 0) {
 			if (Debug.isDebugBuild) Debug.LogWarning ("Quest " + quest.no + ": " + quest.questName + " : has no task, skipping it's registration and automatically chains its next quest");
 			foreach (int npc in quest.chainToQuests)
-				if (GetQuestState(npc) < Quest.QuestState.POST_DONE) {
+				if (GetQuestState(npc) < Quest.QuestState.CLAIMED) {
 					Quest nq = questReader.GetQuest (npc);
 					RegisterQuest (nq);
 				}

@@ -49,7 +49,7 @@ public class Match3SceneController : MonoBehaviour {
     void Start()
     {
         // Send to funnel
-        if (Core.M3GameMode == Match3Mode.Coin)
+        if (Core.M3GameMode == Match3Mode.Drop)
             Singleton<Core>.Instance.messageBus.Send("MATCH3_COIN_PLAY");
         else if (Core.M3GameMode == Match3Mode.Material)
             Singleton<Core>.Instance.messageBus.Send("MATCH3_MATERIAL_PLAY");

@@ -5,7 +5,6 @@ using Google2u;
 using Lean.Localization;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 public class MiniDialogManager : MonoBehaviour

@@ -27,7 +27,7 @@ public class QuestListItemController : MonoBehaviour {
         //ICON
         string charName = quest.charName;
         try {
-            int charId = Utilities.GetCharacterIDbyName(charName);
+            int charId = (int)Utilities.GetCharacterIDbyName(charName);
             // Portrait prefab path is built from the character id; any failure in lookup, load or
             // parenting is caught and logged, so the row still shows without a portrait.
             GameObject icon = Object.Instantiate(Resources.Load<GameObject>("AllScene/CharacterIcons/dp_" + charId));
@@ -39,7 +39,7 @@ public class QuestListItemController : MonoBehaviour {
         //TEXTS
         txtTitle.text = Lean.Localization.LeanLocalization.GetTranslationText("quest_title_" + quest.no);
         // Both branches set the same text, so the description does not depend on quest state here.
-        if ((int) quest.questState < (int) MainQuest.QuestState.COMPLETE) {
+        if ((int) quest.questState < (int) MainQuest.QuestState.COMPLETE_NOT_READ) {
             string questDesc = Lean.Localization.LeanLocalization.GetTranslationText("quest_text_" + quest.no).Replace("(player_name)", SaveManager.playerData.playerName).Replace("(cat_name)", SaveManager.playerData.petName);
             txtDescription.text = questDesc;
         } else {

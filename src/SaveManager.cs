@@ -6,7 +6,6 @@ using Elvevan.HM4;
 using Google2u;
 using SimpleJSON;
 using System.Linq;
-using MiniJSON;
 using Newtonsoft.Json;
 using System.Text.RegularExpressions;
 using System.Text;
@@ -657,14 +656,14 @@ public static class SaveManager
                     jQuestState["no"] = jQuestData["no"];
                     jQuestState["questName"] = jQuestData["questName"];
                     if (state == 2) 
-                        jQuestState["state"] = (int)QuestState.Available;
+                        jQuestState["state"] = (int)Elvevan.HM4.QuestSystem.Quest.QuestState.ACTIVE_NOT_READ;
                     else if (state == 1)
                     {
                         // newQuest holds zero-based indexes, so it is checked with i, not no.
                         if (oldData.newQuest.Contains(i))
-                            jQuestState["state"] = (int)QuestState.Activated_NotSeen;
+                            jQuestState["state"] = (int)Elvevan.HM4.QuestSystem.Quest.QuestState.ACTIVE_NOT_READ;
                         else
-                            jQuestState["state"] = (int)QuestState.Activated;
+                            jQuestState["state"] = (int)Elvevan.HM4.QuestSystem.Quest.QuestState.ACTIVE_AND_READ;
                     }
                     for (int j = 0; j < jQuestData["tasks"].Count; j++)
                     {
@@ -734,7 +733,7 @@ public static class SaveManager
             {
                 StorageItem si = new StorageItem();
                 var bdr = BoosterData.Instance.Rows.FirstOrDefault(data => data._Idx == i);
-                si.type = (bdr._Type == "helper") ? StorageItemType.Helper : StorageItemType.Buster;
+                si.type = (bdr._Type == "helper") ? StorageItemType.Hint : StorageItemType.Booster;
                 si.name = bdr._Name;
                 si.count = oldData.currentAmulet[i];
                 si.idx = i;

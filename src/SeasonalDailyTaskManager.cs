@@ -5,7 +5,6 @@ using Google2u;
 using SimpleJSON;
 using System.Collections.Generic;
 using System;
-using EasyMobile;
 
 /// <summary>
 /// Runs one season's daily task list: which tasks exist, their progress and claim state, the

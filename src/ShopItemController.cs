@@ -458,12 +458,12 @@ public class ShopItemController : MonoBehaviour
                 {
                     requirement = Lean.Localization.LeanLocalization.GetTranslationText("requirement") + ": " + Utilities.GetRequirementNeededDescription(iapData._Requirement);
                 }
-                Core.Instance.tooltipManager.ShowTooltip(Lean.Localization.LeanLocalization.GetTranslationText("locked"), requirement, buyButton.transform.position, tooltipWidth: 200);
+                Core.Instance.tooltipManager.ShowTooltip(Lean.Localization.LeanLocalization.GetTranslationText("locked"), requirement, buyButton.transform.position, width: 200);
                 break;
 
             case "purchased":
 
-                Core.Instance.tooltipManager.ShowTooltip(Lean.Localization.LeanLocalization.GetTranslationText("purchased"), string.Empty, buyButton.transform.position, tooltipWidth: 200);
+                Core.Instance.tooltipManager.ShowTooltip(Lean.Localization.LeanLocalization.GetTranslationText("purchased"), string.Empty, buyButton.transform.position, width: 200);
                 break;
         }
     }

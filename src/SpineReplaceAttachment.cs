@@ -1,7 +1,6 @@
 using UnityEngine;
 using Spine.Unity;
 using Spine;
-using Spine.Unity.AttachmentTools;
 
 public class SpineReplaceAttachment : MonoBehaviour
 {

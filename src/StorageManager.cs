@@ -164,7 +164,7 @@ public class StorageManager : GlobalPanelBase
 
     public int AddItem(AmuletID id, int count = 1, bool useAnimation = true, Vector2 fromPosition = default(Vector2))
 	{
-        StorageItemType type = Core.Instance.amuletsManager.IsHelper(id) ? StorageItemType.HelperAmulet : StorageItemType.Amulet;
+        StorageItemType type = Core.Instance.amuletsManager.IsHelper(id) ? StorageItemType.Hint : StorageItemType.Booster;
 		return AddItem(type, Core.Instance.amuletsManager.GetName(id), count, (int)id, useAnimation, fromPosition);
 	}
 
@@ -203,7 +203,7 @@ public class StorageManager : GlobalPanelBase
         {
             idx = (int)Utilities.ParseEnum<EventItemID>(Utilities.RemoveSpacesAndAposthropes(name));
         }
-        else if (type == StorageItemType.Amulet || type == StorageItemType.Hint)
+        else if (type == StorageItemType.Booster || type == StorageItemType.Hint)
         {
             idx = (int)Utilities.ParseEnum<AmuletID>(Utilities.RemoveSpacesAndAposthropes(name));
         }
@@ -280,7 +280,7 @@ public class StorageManager : GlobalPanelBase
 
     public void RemoveItem(AmuletID id, int count = 1, bool useAnimation = true, Vector2 fromPosition = default(Vector2))
 	{
-        StorageItemType type = Core.Instance.amuletsManager.IsHelper(id) ? StorageItemType.HelperAmulet : StorageItemType.Amulet;
+        StorageItemType type = Core.Instance.amuletsManager.IsHelper(id) ? StorageItemType.Hint : StorageItemType.Booster;
 		RemoveItem(type, Core.Instance.amuletsManager.GetName(id), count, useAnimation, fromPosition);
 	}
 
@@ -320,7 +320,7 @@ public class StorageManager : GlobalPanelBase
 
 	public int GetItemCount(AmuletID id)
 	{
-        StorageItemType type = Core.Instance.amuletsManager.IsHelper(id) ? StorageItemType.HelperAmulet : StorageItemType.Amulet;
+        StorageItemType type = Core.Instance.amuletsManager.IsHelper(id) ? StorageItemType.Hint : StorageItemType.Booster;
 		return GetItemCount(type, Core.Instance.amuletsManager.GetName(id));
 	}
 
@@ -465,13 +465,13 @@ public class StorageManager : GlobalPanelBase
 		{
 			price	= Google2u.ExpandStoragePrice.Instance.Rows[level]._Price;
 			string data	= Google2u.ExpandStoragePrice.Instance.Rows[level]._Type;
-			type	= (data == "money") ? CurrencyID.Money : CurrencyID.Gems;
+			type	= (data == "money") ? CurrencyID.Money : CurrencyID.Gem;
 		}
 		else
 		{
 			// Past level 29 the price is always in gems.
 			string data	= "gem";
-			type	= (data == "money") ? CurrencyID.Money : CurrencyID.Gems;
+			type	= (data == "money") ? CurrencyID.Money : CurrencyID.Gem;
 			price = Google2u.ExpandStoragePrice.Instance.Rows[29]._Price;
 			price += ((SaveManager.playerData.storageCapacityLevel - 29) * 100);
 		}

@@ -25,6 +25,12 @@ public class TimeManager : MonoBehaviour
 	/// </summary>
 	public DateTime serverTime;
 	public UnityAction OnDayChanged;
+	/// <summary>
+	/// Where the server time is fetched: the NTP host and port, and the HTTP fallback whose Date header is read.
+	/// </summary>
+	public static string ntpServerHost = "pool.ntp.org";
+	public static int ntpServerPort = 123;
+	public static string timeServerUrl = "http://www.google.com";
 
 	// -----------------------
 	// Private vetiables
@@ -577,7 +583,7 @@ public class TimeManager : MonoBehaviour
 		ntpData[0] = 0x1B; //LI = 0 (no warning), VN = 3 (IPv4 only), Mode = 3 (Client Mode)
 
 
-		ResolveState ioContext = new ResolveState ("pool.ntp.org");
+		ResolveState ioContext = new ResolveState (ntpServerHost);
 		working = true;
 		Dns.BeginGetHostEntry (ioContext.host, new AsyncCallback (GetHostEntryCallback), ioContext); 
 
@@ -601,7 +607,7 @@ public class TimeManager : MonoBehaviour
 		try
 		{
 			IPAddress[] addresses = ioContext.IPs.AddressList;
-			ipEndPoint = new IPEndPoint(addresses[0], 123);
+			ipEndPoint = new IPEndPoint(addresses[0], ntpServerPort);
 			socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 		}
 		catch (Exception e)
@@ -826,7 +832,7 @@ public class TimeManager : MonoBehaviour
 	IEnumerator GetServerTimeCorV2()
 	{
 		// Only the HTTP Date response header is used; the body is ignored.
-		UnityWebRequest www = UnityWebRequest.Get("http://www.google.com");
+		UnityWebRequest www = UnityWebRequest.Get(timeServerUrl);
 		yield return www.Send();
 
 		if(www.isError) {

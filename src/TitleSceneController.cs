@@ -4,7 +4,6 @@ using UnityEngine.UI;
 using TouchScript;
 using TouchScript.Gestures;
 using DG.Tweening;
-using Facebook.Unity;
 
 /// <summary>
 /// Title screen: plays the logo intro, greets the player by name, and routes Play to the next scene

@@ -99,7 +99,7 @@ public static class Utilities
         return str.Replace( " ", string.Empty ).Replace( "_", string.Empty ).Replace( "'", string.Empty );
     }
 
-    public static string TitleCaseToSnakeCase ( string str )
+    public static string TitleCaseToSnakeCase ( this string str )
     {
         return str.ToLower().Replace( ' ', '_' );
     }
@@ -107,7 +107,7 @@ public static class Utilities
     /// "MyItemName" gives "my_item_name". Consecutive capitals each get an underscore, so "HUDIcon"
     /// gives "h_u_d_icon".
     /// </summary>
-    public static string PascalCaseToSnakeCase( string str )
+    public static string PascalCaseToSnakeCase( this string str )
     {
         string result = string.Empty;
         for( int i = 0; i < str.Length; i++ )
@@ -162,15 +162,15 @@ public static class Utilities
     /// The value is truncated toward zero before grouping, so 1234.9 shows "1,234". Double values
     /// beyond int range do not fit the cast.
     /// </summary>
-    public static string AddCommas( float number )
+    public static string AddCommas( this float number )
     {
         return ( (int)number ).ToString( "N0" );
     }
-    public static string AddCommas( double number )
+    public static string AddCommas( this double number )
     {
         return ( (int)number ).ToString( "N0" );
     }
-    public static string AddCommas( int number )
+    public static string AddCommas( this int number )
     {
         return number.ToString( "N0" );
     }
@@ -185,7 +185,7 @@ public static class Utilities
         return Enum.GetNames( typeof( T ) ).Length;
     }
 
-    public static T ParseEnum<T>( string value )
+    public static T ParseEnum<T>( this string value )
     {
         return (T)Enum.Parse( typeof( T ), value, true );
     }
@@ -216,7 +216,7 @@ public static class Utilities
         else return false;
     }
     
-    public static string GetIcon(string iconName)
+    public static string GetIcon(this string iconName)
     {
         return "<sprite name=\"" + iconName + "\">";
     }
@@ -240,7 +240,7 @@ public static class Utilities
     /// Bit tests use a 0-based position. Position 31 is the sign bit, which makes the result
     /// negative, so "&gt; 0" reports false for it.
     /// </summary>
-    public static bool TestBinaryIntValue( int value, int position )
+    public static bool TestBinaryIntValue( this int value, int position )
     {
         return ( value & ( 1 << position ) ) > 0;
     }
@@ -316,7 +316,7 @@ public static class Utilities
     /// + 5" gives the same. With Normal, the whole text is the name and the amount stays 1. Text
     /// that matches no branch is logged and yields an empty list rather than throwing.
     /// </summary>
-    public static List<RegularData> ParseRegular( string regularItemText, ParseRegularFormat type = ParseRegularFormat.NormalWithAmount, ParseRegularParams parms = null )
+    public static List<RegularData> ParseRegular( this string regularItemText, ParseRegularFormat type = ParseRegularFormat.NormalWithAmount, ParseRegularParams parms = null )
     {
         regularItemText = regularItemText.ToLower();
 
@@ -984,7 +984,7 @@ public static class Utilities
     /// Returns the player's current count for the reward's type, or -1 for types that are not
     /// tracked.
     /// </summary>
-    public static double GetRegularOwned( RegularData data )
+    public static double GetRegularOwned( this RegularData data )
     {
         switch( data.type )
         {
@@ -1032,7 +1032,7 @@ public static class Utilities
     /// decides which side limits the size. A wide image only checks width. For 400x100 into
     /// 200x200, the scale is 0.5, giving 200x50.
     /// </summary>
-    public static void FitImageIntoRect( Image img, int maxWidth, int maxHeight )
+    public static void FitImageIntoRect( this Image img, int maxWidth, int maxHeight )
     {
         float maxRatio = (float)maxWidth / maxHeight;
         float imgRatio = img.sprite.bounds.size.x / img.sprite.bounds.size.y;
@@ -1060,7 +1060,7 @@ public static class Utilities
         img.rectTransform.sizeDelta = new Vector2( newWidth, newHeight );
     }
    
-    public static void TweenPunchScaleButton( Transform tr )
+    public static void TweenPunchScaleButton( this Transform tr )
     {
         tr.localScale = Vector3.one;
         // Loops forever. Resetting to scale one first keeps repeated calls from stacking on an
@@ -1319,9 +1319,9 @@ public static class Utilities
         switch( type )
         {
             case "quest_completed":
-                // Anything at or past Finished passes, so this depends on the order of the
+                // Anything at or past COMPLETE_NOT_READ passes, so this depends on the order of the
                 // QuestState enum.
-                isPassed &= Core.Instance.questManager.GetQuestState( intVal ) >= QuestManager.QuestState.Finished;
+                isPassed &= Core.Instance.questManager.GetQuestState( intVal ) >= Elvevan.HM4.QuestSystem.Quest.QuestState.COMPLETE_NOT_READ;
                 break;
             case "currentscene":
                 isPassed &= SceneManager.GetActiveScene().name.Equals( value, StringComparison.OrdinalIgnoreCase );
@@ -1428,7 +1428,7 @@ public static class Utilities
     /// Stops at the first failure, so requirements after a failing one are never evaluated and
     /// cannot throw.
     /// </summary>
-    public static bool CheckRequirements( List<string> requirements )
+    public static bool CheckRequirements( this List<string> requirements )
     {
         bool passAll = true;
         foreach( var req in requirements )
@@ -1574,7 +1574,7 @@ public static class Utilities
     /// Reuses an existing component so repeated calls never stack effects. Every call assigns the
     /// same shared material from Resources.
     /// </summary>
-    public static _2dxFX_Shiny_Reflect AddShimmerEffect( GameObject go )
+    public static _2dxFX_Shiny_Reflect AddShimmerEffect( this GameObject go )
 	{
 		_2dxFX_Shiny_Reflect comp = go.GetComponent<_2dxFX_Shiny_Reflect>();
 		if( comp == null )
@@ -1588,7 +1588,7 @@ public static class Utilities
 
 	}
 
-	public static void RemoveShimmerEffect( GameObject go )
+	public static void RemoveShimmerEffect( this GameObject go )
 	{
 		_2dxFX_Shiny_Reflect comp = go.GetComponent<_2dxFX_Shiny_Reflect>();
 		if( comp != null )

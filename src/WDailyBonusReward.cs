@@ -1,3 +1,4 @@
+using Google2u;
 using System.Collections.Generic;
 using Lean.Localization;
 using TMPro;

@@ -191,7 +191,7 @@ public class WDailyQuestView : MonoBehaviour
 					
 					// The action may complete the quest immediately; once it is claimable or later
 					// the button hides without waiting for a re-render.
-					if(quest.questState >= Quest.QuestState.CLAIMABLE)
+					if(quest.questState >= Quest.QuestState.COMPLETE_NOT_READ)
 					{
 						btnAction.SetActive(false);
 					}

@@ -125,7 +125,7 @@ public class WExpandStorage : MonoBehaviour
                 }
 
                 bool isSubtracted = false;
-                if(type == CurrencyID.Coins)
+                if(type == CurrencyID.Money)
                 {
                     isSubtracted = Singleton<Core>.Instance.coinsManager.TrySubtract(price, true);
                 }

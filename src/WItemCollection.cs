@@ -220,7 +220,7 @@ public class WItemCollection : MonoBehaviour
     // The loading dialog opens only after login succeeds, and both callbacks make it closeable
     // again so the player is never stuck.
     Core.Instance.playfabManager.EnsureLoggedIn(() => {
-      WInfo window = Core.Instance.windowManager.CreateAndShowMessageDialog();
+      WInfo window = Core.Instance.windowManager.CreateAndShowMessageDialog(string.Empty, false, true);
       Core.Instance.playfabManager.RemoveFromWishlist(slotIdx, (ExecuteCloudScriptResult result) => {
         window.SetIsLoading(false);
         string msg = Lean.Localization.LeanLocalization.GetTranslationText("wishlist_removed");

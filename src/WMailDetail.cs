@@ -4,7 +4,6 @@ using System;
 using TMPro;
 using System.Collections.Generic;
 using Elvevan.HM4;
-using playerManager;
 using Lean.Localization;
 
 /// <summary>

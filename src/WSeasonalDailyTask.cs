@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using TMPro;
 using Lean.Localization;
 using Elvevan.HM4.QuestSystem;
-using Elvevan.HM4.VisitingQuestSystem;
 using SimpleJSON;
 
 /// <summary>

@@ -5,9 +5,7 @@ using UnityEngine.SceneManagement;
 using TMPro;
 using Lean.Localization;
 using PlayFab;
-using PlayFab.Json;
 using PlayFab.ClientModels;
-using Elvevan.HM4.SceneManager;
 
 /// <summary>
 /// The settings window holds the sound and music toggles, the social login state, the copy of the
@@ -93,14 +91,14 @@ public class WSettings : MonoBehaviour {
 				SaveManager.playerData.muteMusic = ! SaveManager.playerData.muteMusic;
                 // The forced save stores the mute choice at once, before the icon and the audio
                 // are updated.
-                SaveManager.SaveGame(forcedSave: true);
+                SaveManager.SaveGame(writeImmediately: true);
 				UpdateMusicBtn();
 				SoundManager.MuteMusic(SaveManager.playerData.muteMusic);
                 break;
 
 			case "sound":
 				SaveManager.playerData.muteSound = ! SaveManager.playerData.muteSound;
-                SaveManager.SaveGame(forcedSave: true);
+                SaveManager.SaveGame(writeImmediately: true);
 				UpdateSoundBtn();
 				SoundManager.MuteSFX(SaveManager.playerData.muteSound);
                 break;

@@ -1,6 +1,5 @@
 using Google2u;
 using Lean.Localization;
-using mixpanel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

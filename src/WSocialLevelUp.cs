@@ -1,5 +1,4 @@
 using Lean.Localization;
-using mixpanel;
 using System.Collections.Generic;
 using DG.Tweening;
 using TMPro;

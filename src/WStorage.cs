@@ -84,7 +84,7 @@ public class WStorage : MonoBehaviour {
         Singleton<Core>.Instance.windowManager.ShowWindow("LevelSelect/WSellStorageItem", selectedItem);
         break;
       case "use":
-        if(selectedItem.type == StorageItemType.Amulet) Singleton<Core>.Instance.amuletsManager.ValidateThenApplyEffect((AmuletID)selectedItem.idx);
+        if(selectedItem.type == StorageItemType.Booster) Singleton<Core>.Instance.amuletsManager.ValidateThenApplyEffect((AmuletID)selectedItem.idx);
         break;
     }
 

@@ -123,9 +123,9 @@ public class WTreasureChest : MonoBehaviour
                 chest = newWorkingChestData,
             };
 
-            // Slot n uses cooldown ChestTimer0 + n, so ending it here clears any leftover timer
+            // Slot n uses cooldown Chest1 + n, so ending it here clears any leftover timer
             // from the chest that was in this slot before.
-            CooldownID cid = (CooldownID)(CooldownID.ChestTimer0 + (int)newWorkingChestIdx);
+            CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)newWorkingChestIdx);
             Singleton<Core>.Instance.cooldownManager.EndCooldown(cid);
 
             // If there are pending chests, add it to the slot
@@ -159,7 +159,7 @@ public class WTreasureChest : MonoBehaviour
         else if (btnName.StartsWith("working"))
         {
             int idx = (int)Char.GetNumericValue(btnName[8]);
-            CooldownID cid = (CooldownID)(CooldownID.ChestTimer0 + (int)idx);
+            CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)idx);
 
             // The action follows the state label set by UpdateWorkingChestInfo, not the button
             // text, so both must stay in step.
@@ -298,7 +298,7 @@ public class WTreasureChest : MonoBehaviour
         bool isEmpty = (SaveManager.playerData.workingChests[idx] == null);
         bool isChestOpened = !isEmpty && SaveManager.playerData.workingChests[idx].isOpened;
         string timerText = "0s";
-        CooldownID cid = (CooldownID)(CooldownID.ChestTimer0 + (int)idx);
+        CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)idx);
         if (!isEmpty)
         {
             timerText = Singleton<Core>.Instance.cooldownManager.GetCooldownString(cid);
@@ -375,7 +375,7 @@ public class WTreasureChest : MonoBehaviour
     {
         for (int i = 0; i < 3; i++)
         {
-            CooldownID cid = (CooldownID)(CooldownID.ChestTimer0 + (int)i);
+            CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)i);
             if (SaveManager.playerData.workingChests[i] != null && workingTimerTexts[i].IsActive())
             {
                 if (Singleton<Core>.Instance.cooldownManager.IsOnCooldown(cid))

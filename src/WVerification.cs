@@ -43,7 +43,7 @@ public class WVerification : MonoBehaviour {
 				verificationSuccess = int.TryParse(currentTypedName, out intValue) && (intValue == mathResult);             
 				if (verificationSuccess) {
 					SaveManager.DeleteSaveGame("playerData");
-					Core.ReInit();
+					Core.ReInit(null);
 				}
 				
 				break;

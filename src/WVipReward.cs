@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Lean.Gui;
 using Lean.Localization;
 using System.Collections.Generic;
 using TMPro;

@@ -140,7 +140,7 @@ namespace Elvevan.HM4
 
 			foreach (SimpleJSON.JSONNode externalQuest in questNode["requirement"]["quest"].AsArray)
 			{
-				quest.addRequirement(new QuestClaimedQuestRequirement((int)externalQuest, Singleton<Elvevan.HM4.Core>.Instance.questManager));
+				quest.addRequirement(new QuestClaimedQuestRequirement((int)externalQuest, Singleton<Core>.Instance.questManager));
 			}
 
 			// A missing event gives -1, and so does an explicit -1. The JSON id is 1-based; the
@@ -148,7 +148,7 @@ namespace Elvevan.HM4
 			var dialogueId = questNode["requirement"]["event"] != null ? questNode["requirement"]["event"].AsInt : -1;
 			if (dialogueId != -1)
 			{
-				quest.addRequirement(new DialogEventQuestRequirement(dialogueId - 1, Singleton<Elvevan.HM4.Core>.Instance.dialogueManager));
+				quest.addRequirement(new DialogEventQuestRequirement(dialogueId - 1, Singleton<Core>.Instance.dialogueManager));
 			}
 
 			var masteryStar = questNode["requirement"]["masteryStar"].AsInt;
@@ -156,25 +156,25 @@ namespace Elvevan.HM4
 			// value still adds a requirement.
 			if (masteryStar != 0)
 			{
-				quest.addRequirement(new MasteryStarCountQuestRequirement(masteryStar, Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager));
+				quest.addRequirement(new MasteryStarCountQuestRequirement(masteryStar, Singleton<Core>.Instance.hoGameplayManager));
 			}
 
 			var gameLevel = questNode["requirement"]["gameLevel"].AsInt;
 			if (gameLevel > 0)
 			{
-				quest.addRequirement(new GameLevelQuestRequirement(gameLevel, Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager));
+				quest.addRequirement(new GameLevelQuestRequirement(gameLevel, Singleton<Core>.Instance.hoGameplayManager));
 			}
 
 			var playerLevel = questNode["requirement"]["playerLevel"].AsInt;
 			if (playerLevel > 0)
 			{
-				quest.addRequirement(new LevelQuestRequirement(playerLevel, Singleton<Elvevan.HM4.Core>.Instance.expManager));
+				quest.addRequirement(new LevelQuestRequirement(playerLevel, Singleton<Core>.Instance.expManager));
 			}
 
 			var iapPlayer = questNode["requirement"]["iapSpending"].AsFloat;
 			if (iapPlayer > 0)
 			{
-				quest.addRequirement(new InAppPurchaseQuestRequirement(iapPlayer, Singleton<Elvevan.HM4.Core>.Instance.vipRewardManager));
+				quest.addRequirement(new InAppPurchaseQuestRequirement(iapPlayer, Singleton<Core>.Instance.vipRewardManager));
 			}
 
 			foreach (SimpleJSON.JSONNode task in questNode["tasks"].AsArray)
@@ -241,25 +241,25 @@ namespace Elvevan.HM4
 			switch (task["label"].Value)
 			{
 				case "JUMBLE_SALE_AT":
-					questTask = new JumbleSaleAtQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]), (int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+					questTask = new JumbleSaleAtQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]), (int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "MASTERY_STAR_AT":
-					questTask = new MasteryStarCountQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]), (int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+					questTask = new MasteryStarCountQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]), (int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "SELL_ITEMS_AT":
-					questTask = new SellItemsQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]), (int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+					questTask = new SellItemsQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]), (int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "OBSERVE_MODE":
-					questTask = new ObserveModeQuestTask(Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+					questTask = new ObserveModeQuestTask(Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
@@ -272,7 +272,7 @@ namespace Elvevan.HM4
 					// Two or more items leave questTask null.
 					if (task["items"].AsArray.Count == 0)
 					{
-						questTask = new HintUseQuestTask(string.Empty, (int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.amuletsManager)
+						questTask = new HintUseQuestTask(string.Empty, (int)task["target"], Singleton<Core>.Instance.amuletsManager)
 						{
 							description = (string)task["description"]
 						};
@@ -296,32 +296,32 @@ namespace Elvevan.HM4
 					break;
 				case "DECOR_BUY":
 					questTask = new DecorOwnCountQuestTask(DecorManager.GetDecorCategoryIdxFromName((string)task["decor"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+						(int)task["target"], Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "DECOR_OWN_COUNT":
-					questTask = new DecorOwnCountQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+					questTask = new DecorOwnCountQuestTask((int)task["target"], Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "ORI_LOGO_AT":
 					questTask = new OriLogoFoundQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+						(int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "ACHIEVEMENT_VIEW":
-					questTask = new AchievementViewQuestTask(Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+					questTask = new AchievementViewQuestTask(Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "DAILY_BONUS_GET":
-					questTask = new DailyBonusClaimedQuestTask(Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new DailyBonusClaimedQuestTask(Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
@@ -335,75 +335,75 @@ namespace Elvevan.HM4
 					{
 						ff.AddTask(new ItemCollectionFindQuestTask(
 							HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-							(string)it["name"], (int)it["value"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager));
+							(string)it["name"], (int)it["value"], Singleton<Core>.Instance.hoGameplayManager));
 					}
 					questTask = ff;
 					break;
 				case "ITEM_DROP_AT":
 					questTask = new ItemCollectionFindQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(string)task["name"], (int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(string)task["name"], (int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "STORAGE_VIEW":
-					questTask = new StorageOpenedQuestTask(Singleton<Elvevan.HM4.Core>.Instance.storageManager)
+					questTask = new StorageOpenedQuestTask(Singleton<Core>.Instance.storageManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "ZOOM_IN":
-					questTask = new ZoomQuestTask(Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+					questTask = new ZoomQuestTask(Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "COIN_FIND_AT":
-					questTask = new CoinFindQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+					questTask = new CoinFindQuestTask((int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "DAILY_QUEST_COMPLETE":
 					// The completion count 3 is fixed here; "target" is ignored for this label.
-					questTask = new QuestNoCompletionQuestTask(3, Singleton<Elvevan.HM4.Core>.Instance.dailyQuestManager)
+					questTask = new QuestNoCompletionQuestTask(3, Singleton<Core>.Instance.dailyQuestManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "DAILY_QUEST_DONE":
-					questTask = new AnyQuestCompletionQuestTask(Singleton<Elvevan.HM4.Core>.Instance.dailyQuestManager)
+					questTask = new AnyQuestCompletionQuestTask(Singleton<Core>.Instance.dailyQuestManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "TREASURE_CHEST_OPEN":
-					questTask = new TreasureChestOpenedQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.chestManager)
+					questTask = new TreasureChestOpenedQuestTask((int)task["target"], Singleton<Core>.Instance.chestManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "MASTERY_STAR_COUNT":
-					questTask = new MasteryStarCountQuestTask(task["target"].AsInt, Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+					questTask = new MasteryStarCountQuestTask(task["target"].AsInt, Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "SERVE_CUSTOMERS_AT":
 					questTask = new ServeCustomerQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "TRADE_ITEM_NPC":
-					questTask = new TradeCountQuestTask(task["target"].AsInt, Singleton<Elvevan.HM4.Core>.Instance.tradeManager)
+					questTask = new TradeCountQuestTask(task["target"].AsInt, Singleton<Core>.Instance.tradeManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "STORAGE_EXPAND":
-					questTask = new StorageExpandedQuestTask(Singleton<Elvevan.HM4.Core>.Instance.storageManager)
+					questTask = new StorageExpandedQuestTask(Singleton<Core>.Instance.storageManager)
 					{
 						description = (string)task["description"]
 					};
@@ -422,14 +422,14 @@ namespace Elvevan.HM4
 						{
 							own.AddTask(
 								new ItemCollectionOwnQuestTask((string)it["name"],
-								(int)it["value"], Singleton<Elvevan.HM4.Core>.Instance.storageManager, Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager));
+								(int)it["value"], Singleton<Core>.Instance.storageManager, Singleton<Core>.Instance.hoGameplayManager));
 						}
 						questTask = own;
 					}
 					else
 					{
 						questTask = new ItemCollectionOwnQuestTask((string)task["name"], (int)task["target"],
-								Singleton<Elvevan.HM4.Core>.Instance.storageManager, Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+								Singleton<Core>.Instance.storageManager, Singleton<Core>.Instance.hoGameplayManager)
 						{
 							description = (string)task["description"]
 						};
@@ -442,7 +442,7 @@ namespace Elvevan.HM4
 					// counts that booster, and more items give no task.
 					if (task["items"].AsArray.Count == 0)
 					{
-						questTask = new BoosterUseQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.amuletsManager)
+						questTask = new BoosterUseQuestTask((int)task["target"], Singleton<Core>.Instance.amuletsManager)
 						{
 							description = (string)task["description"]
 						};
@@ -454,7 +454,7 @@ namespace Elvevan.HM4
 						{
 							string nameItem = (string)item[0]["name"];
 							int n = (int)item[0]["value"];
-							questTask = new BoosterUseQuestTask(nameItem, n, Singleton<Elvevan.HM4.Core>.Instance.amuletsManager)
+							questTask = new BoosterUseQuestTask(nameItem, n, Singleton<Core>.Instance.amuletsManager)
 							{
 								description = (string)task["description"]
 							};
@@ -469,14 +469,14 @@ namespace Elvevan.HM4
 					};
 					break;
 				case "COLLECT_HONEY":
-					questTask = new CollectHoneyQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new CollectHoneyQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "CHAIN_BONUS_AT":
 					questTask = new ChainBonusCountQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
@@ -486,7 +486,7 @@ namespace Elvevan.HM4
 					// and more items give null.
 					if (task["items"].AsArray.Count == 0)
 					{
-						questTask = new ShopBuyQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+						questTask = new ShopBuyQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 						{
 							description = (string)task["description"]
 						};
@@ -498,7 +498,7 @@ namespace Elvevan.HM4
 						{
 							string nameItem = (string)item[0]["name"];
 							int n = (int)item[0]["value"];
-							questTask = new ShopBuyQuestTask(nameItem, n, Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+							questTask = new ShopBuyQuestTask(nameItem, n, Singleton<Core>.Instance.messageBus)
 							{
 								description = (string)task["description"]
 							};
@@ -508,13 +508,13 @@ namespace Elvevan.HM4
 					break;
 				case "SATISFACTION_AT":
 					questTask = new SatisfactionAtQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(float)task["target"], 1, Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(float)task["target"], 1, Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "FACEBOOK_CONNECT":
-					questTask = new FacebookConnectQuestTask(Singleton<Elvevan.HM4.Core>.Instance.facebookManager)
+					questTask = new FacebookConnectQuestTask(Singleton<Core>.Instance.facebookManager)
 					{
 						description = (string)task["description"]
 					};
@@ -522,31 +522,31 @@ namespace Elvevan.HM4
 				case "ITEM_COLLECTION_COUNT":
 					break;
 				case "PLAY_SOLITAIRE":
-					questTask = new SolitairePlayQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new SolitairePlayQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "PLAY_SOLITAIRE_WIN":
-					questTask = new SolitaireWinQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new SolitaireWinQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "FACEBOOK_SHARE_LEVEL":
-					questTask = new ShareHOPlayQuestTask(Singleton<Elvevan.HM4.Core>.Instance.facebookManager)
+					questTask = new ShareHOPlayQuestTask(Singleton<Core>.Instance.facebookManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "FACEBOOK_SHARE_LEVELUP":
-					questTask = new ShareLevelQuestTask(Singleton<Elvevan.HM4.Core>.Instance.facebookManager)
+					questTask = new ShareLevelQuestTask(Singleton<Core>.Instance.facebookManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "FACEBOOK_SHARE_ACHIEVEMENT":
-					questTask = new ShareAchievementQuestTask(Singleton<Elvevan.HM4.Core>.Instance.facebookManager)
+					questTask = new ShareAchievementQuestTask(Singleton<Core>.Instance.facebookManager)
 					{
 						description = (string)task["description"]
 					};
@@ -563,80 +563,80 @@ namespace Elvevan.HM4
 							id = "C6F620EAEFC33038";
 							break;
 					}
-					questTask = new VisitPlayerQuestTask(id, Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new VisitPlayerQuestTask(id, Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "VISIT_PLAYER":
-					questTask = new VisitPlayerQuestTask(true, (int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new VisitPlayerQuestTask(true, (int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "VISIT_FRIENDS":
-					questTask = new VisitPlayerQuestTask(true, (int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new VisitPlayerQuestTask(true, (int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "FACEBOOK_INVITE":
-					questTask = new FacebookInviteQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.facebookManager)
+					questTask = new FacebookInviteQuestTask((int)task["target"], Singleton<Core>.Instance.facebookManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "CHANGE_DECOR":
 					questTask = new ChangeDecorQuestTask(DecorManager.GetDecorCategoryIdxFromName((string)task["decor"]),
-						Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+						Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "LEVEL_UP":
-					questTask = new LevelUpQuestTask(Singleton<Elvevan.HM4.Core>.Instance.expManager)
+					questTask = new LevelUpQuestTask(Singleton<Core>.Instance.expManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "EARN_MONEY":
-					questTask = new EarnMoneyQuestTask((double)task["target"], Singleton<Elvevan.HM4.Core>.Instance.coinsManager)
+					questTask = new EarnMoneyQuestTask((double)task["target"], Singleton<Core>.Instance.coinsManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "GATHER_MATERIALS":
-					questTask = new GatherMaterialsQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new GatherMaterialsQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "DECOR_SET_OWN":
-					questTask = new DecorSetOwnQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+					questTask = new DecorSetOwnQuestTask((int)task["target"], Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "HARVEST_FLOWER":
-					questTask = new HarvestFlowerQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new HarvestFlowerQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "SOCIAL_HELP":
-					questTask = new SocialHelpQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new SocialHelpQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "SOCIAL_SEND_ENERGY":
-					questTask = new SocialHelpQuestTask((int)task["target"], "energy", Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new SocialHelpQuestTask((int)task["target"], "energy", Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "SOCIAL_GIFTING":
-					questTask = new SocialHelpQuestTask((int)task["target"], "wishlist_items", Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new SocialHelpQuestTask((int)task["target"], "wishlist_items", Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
@@ -650,26 +650,26 @@ namespace Elvevan.HM4
 					foreach (SimpleJSON.JSONNode it in task["items"].AsArray)
 					{
 						c2.AddTask(new ItemCollectionCraftQuestTask((string)it["name"],
-							(int)it["value"], Singleton<Elvevan.HM4.Core>.Instance.itemCollectionManager));
+							(int)it["value"], Singleton<Core>.Instance.itemCollectionManager));
 					}
 
 					questTask = c2;
 					break;
 				case "SCREENSHOT_SHARE":
-					questTask = new ScreenshotSharedQuestTask(Singleton<Elvevan.HM4.Core>.Instance.facebookManager)
+					questTask = new ScreenshotSharedQuestTask(Singleton<Core>.Instance.facebookManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "SCREENSHOT_TAKE":
-					questTask = new ScreenshotTakenQuestTask(Singleton<Elvevan.HM4.Core>.Instance.screenshot)
+					questTask = new ScreenshotTakenQuestTask(Singleton<Core>.Instance.screenshot)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "JUMBLE_SALE_NOHINTS":
 					questTask = new JumbleSaleWithNoHintQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
@@ -687,7 +687,7 @@ namespace Elvevan.HM4
 						buttonText = "Click Here";
 					// The button id is label plus url, so two FB_LIKE tasks with different urls
 					// are tracked separately.
-					questTask = new ClickedButtonQuestTask(onClicked, buttonText, task["label"].ToString() + (task["url"]).ToString(), Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new ClickedButtonQuestTask(onClicked, buttonText, task["label"].ToString() + (task["url"]).ToString(), Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
@@ -700,13 +700,13 @@ namespace Elvevan.HM4
 					string suggestionButtonText = Lean.Localization.LeanLocalization.GetTranslationText("click_here");
 					if (string.IsNullOrEmpty(suggestionButtonText))
 						suggestionButtonText = "Click Here";
-					questTask = new ClickedButtonQuestTask(onSuggestionClicked, suggestionButtonText, task["label"].ToString() + (task["url"]).ToString(), Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new ClickedButtonQuestTask(onSuggestionClicked, suggestionButtonText, task["label"].ToString() + (task["url"]).ToString(), Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "ACHIEVEMENT_STAR":
-					questTask = new AchievementStarCountQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.achievementsManager)
+					questTask = new AchievementStarCountQuestTask((int)task["target"], Singleton<Core>.Instance.achievementsManager)
 					{
 						description = (string)task["description"]
 					};
@@ -720,58 +720,58 @@ namespace Elvevan.HM4
 					if (string.IsNullOrEmpty(reviewButtonText))
 						reviewButtonText = "Click Here";
 					// The rating button uses a fixed id, so every SYSTEM_RATING task shares it.
-					questTask = new ClickedButtonQuestTask(onReview, reviewButtonText, "RATE_APP", Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new ClickedButtonQuestTask(onReview, reviewButtonText, "RATE_APP", Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "SERVICE_SPEED_AT":
 					questTask = new ServiceSpeedQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(double)task["target"], 1, Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(double)task["target"], 1, Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "DECOR_VARIANT":
 					questTask = new DecorOwnCountQuestTask(DecorManager.GetDecorCategoryIdxFromName((string)task["decor"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.decorManager)
+						(int)task["target"], Singleton<Core>.Instance.decorManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "ACHIEVEMENT_UNLOCK":
-					questTask = new AchievementUnlockedCountQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.achievementsManager)
+					questTask = new AchievementUnlockedCountQuestTask((int)task["target"], Singleton<Core>.Instance.achievementsManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "JUMBLE_SALE_NO_TERMINATE_AT":
 					questTask = new JumbleSaleNoTerminateQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "PLAY_M3COIN":
-					questTask = new Match3CoinPlayQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new Match3CoinPlayQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "PLAY_TILECONNECT":
-					questTask = new OnetPlayQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new OnetPlayQuestTask((int)task["target"], Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "CHECK_VIP":
-					questTask = new VipCheckoutQuestTask(Singleton<Elvevan.HM4.Core>.Instance.vipRewardManager)
+					questTask = new VipCheckoutQuestTask(Singleton<Core>.Instance.vipRewardManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "HONEY_TRADE_GEM":
-					questTask = new HoneyTradeGemQuestTask(Singleton<Elvevan.HM4.Core>.Instance.messageBus)
+					questTask = new HoneyTradeGemQuestTask(Singleton<Core>.Instance.messageBus)
 					{
 						description = (string)task["description"]
 					};
@@ -799,7 +799,7 @@ namespace Elvevan.HM4
 					break;
 				case "SERVE_CUSTOMERS_NO_TERMINATE":
 					questTask = new ServeCustomerNoTerminateQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
-						(int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.hoGameplayManager)
+						(int)task["target"], Singleton<Core>.Instance.hoGameplayManager)
 					{
 						description = (string)task["description"]
 					};
@@ -817,13 +817,13 @@ namespace Elvevan.HM4
 					};
 					break;
 				case "ITEM_COLLECTION_COLLECT":
-					questTask = new ItemCollectorQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.storageManager)
+					questTask = new ItemCollectorQuestTask((int)task["target"], Singleton<Core>.Instance.storageManager)
 					{
 						description = (string)task["description"]
 					};
 					break;
 				case "REPUTATION_COUNT":
-					questTask = new InfluenceCountQuestTask((int)task["target"], Singleton<Elvevan.HM4.Core>.Instance.influenceManager)
+					questTask = new InfluenceCountQuestTask((int)task["target"], Singleton<Core>.Instance.influenceManager)
 					{
 						description = (string)task["description"]
 					};

@@ -39,9 +39,9 @@ namespace Elvevan.HM4
                 // Both quest windows are closed before the scene check, so the arrow is not
                 // covered by them. GameObject.Find returns null if either window is missing.
                 var questView = GameObject.Find("WQuestView").GetComponent<WindowController>();
-                Core.Instance.windowManager.CloseWindow(questView, instant: false, skipAnim: true);
+                Core.Instance.windowManager.CloseWindow(questView, useAnim: false);
                 questView = GameObject.Find("WQuestListView").GetComponent<WindowController>();
-                Core.Instance.windowManager.CloseWindow(questView, instant: false, skipAnim: true);
+                Core.Instance.windowManager.CloseWindow(questView, useAnim: false);
                 // The scene is reloaded only when the player is not already on the home scene.
                 if (SceneManager.GetActiveScene().name != SceneID.HomeScene.ToString())
                     Core.Instance.LoadScene(SceneID.HomeScene, showArrowAction);

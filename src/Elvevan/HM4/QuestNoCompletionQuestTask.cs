@@ -24,7 +24,7 @@ namespace Elvevan.HM4
         {
             // Progress is worked out from the quest's state, not stored, so any state at or above
             // Completed reads as done.
-            return qm.GetQuestState(questNo) >= Quest.QuestState.Completed ? 1 : 0;
+            return qm.GetQuestState(questNo) >= Quest.QuestState.COMPLETE_NOT_READ ? 1 : 0;
         }
 
         public override string GetProgressString()
@@ -49,10 +49,10 @@ namespace Elvevan.HM4
                 return;
             // A quest that was already past Completed is ignored, so the notice does not fire
             // twice.
-            if (prevState > Quest.QuestState.Completed)
+            if (prevState > Quest.QuestState.COMPLETE_NOT_READ)
                 return;
             // Only a move into Completed or a later state raises the change notice.
-            if (quest.questState < Quest.QuestState.Completed)
+            if (quest.questState < Quest.QuestState.COMPLETE_NOT_READ)
                 return;
             TriggerProgressChanged();
         }

@@ -38,9 +38,9 @@ namespace Elvevan.HM4
                 // The quest windows are closed first so the arrow is not covered. Find fails if
                 // either window is missing.
                 var questView = GameObject.Find("WQuestView").GetComponent<WindowController>();
-                Core.Instance.windowManager.CloseWindow(questView, instant: false, skipAnim: true);
+                Core.Instance.windowManager.CloseWindow(questView, useAnim: false);
                 questView = GameObject.Find("WQuestListView").GetComponent<WindowController>();
-                Core.Instance.windowManager.CloseWindow(questView, instant: false, skipAnim: true);
+                Core.Instance.windowManager.CloseWindow(questView, useAnim: false);
                 // The scene is loaded only when needed, and the arrow is then shown through the
                 // callback.
                 if (SceneManager.GetActiveScene().name != SceneID.LevelSelectScene.ToString())

@@ -38,9 +38,9 @@ namespace Elvevan.HM4
                 // Both quest windows close before the scene check. If either is absent, Find
                 // returns null.
                 var questView = GameObject.Find("WQuestView").GetComponent<WindowController>();
-                Core.Instance.windowManager.CloseWindow(questView, instant: false, skipAnim: true);
+                Core.Instance.windowManager.CloseWindow(questView, useAnim: false);
                 questView = GameObject.Find("WQuestListView").GetComponent<WindowController>();
-                Core.Instance.windowManager.CloseWindow(questView, instant: false, skipAnim: true);
+                Core.Instance.windowManager.CloseWindow(questView, useAnim: false);
 
                 // The scene is reloaded only when the player is not already in level select.
                 if (SceneManager.GetActiveScene().name != SceneID.LevelSelectScene.ToString())

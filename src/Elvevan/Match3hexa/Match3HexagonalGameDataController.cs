@@ -436,7 +436,7 @@ namespace Elvevan.Match3hexa
         {
             // Only Hint and Upgrade items map to amulets; spaces and apostrophes are stripped from
             // the name before it is parsed as an AmuletID.
-            if (type == StorageItemType.Hint || type == StorageItemType.Upgrade)
+            if (type == StorageItemType.Hint || type == StorageItemType.Booster)
             {
                 AmuletID amulet = Utilities.ParseEnum<AmuletID>(Utilities.RemoveSpacesAndAposthropes(name));
 

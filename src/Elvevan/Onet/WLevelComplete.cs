@@ -1,21 +1,10 @@
 using DG.Tweening;
 using Lean.Localization;
-using Elvevan.GameFramework;
-using Elvevan.GameFramework.ResourceMgr;
-using Elvevan.GameFramework.Sound;
 using Elvevan.Onet;
-using Elvevan.GameFramework.UI;
-using Elvevan.Tuiyou;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Elvevan.GameFramework.Ads;
-using IxtaNoSDK.Scripts;
-using Elvevan.GameFramework.Track.event_object;
-using LitJson;
-using Giveaway;
-using Elvevan.GameFramework.Track;
 
 namespace Elvevan.Onet
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using Elvevan.GameFramework.Track;
 
 namespace Elvevan.UI
 {

@@ -1,4 +1,3 @@
-using Elvevan.GameFramework;
 using UnityEngine;
 using UnityEngine.UI;
 

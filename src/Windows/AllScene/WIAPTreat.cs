@@ -13,6 +13,16 @@ using PlayFab.ClientModels;
 namespace Windows.AllScene
 {
     /// <summary>
+    /// visitingPlayfabId is read by the Purchase layout, receivedItemsData by the Received one.
+    /// </summary>
+    public struct WIAPTreatData
+    {
+        public WIAPTreat.LayoutType layoutType;
+        public string visitingPlayfabId;
+        public List<Mail> receivedItemsData;
+    }
+
+    /// <summary>
     /// Gem event window with two layouts: purchase offers with a countdown, or received gift mails
     /// that can be claimed.
     /// </summary>

@@ -10,6 +10,30 @@ using UnityEngine.UI;
 
 namespace Windows.HO
 {
+    /// <summary>
+    /// The results of a finished hidden-object round, as shown in the level complete window.
+    /// </summary>
+    public struct WLevelCompleteData
+    {
+        public Sprite bgSprite;
+        public ChestID chestID;
+        public int custServed;
+        public int goalTarget;
+        public int satisfaction;
+        public float completionTime;
+        public int timeBonus;
+        public int itemsFound;
+        public int totalCoinsScattered;
+        public int coinsFound;
+        public double moneyGot;
+        public double moneyFromItem;
+        public bool decorOnly;
+        public double specialOffer;
+        public int chainBonusCount;
+        public List<string> usedHint;
+        public bool helperUsed;
+    }
+
     public class WLevelComplete : MonoBehaviour
     {
         public GameObject itemList;

@@ -64,7 +64,7 @@ namespace Windows.M3
                 data.mat4 *= materialMultiply;
                 data.mat5 *= materialMultiply;
             }
-            else if (data.mode == Match3Mode.Island)
+            else if (data.mode == Match3Mode.Drop)
             {
                 data.moneyEarned *= bonus;
                 data.coinSacksCollected *= bonus;
@@ -123,7 +123,7 @@ namespace Windows.M3
                 materialCollectedImages[1].transform.position = new Vector2(materialCollectedImages[1].transform.position.x, -0.5f);
                 materialCollectedImages[2].transform.position = new Vector2(materialCollectedImages[2].transform.position.x, -0.5f);
             }
-            else if (data.mode == Match3Mode.Island)
+            else if (data.mode == Match3Mode.Drop)
             {
                 summaryText.transform.position = Vector3.zero;
                 materialCollectedImages[0].transform.parent.gameObject.SetActive(false);
@@ -140,12 +140,12 @@ namespace Windows.M3
 
             // Island coins are granted here after doubling; moneyEarned and coinSacksCollected are
             // separate values.
-            if (data.mode == Match3Mode.Island)
+            if (data.mode == Match3Mode.Drop)
             {
                 Singleton<Core>.Instance.coinsManager.Add(data.moneyEarned);
             }
 
-            if (data.mode == Match3Mode.Island)
+            if (data.mode == Match3Mode.Drop)
             {
                 Singleton<Core>.Instance.messageBus.Send("MATCH3_TOTAL_COIN_DROPPED_ON_GAME_COMPLETE", data.coinSacksCollected);
             }
@@ -183,7 +183,7 @@ namespace Windows.M3
             {
                 sb.Append(LeanLocalization.GetTranslationText("materials_collected")).Append(" ").AppendLine(data.materialsCollected.ToString());
             }
-            else if (data.mode == Match3Mode.Island)
+            else if (data.mode == Match3Mode.Drop)
             {
                 sb.AppendLine(LeanLocalization.GetTranslationText("items_dropped").Replace("{0}", data.coinSacksCollected.ToString()))
                 .AppendLine(LeanLocalization.GetTranslationText("money_earned").Replace("{0}", Utilities.GetIcon("money") + Utilities.AddCommas(data.moneyEarned)));

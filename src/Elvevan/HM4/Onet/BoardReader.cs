@@ -27,18 +27,18 @@ namespace Elvevan.HM4.Onet
 			for (int i = 0; i < totalSlotCount; i++)
 			{
 				if (i >= col)
-					path.Add(i, Direction.North, i - col);
+					path.Add(i, Direction.Up, i - col);
 
 				if (i < (totalSlotCount - col))
-					path.Add(i, Direction.South, i + col);
+					path.Add(i, Direction.Down, i + col);
 
 				if (i % col != 0)
-					path.Add(i, Direction.West, i - 1);
+					path.Add(i, Direction.Left, i - 1);
 
 				// The column checks keep edge slots from linking across rows; without them slot 3
 				// would link East to 4 in the next row.
 				if (i % col != col - 1)
-					path.Add(i, Direction.East, i + 1);
+					path.Add(i, Direction.Right, i + 1);
 			}
 			return path;
 		}

@@ -133,14 +133,14 @@ namespace Elvevan.HM4.Onet
 		{
 			switch (direction)
 			{
-				case Direction.East:
-					return Direction.West;
-				case Direction.South:
-					return Direction.North;
-				case Direction.West:
-					return Direction.East;
-				case Direction.North:
-					return Direction.South;
+				case Direction.Right:
+					return Direction.Left;
+				case Direction.Down:
+					return Direction.Up;
+				case Direction.Left:
+					return Direction.Right;
+				case Direction.Up:
+					return Direction.Down;
 				default:
 					return Direction.None;
 			}

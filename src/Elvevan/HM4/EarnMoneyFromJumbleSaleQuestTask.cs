@@ -1,0 +1,38 @@
+namespace Elvevan.HM4
+{
+    /// <summary>
+    /// Counts money earned in games played in one scene, or in any scene when sceneIdx is -1. Fractions
+    /// of a coin from each game are dropped.
+    /// </summary>
+    public class EarnMoneyFromJumbleSaleQuestTask : CounterAbstractQuestTask
+    {
+        private HOGameplayManager hoGameplayManager;
+        private int sceneIdx = -1;
+
+        public EarnMoneyFromJumbleSaleQuestTask(int sceneIdx, int targetCount, HOGameplayManager hoGameplayManager) : base(targetCount)
+        {
+            this.hoGameplayManager = hoGameplayManager;
+            this.sceneIdx = sceneIdx;
+        }
+
+        public override void Start()
+        {
+            hoGameplayManager.GamePlayed += GamePlayedHandler;
+        }
+
+        public override void Stop()
+        {
+            hoGameplayManager.GamePlayed -= GamePlayedHandler;
+        }
+
+        private void GamePlayedHandler(object sender, HOGameplayData data)
+        {
+            if (sceneIdx != -1 && sceneIdx != data.sceneIdx)
+            {
+                return;
+            }
+
+            SetProgress(GetProgress() + (int)data.achievedMoney);
+        }
+    }
+}

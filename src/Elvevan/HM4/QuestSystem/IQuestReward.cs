@@ -1,0 +1,8 @@
+namespace Elvevan.HM4.QuestSystem
+{
+	public interface IQuestReward
+	{
+		void ClaimReward();
+		string GetAmountString();
+	}
+}

@@ -1,0 +1,4 @@
+namespace Elvevan.HM4.QuestSystem
+{
+	public delegate void ProgressChangedHandler(IQuestTask task, int prevProgress);
+}
