@@ -62,17 +62,16 @@ public static class GameHost
             case "click": {
                 GameObject go = Find(rest, output);
                 if (go == null) break;
-                Toggle toggle = go.GetComponent<Toggle>();
-                if (toggle != null) toggle.isOn = !toggle.isOn;
-                else if (go.GetComponent<Button>() is Button button && button.interactable) button.onClick.Invoke();
+                if (go.TryGetComponent(out Toggle toggle)) toggle.isOn = !toggle.isOn;
+                else if (go.TryGetComponent(out Button button) && button.interactable) button.onClick.Invoke();
                 else output.WriteLine("no button at " + rest);
                 Engine.RunFrame();
                 break;
             }
             case "tap": {
                 GameObject go = Find(rest, output);
-                TapGesture gesture = go == null ? null : go.GetComponentInParent<TapGesture>();
-                if (gesture != null) gesture.Tap(new TouchScript.Hit.HitData(new RaycastHit2D { collider = go.GetComponent<Collider2D>(), point = go.transform.position }));
+                TapGesture gesture = InParent<TapGesture>(go);
+                if (gesture != null) gesture.Tap(new TouchScript.Hit.HitData(new RaycastHit2D { collider = InParent<Collider2D>(go), point = go.transform.position }));
                 else if (go != null) output.WriteLine("no tap gesture at " + rest);
                 Engine.RunFrame();
                 break;
@@ -80,7 +79,7 @@ public static class GameHost
             case "drag": {
                 string[] a = rest.Split(' ');
                 GameObject go = Find(a[0], output);
-                TransformGesture gesture = go == null ? null : go.GetComponentInParent<TransformGesture>();
+                TransformGesture gesture = InParent<TransformGesture>(go);
                 if (gesture != null) gesture.Drag(new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0));
                 else if (go != null) output.WriteLine("no drag gesture at " + a[0]);
                 Engine.RunFrame();
@@ -89,8 +88,7 @@ public static class GameHost
             case "type": {
                 string[] a = rest.Split(' ', 2);
                 GameObject go = Find(a[0], output);
-                TMP_InputField field = go == null ? null : go.GetComponent<TMP_InputField>();
-                if (field != null) {
+                if (go != null && go.TryGetComponent(out TMP_InputField field)) {
                     field.text = a.Length > 1 ? a[1] : "";
                     field.onEndEdit.Invoke(field.text);
                 } else if (go != null) output.WriteLine("no input field at " + a[0]);
@@ -119,6 +117,15 @@ public static class GameHost
                 break;
         }
         return !Engine.QuitRequested;
+    }
+
+    /// <summary>The component on the object or its nearest parent that has one (looking adds nothing to a placeholder).</summary>
+    static T InParent<T>(GameObject go) where T : class
+    {
+        for (Transform t = go == null ? null : go.transform; t != null; t = t.parent) {
+            if (t.TryGetComponent(out T found)) return found;
+        }
+        return null;
     }
 
     static float ParseFloat(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
@@ -153,8 +160,7 @@ public static class GameHost
         if (!t.gameObject.activeInHierarchy) return;
         var sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name).Append(" [");
         sb.Append(string.Join(", ", t.gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name))).Append(']');
-        TMP_Text text = t.GetComponent<TMP_Text>();
-        if (text != null && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
+        if (t.TryGetComponent(out TMP_Text text) && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
         output.WriteLine(sb.ToString());
         foreach (Transform child in t) Tree(child, depth + 1, output);
     }
