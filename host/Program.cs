@@ -25,15 +25,23 @@ public static class GameHost
         Engine.Scenes.Add(new Engine.SceneDef("Match3HexScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController)));
         Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameController)));
+        Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameDataController)));
         Engine.Scenes.Add(new Engine.SceneDef("SolitaireScene", typeof(SolitaireSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("OldPlayfabLoaderScene", typeof(OldPlayfabLoaderSceneController)));
     }
 
-    /// <summary>An empty world with the data folder and seed given, then scene 0 loaded.</summary>
-    public static void Boot(string dataDir, int seed = 0, bool debug = false)
+    /// <summary>
+    /// An empty world with the data folder and seed given, the time sources pointed at the local time server
+    /// (its clock this machine's, DAYS ahead), then scene 0 loaded.
+    /// </summary>
+    public static void Boot(string dataDir, int seed = 0, bool debug = false, double days = 0)
     {
         Engine.Reset();
+        if (TimeServer.NtpPort == 0) TimeServer.Start(TimeSpan.FromDays(days));
+        TimeServer.Offset = TimeSpan.FromDays(days);
+        TimeManager.ntpServerHost = "127.0.0.1";
+        TimeManager.ntpServerPort = TimeServer.NtpPort;
+        TimeManager.timeServerUrl = TimeServer.HttpUrl;
         Engine.DataPath = dataDir;
         Engine.Seed = seed;
         Engine.DebugBuild = debug;
@@ -47,13 +55,13 @@ public static class GameHost
     {
         string[] parts = line.Trim().Split(' ', 2);
         if (parts[0].Length == 0 || parts[0].StartsWith("#")) return true;
-        string rest = parts.Length > 1 ? parts[1].Trim() : "";
+        string rest = parts.Length > 1 ? parts[1].Trim().Trim('"') : "";
+        string[] a = Split(parts.Length > 1 ? parts[1].Trim() : "", parts[0] == "drag" ? 3 : parts[0] == "call" ? 3 : 2);
         switch (parts[0]) {
             case "wait":
                 Engine.RunSeconds(float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
                 break;
             case "call": {
-                string[] a = rest.Split(' ', 3);
                 GameObject go = Find(a[0], output);
                 if (go != null && a.Length > 1) Call(go, a[1], a.Length > 2 ? a[2] : null, output);
                 Engine.RunFrame();
@@ -77,7 +85,6 @@ public static class GameHost
                 break;
             }
             case "drag": {
-                string[] a = rest.Split(' ');
                 GameObject go = Find(a[0], output);
                 TransformGesture gesture = InParent<TransformGesture>(go);
                 if (gesture != null) gesture.Drag(new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0));
@@ -86,7 +93,6 @@ public static class GameHost
                 break;
             }
             case "type": {
-                string[] a = rest.Split(' ', 2);
                 GameObject go = Find(a[0], output);
                 if (go != null && go.TryGetComponent(out TMP_InputField field)) {
                     field.text = a.Length > 1 ? a[1] : "";
@@ -117,6 +123,20 @@ public static class GameHost
                 break;
         }
         return !Engine.QuitRequested;
+    }
+
+    /// <summary>At most COUNT words, the last one the rest of the line; a word may be quoted ("Overlay Canvas/WChangeName").</summary>
+    static string[] Split(string text, int count)
+    {
+        var words = new List<string>();
+        while (text.Length > 0 && words.Count < count - 1) {
+            int end = text[0] == '"' ? text.IndexOf('"', 1) : text.IndexOf(' ');
+            if (end < 0) break;
+            words.Add(text.Substring(text[0] == '"' ? 1 : 0, text[0] == '"' ? end - 1 : end));
+            text = text.Substring(end + 1).TrimStart();
+        }
+        if (text.Length > 0) words.Add(text.Trim('"'));
+        return words.ToArray();
     }
 
     /// <summary>The component on the object or its nearest parent that has one (looking adds nothing to a placeholder).</summary>
@@ -170,15 +190,17 @@ public static class GameHost
         string dataDir = null, file = null;
         int seed = 0;
         bool debug = false;
+        double days = 0;
         for (int i = 0; i < args.Length; i++) {
             if (args[i] == "--data") dataDir = args[++i];
             else if (args[i] == "--seed") seed = int.Parse(args[++i]);
             else if (args[i] == "--debug") debug = true;
+            else if (args[i] == "--days") days = double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture);
             else file = args[i];
         }
         dataDir ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".hogame");
         Directory.CreateDirectory(dataDir);
-        Boot(dataDir, seed, debug);
+        Boot(dataDir, seed, debug, days);
         TextReader input = file != null ? new StreamReader(file) : Console.In;
         string line;
         while ((line = input.ReadLine()) != null) {

@@ -560,7 +560,7 @@ namespace UnityEngine
             activeScene = new Scene(def.name, index);
 
             var built = new List<GameObject>();
-            var cam = new GameObject("Main Camera", false, false) { tag = "MainCamera" };
+            var cam = new GameObject("Main Camera", false, false) { tag = "MainCamera", isPlaceholder = true };
             cam.m_Transform.m_LocalPosition = new Vector3(0, 0, -10);
             cam.AddComponent<Camera>();
             built.Add(cam);
