@@ -1,0 +1,40 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class StartTests : GameTest
+{
+    [Fact]
+    public void BootToTitleAndMakeAProfile()
+    {
+        Run("wait 3");
+        Assert.Equal("TitleScene", SceneManager.GetActiveScene().name);
+
+        // An empty name is refused: the window stays.
+        Run("call TitleSceneController OnButtonClicked play", "wait 1",
+            "call \"Overlay Canvas/WChangeName\" OnButtonClick ok", "wait 1");
+        Assert.NotNull(Engine.Find("Overlay Canvas/WChangeName"));
+        Assert.Null(SaveManager.playerData.playerName);
+
+        Run("type \"Overlay Canvas/WChangeName/inputText\" Anna",
+            "call \"Overlay Canvas/WChangeName\" OnTextChanged",
+            "call \"Overlay Canvas/WChangeName\" OnButtonClick ok", "wait 2");
+        Assert.Equal("Anna", SaveManager.playerData.playerName);
+        Assert.Equal("HiddenObjectScene", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void SaveIsReadBackByANewStart()
+    {
+        MakeProfile("Anna");
+        SaveManager.playerData.totalCoins = 1234;
+        SaveManager.SaveGame(writeImmediately: true);
+        Assert.True(File.Exists(Path.Combine(dataDir, "playerData.sav")));
+
+        GameHost.Boot(dataDir);
+        Run("wait 3");
+        Assert.Equal("Anna", SaveManager.playerData.playerName);
+        Assert.Equal(1234, SaveManager.playerData.totalCoins);
+    }
+}
