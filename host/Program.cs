@@ -19,7 +19,7 @@ public static class GameHost
         Engine.Scenes.Clear();
         Engine.Scenes.Add(new Engine.SceneDef("InitScene", typeof(InitSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController), typeof(MapRooms)));
         Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3HexScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController)));
@@ -208,5 +208,25 @@ public static class GameHost
             if (!Run(line, Console.Out)) break;
         }
         return 0;
+    }
+}
+
+/// <summary>
+/// The map scene's own content: one room per available scene under the controller's scenes container, named "scene_N"
+/// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there).
+/// </summary>
+public class MapRooms : MonoBehaviour
+{
+    void Awake()
+    {
+        var map = GameObject.FindWithTag("GameController").GetComponent<LevelSelectSceneController>();
+        map.scenesContainer.SetParent(map.scenesTG.transform, false);
+        for (int i = 1; i <= Elvevan.HM4.Settings.totalAvailableScenes; i++) {
+            var room = new GameObject("scene_" + i);
+            room.transform.SetParent(map.scenesContainer, false);
+            room.transform.position = new Vector3(i - 8, 0, 0);
+            room.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("locked");
+            room.AddComponent<BoxCollider2D>();
+        }
     }
 }

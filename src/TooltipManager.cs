@@ -27,7 +27,8 @@ public class TooltipManager : MonoBehaviour {
     public float tooltipDuration = 4f;
     public float gotSomethingTextDuration = 2f;
 
-    private void Start()
+    // Awake, not Start: Core.ReInit adds this component and adds the offline energy in the same frame.
+    private void Awake()
     {
         GameObject gotSomethingTextGO = new GameObject("Got Something Text Info");
 

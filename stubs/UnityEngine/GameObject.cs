@@ -273,12 +273,14 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
 
+        // A placeholder's tag is in the scene file, which is not here: an untagged one carrying the game's component
+        // of the tag's name counts as tagged so.
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             var list = new List<GameObject>();
             foreach (var r in Engine.roots.ToArray())
                 foreach (var go in Descendants(r, false))
-                    if (go.m_Tag == tag) list.Add(go);
+                    if (go.m_Tag == tag || go.isPlaceholder && go.m_Tag == "Untagged" && go.components.Any(c => !c.destroyed && c.GetType().Name == tag)) list.Add(go);
             return list.ToArray();
         }
 

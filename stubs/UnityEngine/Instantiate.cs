@@ -260,7 +260,11 @@ namespace UnityEngine
             else if (ft.IsArray && ft.GetArrayRank() == 1 && Serializable(ft.GetElementType()))
             {
                 var et = ft.GetElementType();
-                if (holder != null && typeof(Object).IsAssignableFrom(et) && !(cur is Array a && a.Length > 0))
+                // An Inspector sprite list (an atlas's sprites): the files under Resources/Inspector/<class>/<field>, if any.
+                var sprites = holder != null && et == typeof(Sprite) && !(cur is Array b && b.Length > 0)
+                    ? Resources.LoadAll<Sprite>("Inspector/" + f.DeclaringType.Name + "/" + f.Name) : null;
+                if (sprites != null && sprites.Length > 0) f.SetValue(o, sprites);
+                else if (holder != null && typeof(Object).IsAssignableFrom(et) && !(cur is Array a && a.Length > 0))
                 {
                     var arr = Array.CreateInstance(et, ArrayLength);
                     var parent = Child(holder, f.Name);
@@ -288,10 +292,24 @@ namespace UnityEngine
             if (typeof(Component).IsAssignableFrom(t))
             {
                 if (t.IsAbstract && !typeof(Transform).IsAssignableFrom(t)) return null;
+                var shared = Shared(parent, t);
+                if (shared != null) return shared;
                 var ch = Child(parent, name);
                 return ch.m_GameObject.GetComponent(t);
             }
             if (t == typeof(Sprite)) return Sprite.Blank(name);
+            return null;
+        }
+
+        // A reference to one of the game's own components whose type the placeholder tree already holds (the owner
+        // above, or one made for another object's field) is that component, as the scene or prefab file wires it.
+        static Component Shared(Transform holder, Type t)
+        {
+            if (t.Assembly == typeof(Object).Assembly || !typeof(MonoBehaviour).IsAssignableFrom(t)) return null;
+            var top = holder;
+            while (top.m_Parent != null && top.m_Parent.m_GameObject.isPlaceholder) top = top.m_Parent;
+            foreach (var go in GameObject.Descendants(top.m_GameObject, true))
+                if (go.m_Transform.m_Parent != holder && go.FindComponent(t) is Component c) return c;
             return null;
         }
 

@@ -51,7 +51,7 @@ namespace UnityEngine
             if (path == null) return null;
             var t = systemTypeInstance ?? typeof(GameObject);
             if (t == typeof(TextAsset)) return LoadText(path);
-            if (t == typeof(Sprite)) return Cached("sprite:" + path, () => Sprite.Blank(LastPart(path)));
+            if (t == typeof(Sprite)) return Cached("sprite:" + path, () => Sprite.Blank(LastPart(path), FindFile(path)));
             if (t == typeof(Texture2D) || t == typeof(Texture)) return Cached("texture:" + path, () => new Texture2D(100, 100) { name = LastPart(path) });
             if (t == typeof(GameObject) || t == typeof(Object)) return Prefab(path);
             if (typeof(Component).IsAssignableFrom(t)) return Prefab(path).GetComponent(t);
@@ -286,9 +286,19 @@ namespace UnityEngine
 
         protected Sprite() { }
 
-        internal static Sprite Blank(string name)
+        // 100 x 100 pixels, or the width and height in the header of the PNG file given.
+        internal static Sprite Blank(string name, string file = null)
         {
-            var s = Create(new Texture2D(100, 100) { name = name }, new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+            int w = 100, h = 100;
+            var head = new byte[24];
+            if (file != null)
+                using (var fs = File.OpenRead(file))
+                    if (fs.Read(head, 0, 24) == 24 && head[1] == 'P' && head[2] == 'N' && head[3] == 'G')
+                    {
+                        w = head[16] << 24 | head[17] << 16 | head[18] << 8 | head[19];
+                        h = head[20] << 24 | head[21] << 16 | head[22] << 8 | head[23];
+                    }
+            var s = Create(new Texture2D(w, h) { name = name }, new Rect(0, 0, w, h), new Vector2(0.5f, 0.5f));
             s.name = name;
             return s;
         }
