@@ -18,16 +18,18 @@ public static class GameHost
     {
         Engine.Scenes.Clear();
         Engine.Scenes.Add(new Engine.SceneDef("InitScene", typeof(InitSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController)) { tags = new[] { "StandPoints" } });
         Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController), typeof(MapRooms)));
         Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("Match3HexScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController)));
+        Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI)));
+        Engine.Scenes.Add(new Engine.SceneDef("Match3HexScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController), typeof(HexBoardScene)));
         Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameDataController)));
-        Engine.Scenes.Add(new Engine.SceneDef("SolitaireScene", typeof(SolitaireSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("SolitaireScene", typeof(SolitaireSceneController), typeof(SolitaireTable)));
         Engine.Scenes.Add(new Engine.SceneDef("OldPlayfabLoaderScene", typeof(OldPlayfabLoaderSceneController)));
+        // The script execution order: the level's items are read before the customers ask for them.
+        Engine.ExecutionOrder[typeof(HOSystem)] = -1;
     }
 
     /// <summary>
@@ -46,6 +48,13 @@ public static class GameHost
         Engine.Seed = seed;
         Engine.DebugBuild = debug;
         RegisterScenes();
+        // A new start: the game's one-time setup runs again (a static flag would otherwise outlive the old world).
+        Core.alreadyInit = false;
+        // The debug panel prefab's add-item dropdown entries: the labels DebugPanelController switches on.
+        Resources.Load<GameObject>("AllScene/Debug Panel").GetComponent<DebugPanelController>().addItemDropdown.options =
+            new[] { "Money", "Gem", "Energy", "Ticket", "Experience", "Influence", "Materials", "Item Collection", "Chest",
+                "Unlock Scene", "Emma Outfit", "Toggle Cat Owned", "Seasonal Item" }.Select(t => new TMP_Dropdown.OptionData(t)).ToList();
+        MapRooms.FillPrefabs();
         Engine.LoadScene(0);
         Engine.RunFrame();
     }
@@ -80,7 +89,7 @@ public static class GameHost
                 GameObject go = Find(rest, output);
                 TapGesture gesture = InParent<TapGesture>(go);
                 if (gesture != null) gesture.Tap(new TouchScript.Hit.HitData(new RaycastHit2D { collider = InParent<Collider2D>(go), point = go.transform.position }));
-                else if (go != null) output.WriteLine("no tap gesture at " + rest);
+                else if (go != null) Mouse(go.transform.position, Vector3.zero);
                 Engine.RunFrame();
                 break;
             }
@@ -88,7 +97,7 @@ public static class GameHost
                 GameObject go = Find(a[0], output);
                 TransformGesture gesture = InParent<TransformGesture>(go);
                 if (gesture != null) gesture.Drag(new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0));
-                else if (go != null) output.WriteLine("no drag gesture at " + a[0]);
+                else if (go != null) Mouse(go.transform.position, new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0));
                 Engine.RunFrame();
                 break;
             }
@@ -97,6 +106,8 @@ public static class GameHost
                 if (go != null && go.TryGetComponent(out TMP_InputField field)) {
                     field.text = a.Length > 1 ? a[1] : "";
                     field.onEndEdit.Invoke(field.text);
+                } else if (go != null && go.TryGetComponent(out TMP_Dropdown dropdown)) {
+                    dropdown.value = dropdown.options.FindIndex(o => o.text == (a.Length > 1 ? a[1] : ""));
                 } else if (go != null) output.WriteLine("no input field at " + a[0]);
                 Engine.RunFrame();
                 break;
@@ -146,6 +157,20 @@ public static class GameHost
             if (t.TryGetComponent(out T found)) return found;
         }
         return null;
+    }
+
+    /// <summary>Where no gesture takes it, a tap or drag is the mouse: pressed at FROM, moved by DELTA over ten frames, released.</summary>
+    static void Mouse(Vector3 from, Vector3 delta)
+    {
+        Engine.MousePosition = from;
+        Engine.MouseHeld = Engine.MouseDown = true;
+        Engine.RunFrame();
+        for (int i = 1; i <= 10 && delta != Vector3.zero; i++) {
+            Engine.MousePosition = from + delta * (i / 10f);
+            Engine.RunFrame();
+        }
+        Engine.MouseHeld = false;
+        Engine.MouseUp = true;
     }
 
     static float ParseFloat(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
@@ -213,7 +238,8 @@ public static class GameHost
 
 /// <summary>
 /// The map scene's own content: one room per available scene under the controller's scenes container, named "scene_N"
-/// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there).
+/// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there);
+/// and the map's currency panels carrying their panel controllers.
 /// </summary>
 public class MapRooms : MonoBehaviour
 {
@@ -228,5 +254,34 @@ public class MapRooms : MonoBehaviour
             room.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("locked");
             room.AddComponent<BoxCollider2D>();
         }
+        Panel(map.coinsPanel, GlobalPanelType.Money);
+        Panel(map.gemsPanel, GlobalPanelType.Gem);
+        Panel(map.expPanel, GlobalPanelType.Experience);
+        Panel(map.energyPanel, GlobalPanelType.Energy);
+        Panel(map.ticketPanel, GlobalPanelType.Ticket);
+    }
+
+    /// <summary>A currency panel: its controller and the currency it shows.</summary>
+    static void Panel(GameObject go, GlobalPanelType type)
+    {
+        var controllers = new[] { typeof(CoinsPanelController), typeof(GemsPanelController), typeof(ExperiencePanelController), typeof(EnergyPanelController),
+            typeof(TicketPanelController), typeof(SocialEnergyPanelController), typeof(GlobalPanelController), typeof(InfluencePanelController) };
+        ((GlobalPanelController)go.AddComponent(controllers[(int)type])).type = type;
+    }
+
+    /// <summary>
+    /// The prefab values the map's panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
+    /// first sub-tab button (cloned for the others) and the storage filter's entries.
+    /// </summary>
+    public static void FillPrefabs()
+    {
+        for (int i = 0; i < GlobalPanelBase.prefabNames.Length; i++) {
+            Panel(Resources.Load<GameObject>("AllScene/" + GlobalPanelBase.prefabNames[i]), (GlobalPanelType)i);
+        }
+        GameObject shop = Resources.Load<GameObject>("Windows/LevelSelect/WShop");
+        shop.GetComponent<WShop>().subTabs.Add(shop.transform.Find("Sub Tab 1").gameObject);
+        Resources.Load<GameObject>("Windows/LevelSelect/WStorage").GetComponent<WStorage>().filterDropdown.options =
+            new[] { "All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event" }
+            .Select(t => new TMP_Dropdown.OptionData(t)).ToList();
     }
 }

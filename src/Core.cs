@@ -425,6 +425,8 @@ public class Core : Singleton<Core>
 
         //init seasonalmanager
         seasonalManager.Init();
+        seasonalDailyTaskManager.RunInitialSetup();
+        seasonalHODropManager.RunInitialSetup();
 
         // These two components are added only after the init flags are set.
         limitedItemManager = this.gameObject.AddComponent<LimitedItemManager>();

@@ -235,16 +235,16 @@ namespace UnityEngine
         public int tapCount { get; set; }
     }
 
-    // Keys come from the host's `key` command for one frame; there is no touch screen or mouse.
+    // Keys come from the host's `key` command for one frame, the mouse from its tap and drag; there is no touch screen.
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.KeysDown.Contains(key);
         public static bool GetKey(KeyCode key) => Engine.KeysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => false;
-        public static bool GetMouseButton(int button) => false;
-        public static bool GetMouseButtonDown(int button) => false;
-        public static bool GetMouseButtonUp(int button) => false;
-        public static Vector3 mousePosition => Vector3.zero;
+        public static bool GetMouseButton(int button) => button == 0 && Engine.MouseHeld;
+        public static bool GetMouseButtonDown(int button) => button == 0 && Engine.MouseDown;
+        public static bool GetMouseButtonUp(int button) => button == 0 && Engine.MouseUp;
+        public static Vector3 mousePosition => Engine.MousePosition;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");

@@ -14,6 +14,8 @@ namespace UnityEngine
         {
             public string name;
             public Type[] components;
+            // Further root objects the scene holds that the code finds by tag (their contents are not here): each named after its tag.
+            public string[] tags = new string[0];
 
             public SceneDef(string name, params Type[] components)
             {
@@ -30,6 +32,9 @@ namespace UnityEngine
         public static bool QuitRequested;
         public static bool LogToConsole = true;
         public static HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
+        // The mouse, moved by the host's tap and drag where no gesture takes them; Down and Up last one frame.
+        public static bool MouseHeld, MouseDown, MouseUp;
+        public static Vector3 MousePosition;
         public static event Action TweenStep;
         public static event Action Resetting;
 
@@ -100,6 +105,7 @@ namespace UnityEngine
             deltaTime = unscaledDeltaTime = 0;
             timeScale = 1f;
             KeysDown.Clear();
+            MouseHeld = MouseDown = MouseUp = false;
             QuitRequested = false;
             Resources.ClearCache();
             PlayerPrefs.ClearCache();
@@ -160,13 +166,18 @@ namespace UnityEngine
             });
             coroutines.RemoveAll(c => c.done);
             KeysDown.Clear();
+            MouseDown = MouseUp = false;
         }
+
+        // The project's script execution order (its settings file is not here; the host fills it): a type's
+        // Start runs before those of higher numbers due in the same frame; unlisted types are 0.
+        public static readonly Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
 
         static void RunStarts()
         {
             for (int guard = 0; pendingStart.Count > 0 && guard < 100; guard++)
             {
-                var list = pendingStart.ToArray();
+                var list = pendingStart.OrderBy(c => ExecutionOrder.TryGetValue(c.GetType(), out int o) ? o : 0).ToArray();
                 pendingStart.Clear();
                 foreach (var c in list)
                 {
@@ -573,6 +584,8 @@ namespace UnityEngine
                 go.AddComponent(type);
                 built.Add(go);
             }
+            foreach (var tag in def.tags)
+                built.Add(new GameObject(tag, false, false) { tag = tag, isPlaceholder = true });
             foreach (var go in built)
             {
                 EnterScene(go);

@@ -174,8 +174,12 @@ namespace UnityEngine
         }
 
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-        public T[] GetComponentsInChildren<T>(bool includeInactive) =>
-            Descendants(this, includeInactive).SelectMany(g => g.components).Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
+        // On a placeholder that holds none, the one GetComponentInChildren gives (the prefab holds at least one).
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            T[] found = Descendants(this, includeInactive).SelectMany(g => g.components).Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
+            return found.Length > 0 || !isPlaceholder || !(GetComponentInChildren(typeof(T), includeInactive) is T one) ? found : new[] { one };
+        }
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
         public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>

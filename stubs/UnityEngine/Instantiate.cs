@@ -194,8 +194,8 @@ namespace UnityEngine
     // Placeholders stand for prefabs and Inspector references, which live in files that are not here.
     internal static class Placeholders
     {
-        // One length for every serialized array of objects (the code indexes such arrays up to [13]).
-        internal const int ArrayLength = 14;
+        // One length for every serialized array of objects (the code indexes such arrays up to [35], one per decor category).
+        internal const int ArrayLength = 36;
         const int MaxDepth = 3;
         [ThreadStatic] static int depth;
 
@@ -223,6 +223,8 @@ namespace UnityEngine
             try
             {
                 FillObject(c, c.GetType(), placeholder ? c.m_GameObject.m_Transform : null, 0);
+                // A prefab's image shows its sprite, which is not here: a blank one named after the object.
+                if (placeholder && c is UI.Image image && image.sprite == null) image.sprite = Sprite.Blank(c.m_GameObject.name);
             }
             finally
             {
@@ -254,6 +256,14 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(ft))
             {
                 if (holder == null || cur is Object obj && obj) return;
+                // A scene controller is no prefab's part: the reference is the live one, or stays for the code to set.
+                if (Engine.Scenes.Any(d => d.components.Contains(ft)))
+                {
+                    var live = Object.FindObjectOfType(ft);
+                    if (live) f.SetValue(o, live);
+                    else f.SetValue(o, Shared(holder, ft));
+                    return;
+                }
                 var v = Make(holder, f.Name, ft);
                 if (v != null) f.SetValue(o, v);
             }
@@ -307,6 +317,7 @@ namespace UnityEngine
         {
             if (t.Assembly == typeof(Object).Assembly || !typeof(MonoBehaviour).IsAssignableFrom(t)) return null;
             var top = holder;
+            System.Console.WriteLine("SHARED " + holder.m_GameObject.name + " " + t.Name);
             while (top.m_Parent != null && top.m_Parent.m_GameObject.isPlaceholder) top = top.m_Parent;
             foreach (var go in GameObject.Descendants(top.m_GameObject, true))
                 if (go.m_Transform.m_Parent != holder && go.FindComponent(t) is Component c) return c;

@@ -1,7 +1,6 @@
 using Elvevan.UI;
 using System;
 using System.Collections.Generic;
-using Elvevan.HM4.Onet;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,0 +1,43 @@
+// The mini-game scenes' own content (Inspector values and hierarchy the scene files hold), listed in the host's scene table.
+using Elvevan.Match3hexa;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Match3HexScene: the timer counts down from 120 seconds, and each tile's collider (tagged "tile_collider", one cell
+/// in size) is what the board's ray cast finds under the mouse.
+/// </summary>
+public class HexBoardScene : MonoBehaviour
+{
+    void Awake()
+    {
+        var game = GameObject.FindWithTag("GameController").GetComponent<Match3HexagonalGameDataController>();
+        game.gameTimerController.timeScale = -1;
+        game.gameTimerController.GetComponent<Slider>().maxValue = 120;
+        GameObject tileCollider = Resources.Load<GameObject>("Match3Hexagonal/tile_collider");
+        tileCollider.tag = "tile_collider";
+        tileCollider.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.55f);
+    }
+}
+
+/// <summary>
+/// SolitaireScene: the field and the draw pile lie under the card container that carries the tap gesture; the card
+/// prefabs have their colliders (covering is found by their overlaps) and are kept off the table; the draw pile's
+/// slots are draw slots.
+/// </summary>
+public class SolitaireTable : MonoBehaviour
+{
+    void Awake()
+    {
+        var game = GameObject.FindWithTag("GameController").GetComponent<SolitaireSceneController>();
+        game.fieldCardContainer.transform.SetParent(game.cardContainer.transform, false);
+        game.drawController.transform.SetParent(game.cardContainer.transform, false);
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        foreach (GameObject card in new[] { game.prefabCard, game.prefabSandCard, game.prefabWaterCard, game.prefabStoneCard, game.prefabWoodCard }) {
+            card.AddComponent<BoxCollider2D>();
+            card.transform.SetParent(prefabs.transform, false);
+        }
+        for (int i = 0; i < 6; i++) game.drawController.GetTransformForSlot(i).GetComponent<CardObject>().type = CardObject.Type.DrawSlot;
+    }
+}

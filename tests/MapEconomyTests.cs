@@ -1,0 +1,140 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The map and its economy: level-up, shop, storage, item collections, NPC trade.</summary>
+public class MapEconomyTests : GameTest
+{
+    /// <summary>
+    /// A player past the tutorials, as the save would have it after SETUP, started anew and taken to the map.
+    /// </summary>
+    void OpenMap(Action<PlayerData> setup)
+    {
+        Run("wait 3");
+        PlayerData pd = SaveManager.playerData;
+        pd.playerName = "Anna";
+        for (int i = 0; i < pd.dialogueShowed.Count; i++) pd.dialogueShowed[i] = true;
+        setup(pd);
+        SaveManager.SaveGame(writeImmediately: true);
+        GameHost.Boot(dataDir);
+        Application.logMessageReceived += (m, st, t) => { if (t == LogType.Exception || t == LogType.Error) System.IO.File.AppendAllText("/tmp/i7/log.txt", "### " + m + "\n" + st + "\n"); };
+        Run("wait 3");
+        LoadScene(SceneID.LevelSelectScene);
+    }
+
+    /// <summary>The shop opened from the map; its first item (the first helper booster).</summary>
+    ShopItemController OpenShop()
+    {
+        Run("call LevelSelectSceneController OnButtonClick shop", "wait 1");
+        return Window<WShop>("Overlay Canvas/WShop").itemControllers[0].GetComponent<ShopItemController>();
+    }
+
+    [Fact]
+    public void LevelUpOpensTheShop()
+    {
+        OpenMap(pd => { pd.playerLevel = 4; pd.experience = 400; });
+        Run("wait 5");
+
+        Assert.Equal(5, SaveManager.playerData.playerLevel);
+        Assert.NotNull(Engine.Find("Overlay Canvas/WLevelUp"));
+        Assert.True(Core.Instance.featuresManager.IsUnlocked(FeaturesID.Shop));
+    }
+
+    [Fact]
+    public void BoosterBoughtForCoins()
+    {
+        OpenMap(pd => { pd.playerLevel = 5; pd.totalCoins = 1000; });
+        ShopItemController magnifier = OpenShop();
+
+        magnifier.OnButtonClick("buy");
+        Run("wait 1");
+
+        Assert.Equal(925, SaveManager.playerData.totalCoins);
+        Assert.Equal(1, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
+    }
+
+    [Fact]
+    public void TooFewCoinsBuyNothing()
+    {
+        OpenMap(pd => { pd.playerLevel = 5; pd.totalCoins = 10; });
+        ShopItemController magnifier = OpenShop();
+
+        magnifier.OnButtonClick("buy");
+        Run("wait 1");
+
+        Assert.Equal(10, SaveManager.playerData.totalCoins);
+        Assert.Equal(0, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
+    }
+
+    [Fact]
+    public void StorageItemSold()
+    {
+        OpenMap(pd => pd.storageItems.Add(new StorageItem { type = StorageItemType.Booster, name = "Magnifier", count = 1, idx = (int)AmuletID.Magnifier }));
+        Run("call LevelSelectSceneController OnButtonClick storage", "wait 1");
+        WStorage storage = Window<WStorage>("Overlay Canvas/WStorage");
+        storage.selectedItem = SaveManager.playerData.storageItems.First(i => i.name == "Magnifier");
+
+        Run("call \"Overlay Canvas/WStorage\" OnButtonClick sell", "wait 1",
+            "call \"Overlay Canvas/WSellStorageItem\" OnButtonClick sell", "wait 1",
+            "call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 2");
+
+        Assert.Equal(0, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
+        Assert.Equal(22, SaveManager.playerData.totalCoins);
+    }
+
+    [Fact]
+    public void FullStorageQueuesWhatComesIn()
+    {
+        OpenMap(pd => pd.storageCapacity = 0);
+
+        Core.Instance.storageManager.AddItem(AmuletID.Magnifier, 1);
+        Run("wait 1");
+
+        Assert.Equal(0, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
+        Assert.Single(Core.Instance.storageManager.pendingItemsToAdd);
+        Assert.NotNull(Engine.Find("Overlay Canvas/WExpandStorage"));
+    }
+
+    [Fact]
+    public void CollectionCrafted()
+    {
+        Google2u.ItemCollectionDataRow row = Google2u.ItemCollectionData.Instance.Rows[0];
+        OpenMap(pd =>
+        {
+            pd.claimedQuest = Enumerable.Range(1, 7).ToList();
+            foreach (string piece in row._Items.Concat(row._ExtraItems))
+                pd.storageItems.Add(new StorageItem { type = StorageItemType.WishlistItem, name = piece, count = 1 });
+        });
+        Run("call LevelSelectSceneController OnButtonClick item_collection", "wait 1");
+        ItemCollectionUIController first = Engine.Find("Overlay Canvas/WItemCollection").GetComponentsInChildren<ItemCollectionUIController>()[0];
+
+        first.OnButtonClick("create_0");
+        Run("wait 1", "call \"Overlay Canvas/WCongratulatory\" OnButtonClick ok", "wait 2");
+
+        Assert.Equal(1, Core.Instance.storageManager.GetItemCount(StorageItemType.ItemCollection, row._Name));
+        Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, row._Items[0]));
+    }
+
+    [Fact]
+    public void TradeMade()
+    {
+        OpenMap(pd =>
+        {
+            pd.playerLevel = 6;
+            pd.claimedQuest = Enumerable.Range(1, 20).ToList();
+            pd.storageItems.Add(new StorageItem { type = StorageItemType.WishlistItem, name = "Knife", count = 2 });
+            pd.storageItems.Add(new StorageItem { type = StorageItemType.WishlistItem, name = "Book", count = 1 });
+        });
+        NPCController visitor = Engine.Find("LevelSelectSceneController/npcManager").GetComponentsInChildren<NPCController>()
+            .First(n => n.npcData._No == 1);
+        int coins = SaveManager.playerData.totalCoins;
+
+        visitor.OnClick();
+        Run("wait 1", "call \"Overlay Canvas/WTradeItem\" OnButtonClick trade", "wait 2");
+
+        Assert.Equal(coins + 100, SaveManager.playerData.totalCoins);
+        Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, "Knife"));
+        Assert.NotEqual(1, visitor.npcData._No);
+    }
+}
