@@ -4,8 +4,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Match3HexScene: the timer counts down from 120 seconds, and each tile's collider (tagged "tile_collider", one cell
-/// in size) is what the board's ray cast finds under the mouse.
+/// Match3HexaScene: the timer counts down from 120 seconds, and each tile's collider (tagged "tile_collider", one cell
+/// in size) is what the board's ray cast finds under the mouse; the summary's numbers start at "0".
 /// </summary>
 public class HexBoardScene : MonoBehaviour
 {
@@ -17,6 +17,8 @@ public class HexBoardScene : MonoBehaviour
         GameObject tileCollider = Resources.Load<GameObject>("Match3Hexagonal/tile_collider");
         tileCollider.tag = "tile_collider";
         tileCollider.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.55f);
+        var summary = Resources.Load<GameObject>("Match3Hexagonal/WLevelComplete").GetComponent<Elvevan.Match3hexa.WLevelComplete>();
+        foreach (var label in new[] { summary.txtHoneyCollected, summary.txtLongestMatch, summary.txtMatchedCount, summary.txtMoneyEarned }) label.text = "0";
     }
 }
 

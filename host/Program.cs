@@ -20,9 +20,10 @@ public static class GameHost
         Engine.Scenes.Add(new Engine.SceneDef("InitScene", typeof(InitSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController)) { tags = new[] { "StandPoints" } });
         Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController), typeof(MapRooms)));
-        Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController)));
+        // The level's own coin counter (not the player's purse) sits on the controller's object.
+        Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController)) { values = go => go.AddComponent<CoinsManager>().isGlobal = false });
         Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI)));
-        Engine.Scenes.Add(new Engine.SceneDef("Match3HexScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController), typeof(HexBoardScene)));
+        Engine.Scenes.Add(new Engine.SceneDef("Match3HexaScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController), typeof(HexBoardScene)));
         Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameDataController)));
@@ -48,8 +49,8 @@ public static class GameHost
         Engine.Seed = seed;
         Engine.DebugBuild = debug;
         RegisterScenes();
-        // A new start: the game's one-time setup runs again (a static flag would otherwise outlive the old world).
-        Core.alreadyInit = false;
+        // A new start: the game's one-time setup runs again (its static flags would otherwise outlive the old world).
+        Core.alreadyInit = Core.isReInit = false;
         // The debug panel prefab's add-item dropdown entries: the labels DebugPanelController switches on.
         Resources.Load<GameObject>("AllScene/Debug Panel").GetComponent<DebugPanelController>().addItemDropdown.options =
             new[] { "Money", "Gem", "Energy", "Ticket", "Experience", "Influence", "Materials", "Item Collection", "Chest",
@@ -271,7 +272,7 @@ public class MapRooms : MonoBehaviour
 
     /// <summary>
     /// The prefab values the map's panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
-    /// first sub-tab button (cloned for the others) and the storage filter's entries.
+    /// first sub-tab button (cloned for the others), the storage's slot prefab and its filter's caption and entries.
     /// </summary>
     public static void FillPrefabs()
     {
@@ -280,8 +281,10 @@ public class MapRooms : MonoBehaviour
         }
         GameObject shop = Resources.Load<GameObject>("Windows/LevelSelect/WShop");
         shop.GetComponent<WShop>().subTabs.Add(shop.transform.Find("Sub Tab 1").gameObject);
-        Resources.Load<GameObject>("Windows/LevelSelect/WStorage").GetComponent<WStorage>().filterDropdown.options =
-            new[] { "All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event" }
+        WStorage storage = Resources.Load<GameObject>("Windows/LevelSelect/WStorage").GetComponent<WStorage>();
+        storage.storageItemPF = Resources.Load<GameObject>("LevelSelect/Storage Item");
+        storage.filterDropdown.captionText = storage.filterDropdown.transform.Find("Label").GetComponent<TextMeshProUGUI>();
+        storage.filterDropdown.options = new[] { "All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event" }
             .Select(t => new TMP_Dropdown.OptionData(t)).ToList();
     }
 }

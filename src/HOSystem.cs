@@ -316,7 +316,6 @@ public class HOSystem : MonoBehaviour
         #region ITEM SHUFFLE
         // Without a scene controller only the items are read; listing, shuffle and mode setup are
         // skipped.
-        System.Console.WriteLine("DBGS " + (object)hoSceneController + " " + GetInstanceID());
         if (hoSceneController == null) return;
         GetItemsReady();
         hoSceneController.ItemsReady();
@@ -2109,7 +2108,6 @@ public class HOSystem : MonoBehaviour
         {
             Debug.Log("WRONG CLICK!");
         }
-        System.Console.WriteLine("DBG " + (object)hoSceneController + " " + ReferenceEquals(hoSceneController, null) + " " + GetInstanceID());
         hoSceneController.missClicks++;
         ResetSoundComboTimer();
         // Wrong Click SFX

@@ -48,7 +48,7 @@ public class MapEconomyTests : GameTest
         ShopItemController magnifier = OpenShop();
 
         magnifier.OnButtonClick("buy");
-        Run("wait 1");
+        Run("wait 1", "call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 1");
 
         Assert.Equal(925, SaveManager.playerData.totalCoins);
         Assert.Equal(1, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
@@ -61,8 +61,9 @@ public class MapEconomyTests : GameTest
         ShopItemController magnifier = OpenShop();
 
         magnifier.OnButtonClick("buy");
-        Run("wait 1");
+        Run("wait 1", "call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 1");
 
+        Assert.NotNull(Engine.Find("Overlay Canvas/WInfo"));
         Assert.Equal(10, SaveManager.playerData.totalCoins);
         Assert.Equal(0, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
     }
@@ -110,6 +111,8 @@ public class MapEconomyTests : GameTest
         ItemCollectionUIController first = Engine.Find("Overlay Canvas/WItemCollection").GetComponentsInChildren<ItemCollectionUIController>()[0];
 
         first.OnButtonClick("create_0");
+        Run("tree \"Overlay Canvas\"");
+        System.IO.File.WriteAllText("/tmp/i7/tree.txt", output.ToString());
         Run("wait 1", "call \"Overlay Canvas/WCongratulatory\" OnButtonClick ok", "wait 2");
 
         Assert.Equal(1, Core.Instance.storageManager.GetItemCount(StorageItemType.ItemCollection, row._Name));

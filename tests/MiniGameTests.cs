@@ -1,13 +1,20 @@
+using System;
+using System.IO;
 using System.Linq;
+using TouchScript.Gestures;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MiniGameTests : GameTest
 {
-    /// <summary>A player past the tutorials, on the map, with the mini-games window open.</summary>
+    const string MiniGames = "\"Overlay Canvas/WMiniGames\"";
+
+    /// <summary>A player past the map's tutorials with honey and solitaire unlocked, on the map with the mini-games window open.</summary>
     void OpenMiniGames()
     {
+        Application.logMessageReceived += (t, st, ty) => { if (ty != LogType.Log) output.WriteLine(ty + ": " + t + "\n" + st); };
         MakeProfile("Anna");
         foreach (DialogueID id in new[] { DialogueID.HOG_Tutorial_1, DialogueID.Game_Opening, DialogueID.Decor_Tutorial_1, DialogueID.Decor_Tutorial_2 })
             SaveManager.playerData.dialogueShowed[(int)id] = true;
@@ -20,14 +27,62 @@ public class MiniGameTests : GameTest
     [Fact]
     public void HexSelectionIsScoredAndSaved()
     {
-        Application.logMessageReceived += (t, st, ty) => { if (ty != LogType.Log) output.WriteLine(ty + ": " + t + "\n" + st); };
         OpenMiniGames();
-        Run("tree Overlay Canvas/WMiniGames");
-        Run("call \"Overlay Canvas/WMiniGames\" OnButtonClick honey", "call \"Overlay Canvas/WMiniGames\" OnButtonClick play", "wait 4");
-        Run("wait 3", "call Match3HexagonalGameDataController EvaluateTile 57", "call Match3HexagonalGameDataController EvaluateTile 48", "call Match3HexagonalGameDataController EvaluateTile 59",
-            "call Match3HexagonalGameDataController ExecuteSelection", "wait 2", "tree Match3HexagonalGameDataController", "tree Overlay Canvas/DialogueManager");
-        output.WriteLine("honey " + SaveManager.playerData.totalHoneyCollected + " coins " + SaveManager.playerData.totalCoins + " tickets " + SaveManager.playerData.currentTicket);
-        System.IO.File.WriteAllText("/tmp/h9/out.txt", output.ToString());
-        Assert.Equal("Match3HexScene", SceneManager.GetActiveScene().name);
+        SaveManager.playerData.dialogueShowed[(int)DialogueID.Match3Hex_Tutorial] = true;
+        Core.Instance.storageManager.AddItem(AmuletID.Bomb, 1, false);
+        int coins = SaveManager.playerData.totalCoins, tickets = SaveManager.playerData.currentTicket;
+
+        // Hard mode, then honey, then play for a ticket.
+        Run("click \"Overlay Canvas/WMiniGames/gameModeToggle\"", $"call {MiniGames} OnButtonClick honey", $"call {MiniGames} OnButtonClick play", "wait 4");
+        Assert.Equal("Match3HexaScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(1, SaveManager.playerData.miniGameMode);
+        Assert.Equal(tickets - 1, SaveManager.playerData.currentTicket);
+
+        // The bomb booster, then a tile: the one tile is cleared and scored, the bomb spent.
+        Run("call Match3HexagonalGameDataController TriggerBomb", "tap GameBoard/tile_collider_45", "wait 1");
+        Assert.Equal("2.00", Engine.Find("Match3HexagonalGameDataController/coinText").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(0, Core.Instance.amuletsManager.GetOwnedCount(AmuletID.Bomb));
+
+        // No bomb left: the booster offers to buy one.
+        Run("call Match3HexagonalGameDataController TriggerBomb", "wait 1");
+        Assert.NotNull(Engine.Find("Overlay Canvas/WBuyAmulet"));
+        Run("key Escape", "wait 1");
+
+        // The timer runs out: the coins are added and saved, and the summary opens.
+        Run("wait 121");
+        File.WriteAllText("/tmp/h9/out.txt", output.ToString());
+        Assert.Equal("1", Engine.Find("Overlay Canvas/WLevelComplete(Clone)/txtMatchedCount").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Assert.Equal(coins + 2, SaveManager.playerData.totalCoins);
+        GameHost.Boot(dataDir);
+        Assert.Equal(coins + 2, SaveManager.playerData.totalCoins);
+        File.WriteAllText("/tmp/h9/out.txt", output.ToString());
+    }
+
+    [Fact]
+    public void SolitaireCardsAreSolvedAndTheLevelWon()
+    {
+        OpenMiniGames();
+        Run($"call {MiniGames} OnButtonClick solitaire", $"call {MiniGames} OnButtonClick play", "wait 3");
+        Assert.Equal("SolitaireScene", SceneManager.GetActiveScene().name);
+        var game = Object.FindObjectOfType<SolitaireSceneController>();
+        var cards = game.fieldCardContainer.cards;
+        Assert.Equal(CardObject.State.Close, cards[3].state);
+
+        // Tap an open card one above or below the draw card, else draw.
+        for (int i = 0; i < 30 && game.CardSolvedCount < cards.Count; i++) {
+            int current = game.drawController.currentNumber;
+            CardObject open = cards.FirstOrDefault(c => c.state == CardObject.State.Open && (Math.Abs(c.number - current) == 1 || Math.Abs(c.number - current) == 12));
+            output.WriteLine("cur " + current + " " + string.Join(",", cards.Select(c => c.number + ":" + c.state)) + " draws " + game.drawController.drawCardLeft);
+            Tap(open != null ? open.gameObject : game.drawController.GetTransformForSlot(Math.Min(5, game.drawController.drawCardLeft - 1)).gameObject);
+        }
+        File.WriteAllText("/tmp/h9/out.txt", output.ToString());
+        Assert.Equal(cards.Count, game.CardSolvedCount);
+    }
+
+    /// <summary>A tap on GO, as the host's tap gives it to the gesture above it.</summary>
+    void Tap(GameObject go)
+    {
+        go.GetComponentInParent<TapGesture>().Tap(new TouchScript.Hit.HitData(new RaycastHit2D { collider = go.GetComponent<Collider2D>() }));
+        Run("wait 1.5");
     }
 }

@@ -129,7 +129,7 @@ namespace Google2u
 			Rows.Add(new DecorDataRow("row78", "78", "25", "2", "Wall Decoration", "Deluxe", "300", "2", "0", "2", "0", "0", "Buy 1 wall decoration", "decor_bought:wall_decoration >= 1", "Deluxe wall decoration.", "normal"));
 			Rows.Add(new DecorDataRow("row79", "79", "26", "0", "Birdcage", "Basic", "100", "0", "0", "0", "0", "0", "-", "", "Basic birdcage.", "normal"));
 			Rows.Add(new DecorDataRow("row80", "80", "26", "1", "Birdcage", "Classic", "200", "0", "0", "0", "0", "0", "-", "", "Classic birdcage.", "normal"));
-			Rows.Add(new DecorDataRow("row81", "81", "26", "2", "Birdcage", "Deluxe", "300", "2", "0", "2", "0", "0", "Buy 1 birdcage", "decor_bought:birdcage >= 1", "Deluxe birdcage.", "normal"));
+			Rows.Add(new DecorDataRow("row81", "81", "26", "2", "Birdcage", "Deluxe", "300", "2", "0", "2", "0", "0", "Buy 1 birdcage", "decor_bought:bird_cage >= 1", "Deluxe birdcage.", "normal"));
 			Rows.Add(new DecorDataRow("row82", "82", "27", "0", "Statue Base", "Basic", "0", "0", "0", "0", "0", "0", "-", "", "Basic statue base.", "normal"));
 			Rows.Add(new DecorDataRow("row83", "83", "27", "1", "Statue Base", "Classic", "200", "0", "0", "0", "0", "0", "-", "", "Classic statue base.", "normal"));
 			Rows.Add(new DecorDataRow("row84", "84", "27", "2", "Statue Base", "Deluxe", "300", "2", "0", "2", "0", "0", "Buy 1 statue base", "decor_bought:statue_base >= 1", "Deluxe statue base.", "normal"));

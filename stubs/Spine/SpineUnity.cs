@@ -32,6 +32,7 @@ namespace Spine.Unity
         public virtual void Initialize(bool overwrite)
         {
             if (m_Skeleton != null && !overwrite) return;
+            skeletonDataAsset = SkeletonAnimation.BlankData(skeletonDataAsset, gameObject);
             m_Skeleton = new Skeleton(skeletonDataAsset == null ? null : skeletonDataAsset.GetSkeletonData(true));
         }
     }
@@ -63,6 +64,20 @@ namespace Spine.Unity
             if (m_State != null && !overwrite) return;
             base.Initialize(true);
             m_State = new AnimationState(new AnimationStateData(m_Skeleton.Data));
+            StartBlank(m_State, gameObject);
+        }
+
+        // The skeleton data and starting animation are set in the prefab, which is not here: a placeholder's skeleton
+        // has blank data named after its object and starts on a blank looping animation (no name), as a placeholder's
+        // sprite is a blank one.
+        internal static void StartBlank(AnimationState state, GameObject go)
+        {
+            if (go != null && go.isPlaceholder) state.SetAnimation(0, string.Empty, true);
+        }
+
+        internal static SkeletonDataAsset BlankData(SkeletonDataAsset asset, GameObject go)
+        {
+            return asset == null && go != null && go.isPlaceholder ? new SkeletonDataAsset { name = go.name } : asset;
         }
 
         void Update()
@@ -91,9 +106,11 @@ namespace Spine.Unity
         public void Initialize(bool overwrite)
         {
             if (m_State != null && !overwrite) return;
+            skeletonDataAsset = SkeletonAnimation.BlankData(skeletonDataAsset, gameObject);
             SkeletonData data = skeletonDataAsset == null ? null : skeletonDataAsset.GetSkeletonData(true);
             m_Skeleton = new Skeleton(data);
             m_State = new AnimationState(new AnimationStateData(data));
+            SkeletonAnimation.StartBlank(m_State, gameObject);
         }
 
         void Update()

@@ -317,7 +317,6 @@ namespace UnityEngine
         {
             if (t.Assembly == typeof(Object).Assembly || !typeof(MonoBehaviour).IsAssignableFrom(t)) return null;
             var top = holder;
-            System.Console.WriteLine("SHARED " + holder.m_GameObject.name + " " + t.Name);
             while (top.m_Parent != null && top.m_Parent.m_GameObject.isPlaceholder) top = top.m_Parent;
             foreach (var go in GameObject.Descendants(top.m_GameObject, true))
                 if (go.m_Transform.m_Parent != holder && go.FindComponent(t) is Component c) return c;
