@@ -25,7 +25,7 @@ public class HexBoardScene : MonoBehaviour
 /// <summary>
 /// SolitaireScene: the field and the draw pile lie under the card container that carries the tap gesture; the card
 /// prefabs have their colliders (covering is found by their overlaps) and are kept off the table; the draw pile's
-/// slots are draw slots.
+/// slots are draw slots; the summary windows carry their scripts.
 /// </summary>
 public class SolitaireTable : MonoBehaviour
 {
@@ -41,5 +41,15 @@ public class SolitaireTable : MonoBehaviour
             card.transform.SetParent(prefabs.transform, false);
         }
         for (int i = 0; i < 6; i++) game.drawController.GetTransformForSlot(i).GetComponent<CardObject>().type = CardObject.Type.DrawSlot;
+        Resources.Load<GameObject>("Windows/Solitaire/WLevelComplete").GetComponent<WLevelComplete>();
+    }
+}
+
+/// <summary>Match3Scene: the board kit's result window carries its script.</summary>
+public class Match3SceneContent : MonoBehaviour
+{
+    void Awake()
+    {
+        Resources.Load<GameObject>("Windows/M3/WLevelComplete").GetComponent<Windows.M3.WLevelComplete>();
     }
 }

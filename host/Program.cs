@@ -22,10 +22,10 @@ public static class GameHost
         Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController), typeof(MapRooms)));
         // The level's own coin counter (not the player's purse) sits on the controller's object.
         Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController)) { values = go => go.AddComponent<CoinsManager>().isGlobal = false });
-        Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI)));
+        Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI), typeof(Match3SceneContent)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3HexaScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController), typeof(HexBoardScene)));
         Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController)));
+        Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController), typeof(ThrowOnSwipe)));
         Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameDataController)));
         Engine.Scenes.Add(new Engine.SceneDef("SolitaireScene", typeof(SolitaireSceneController), typeof(SolitaireTable)));
         Engine.Scenes.Add(new Engine.SceneDef("OldPlayfabLoaderScene", typeof(OldPlayfabLoaderSceneController)));
@@ -89,7 +89,9 @@ public static class GameHost
             case "tap": {
                 GameObject go = Find(rest, output);
                 TapGesture gesture = InParent<TapGesture>(go);
+                MetaGesture pointer = gesture == null ? InParent<MetaGesture>(go) : null;
                 if (gesture != null) gesture.Tap(new TouchScript.Hit.HitData(new RaycastHit2D { collider = InParent<Collider2D>(go), point = go.transform.position }));
+                else if (pointer != null) pointer.Press(ViewportPoint(go.transform.position));
                 else if (go != null) Mouse(go.transform.position, Vector3.zero);
                 Engine.RunFrame();
                 break;
@@ -174,6 +176,14 @@ public static class GameHost
         Engine.MouseUp = true;
     }
 
+    /// <summary>Where a world point is on the main camera's screen, 0..1 each way.</summary>
+    static Vector2 ViewportPoint(Vector3 p)
+    {
+        Camera cam = Camera.main;
+        float height = cam.orthographicSize * 2f, width = height * cam.aspect;
+        return new Vector2(0.5f + (p.x - cam.transform.position.x) / width, 0.5f + (p.y - cam.transform.position.y) / height);
+    }
+
     static float ParseFloat(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 
     static GameObject Find(string path, TextWriter output)
@@ -207,6 +217,7 @@ public static class GameHost
         var sb = new StringBuilder(new string(' ', depth * 2)).Append(t.name).Append(" [");
         sb.Append(string.Join(", ", t.gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name))).Append(']');
         if (t.TryGetComponent(out TMP_Text text) && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
+        if (t.TryGetComponent(out SpriteRenderer sprite) && sprite.sprite != null) sb.Append(" <").Append(sprite.sprite.name).Append('>');
         output.WriteLine(sb.ToString());
         foreach (Transform child in t) Tree(child, depth + 1, output);
     }

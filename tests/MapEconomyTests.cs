@@ -87,7 +87,11 @@ public class MapEconomyTests : GameTest
     [Fact]
     public void FullStorageQueuesWhatComesIn()
     {
-        OpenMap(pd => pd.storageCapacity = 0);
+        OpenMap(pd =>
+        {
+            pd.storageCapacity = 1;
+            pd.storageItems.Add(new StorageItem { type = StorageItemType.Booster, name = "Candy", count = 1, idx = (int)AmuletID.Candy });
+        });
 
         Core.Instance.storageManager.AddItem(AmuletID.Magnifier, 1);
         Run("wait 1");
@@ -107,13 +111,9 @@ public class MapEconomyTests : GameTest
             foreach (string piece in row._Items.Concat(row._ExtraItems))
                 pd.storageItems.Add(new StorageItem { type = StorageItemType.WishlistItem, name = piece, count = 1 });
         });
-        Run("call LevelSelectSceneController OnButtonClick item_collection", "wait 1");
-        ItemCollectionUIController first = Engine.Find("Overlay Canvas/WItemCollection").GetComponentsInChildren<ItemCollectionUIController>()[0];
-
-        first.OnButtonClick("create_0");
-        Run("tree \"Overlay Canvas\"");
-        System.IO.File.WriteAllText("/tmp/i7/tree.txt", output.ToString());
-        Run("wait 1", "call \"Overlay Canvas/WCongratulatory\" OnButtonClick ok", "wait 2");
+        Run("call LevelSelectSceneController OnButtonClick item_collection", "wait 1",
+            "call \"Overlay Canvas/WItemCollection/itemListContainer/itemPf(Clone)\" OnButtonClick create_0", "wait 1",
+            "call \"Overlay Canvas/WCongratulatory\" OnButtonClick ok", "wait 2");
 
         Assert.Equal(1, Core.Instance.storageManager.GetItemCount(StorageItemType.ItemCollection, row._Name));
         Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, row._Items[0]));
@@ -132,12 +132,15 @@ public class MapEconomyTests : GameTest
         NPCController visitor = Engine.Find("LevelSelectSceneController/npcManager").GetComponentsInChildren<NPCController>()
             .First(n => n.npcData._No == 1);
         int coins = SaveManager.playerData.totalCoins;
+        int trades = 0;
+        Core.Instance.tradeManager.TradePerformed += (sender, rewards) => trades++;
 
         visitor.OnClick();
         Run("wait 1", "call \"Overlay Canvas/WTradeItem\" OnButtonClick trade", "wait 2");
 
         Assert.Equal(coins + 100, SaveManager.playerData.totalCoins);
         Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, "Knife"));
-        Assert.NotEqual(1, visitor.npcData._No);
+        Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, "Book"));
+        Assert.Equal(1, trades);
     }
 }

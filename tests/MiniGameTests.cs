@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using TouchScript.Gestures;
 using UnityEngine;
@@ -14,7 +13,6 @@ public class MiniGameTests : GameTest
     /// <summary>A player past the map's tutorials with honey and solitaire unlocked, on the map with the mini-games window open.</summary>
     void OpenMiniGames()
     {
-        Application.logMessageReceived += (t, st, ty) => { if (ty != LogType.Log) output.WriteLine(ty + ": " + t + "\n" + st); };
         MakeProfile("Anna");
         foreach (DialogueID id in new[] { DialogueID.HOG_Tutorial_1, DialogueID.Game_Opening, DialogueID.Decor_Tutorial_1, DialogueID.Decor_Tutorial_2 })
             SaveManager.playerData.dialogueShowed[(int)id] = true;
@@ -50,12 +48,11 @@ public class MiniGameTests : GameTest
 
         // The timer runs out: the coins are added and saved, and the summary opens.
         Run("wait 121");
-        File.WriteAllText("/tmp/h9/out.txt", output.ToString());
         Assert.Equal("1", Engine.Find("Overlay Canvas/WLevelComplete(Clone)/txtMatchedCount").GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.Equal(coins + 2, SaveManager.playerData.totalCoins);
         GameHost.Boot(dataDir);
+        Run("wait 3");
         Assert.Equal(coins + 2, SaveManager.playerData.totalCoins);
-        File.WriteAllText("/tmp/h9/out.txt", output.ToString());
     }
 
     [Fact]
@@ -72,11 +69,58 @@ public class MiniGameTests : GameTest
         for (int i = 0; i < 30 && game.CardSolvedCount < cards.Count; i++) {
             int current = game.drawController.currentNumber;
             CardObject open = cards.FirstOrDefault(c => c.state == CardObject.State.Open && (Math.Abs(c.number - current) == 1 || Math.Abs(c.number - current) == 12));
-            output.WriteLine("cur " + current + " " + string.Join(",", cards.Select(c => c.number + ":" + c.state)) + " draws " + game.drawController.drawCardLeft);
             Tap(open != null ? open.gameObject : game.drawController.GetTransformForSlot(Math.Min(5, game.drawController.drawCardLeft - 1)).gameObject);
         }
-        File.WriteAllText("/tmp/h9/out.txt", output.ToString());
         Assert.Equal(cards.Count, game.CardSolvedCount);
+        Assert.Contains("card_solved", Engine.Find("Overlay Canvas/WLevelComplete/summaryText").GetComponent<TMPro.TextMeshProUGUI>().text);
+
+        // The map: the quarter of the energy bar is added there.
+        int energy = SaveManager.playerData.energy;
+        Run("call \"Overlay Canvas/WLevelComplete\" OnButtonClick map", "wait 3");
+        Assert.Equal("LevelSelectScene", SceneManager.GetActiveScene().name);
+        Assert.Equal(energy + Core.Instance.energyManager.GetMaxValue() / 4, SaveManager.playerData.energy);
+    }
+
+    [Fact]
+    public void HoneyIsTradedForGemsAndRefusedBelow500()
+    {
+        OpenMiniGames();
+        SaveManager.playerData.totalHoneyCollected = 520;
+        int gems = SaveManager.playerData.totalGems;
+        Run($"call {MiniGames} OnButtonClick honey", $"call {MiniGames} OnButtonClick trade", "wait 1");
+        Assert.Equal(20, SaveManager.playerData.totalHoneyCollected);
+        Assert.Equal(gems + 5, SaveManager.playerData.totalGems);
+
+        Run($"call {MiniGames} OnButtonClick trade", "wait 1");
+        Assert.Equal(20, SaveManager.playerData.totalHoneyCollected);
+        Assert.Equal(gems + 5, SaveManager.playerData.totalGems);
+    }
+
+    [Fact]
+    public void SquareMatch3ResultPutsTheMaterialsIntoStorage()
+    {
+        OpenMiniGames();
+        Run($"call {MiniGames} OnButtonClick material", $"call {MiniGames} OnButtonClick play", "wait 3");
+        Assert.Equal("Match3Scene", SceneManager.GetActiveScene().name);
+        Assert.Equal("material_mode", Engine.Find("Match3SceneController/modeText").GetComponent<TMPro.TextMeshProUGUI>().text);
+        Run("call Match3SceneController OnButtonClick info", "wait 1");
+        Assert.NotNull(Engine.Find("Overlay Canvas/WBoosterInfo"));
+        Run("call \"Overlay Canvas/WBoosterInfo\" OnButtonClick ok", "wait 1");
+
+        // The board's result, as the kit hands it over.
+        int lumber = Core.Instance.storageManager.GetItemCount(MaterialType.Lumber);
+        Core.Instance.windowManager.ShowWindow("M3/WLevelComplete", new M3LevelCompleteData { mode = Match3Mode.Material, mat1 = 3, mat2 = 1, itemsMatched = 12, materialsCollected = 4 });
+        Run("wait 1");
+        Assert.Equal(lumber + 3, Core.Instance.storageManager.GetItemCount(MaterialType.Lumber));
+
+        // Play again costs a ticket: refused without one, then taken.
+        Assert.Equal(0, SaveManager.playerData.currentTicket);
+        Run("call \"Overlay Canvas/WLevelComplete\" OnButtonClick \"play again\"", "wait 3");
+        Assert.NotNull(Engine.Find("Overlay Canvas/WLevelComplete"));
+        SaveManager.playerData.currentTicket = 1;
+        Run("call \"Overlay Canvas/WLevelComplete\" OnButtonClick \"play again\"", "wait 3");
+        Assert.Equal(0, SaveManager.playerData.currentTicket);
+        Assert.Null(Engine.Find("Overlay Canvas/WLevelComplete"));
     }
 
     /// <summary>A tap on GO, as the host's tap gives it to the gesture above it.</summary>

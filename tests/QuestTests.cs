@@ -104,6 +104,13 @@ public class QuestTests : GameTest
         Assert.True(dq.IsClaimed(1));
         Assert.Contains(1, SaveManager.playerData.claimedDailyQuest);
         Assert.False(Engine.Find("Overlay Canvas/WDailyQuestView/goQuest1/btnClaim") != null);
+
+        // The next day (the list was made yesterday) brings a fresh set.
+        SaveManager.playerData.currentDailyQuestTime = System.DateTime.Now.Date.AddDays(-1);
+        Core.Instance.timeManager.NextDay();
+        Run("wait 1");
+        Assert.True(dq.IsActive(1));
+        Assert.Empty(SaveManager.playerData.claimedDailyQuest);
     }
 
     [Fact]
@@ -142,8 +149,11 @@ public class QuestTests : GameTest
         SeasonalDailyTaskManager tasks = Core.Instance.seasonalDailyTaskManager;
         Assert.True(SeasonalManager.HasEvent);
         Assert.True(tasks.isActive);
+        LoadScene(SceneID.HomeScene);
+        Assert.NotNull(Engine.Find("Overlay Canvas/WEventAnnouncement"));
 
         // A won level counts for the first task and drops event items.
+        Run("call \"Overlay Canvas/WEventAnnouncement\" OnButtonClick close");
         PlayLevel();
         Utilities.AddRegular(Utilities.ParseRegular("6 seasonal item", ParseRegularFormat.NormalWithAmount));
         Assert.Equal(SeasonalDailyTaskManager.TaskState.COMPLETE, tasks.GetState(1));

@@ -12,10 +12,17 @@ public class RewardTests : GameTest
 
     static PlayerData pd => SaveManager.playerData;
 
-    /// <summary>A named player past the tutorials (every dialogue seen), on SCENE, with the server time fetched.</summary>
+    /// <summary>A named player past the tutorials (every dialogue seen), on SCENE, once the server time is fetched or refused.</summary>
     void Player(SceneID scene)
     {
         Run("wait 3");
+        // The time server answers on other threads: give it real time, then a frame to apply it.
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (Core.Instance.timeManager.serverStatus == ServerTimeStatus.Fetching && clock.ElapsedMilliseconds < 5000) {
+            System.Threading.Thread.Sleep(10);
+            Run("wait 0.1");
+        }
+        Run("wait 1");
         pd.playerName = "Anna";
         for (int i = 0; i < pd.dialogueShowed.Count; i++) pd.dialogueShowed[i] = true;
         LoadScene(scene);

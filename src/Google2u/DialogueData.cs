@@ -76,7 +76,8 @@ namespace Google2u
 		{
 			// Columns: No, Char, Expression, Type, Text, Button_1, Button_2, Arrow, ForceClickObject,
 			// AppearTrigger, HideTrigger, Position, AboveWindow, FlipDisplay, SFX. Each step waits for its
-			// first button. The last step of a tutorial carries the action its scene needs to go on:
+			// first button; in the opening a few steps first wait for the event of the mail, the letter or
+			// the photo. The last step of a tutorial carries the action its scene needs to go on:
 			// the hidden object tutorials bring the customers in, the opening goes to level select, the
 			// first pet event gives the cat and the hexagon tutorial starts the timer.
 			Rows.Add(new DialogueDataRow("row1", "1", "Emma", "normal", "Tutorial", "dialog_1", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
@@ -90,12 +91,12 @@ namespace Google2u
 			Rows.Add(new DialogueDataRow("row9", "9", "Emma", "normal", "Tutorial", "dialog_9", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row10", "10", "Emma", "normal", "Tutorial", "dialog_10", "OK|action:tween_in_all_customer", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row11", "11", "Emma", "normal", "Tutorial", "dialog_11", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
-			Rows.Add(new DialogueDataRow("row12", "12", "Emma", "normal", "Tutorial", "dialog_12", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
-			Rows.Add(new DialogueDataRow("row13", "13", "Emma", "normal", "Tutorial", "dialog_13", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
-			Rows.Add(new DialogueDataRow("row14", "14", "Emma", "normal", "Tutorial", "dialog_14", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
-			Rows.Add(new DialogueDataRow("row15", "15", "Emma", "normal", "Tutorial", "dialog_15", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
-			Rows.Add(new DialogueDataRow("row16", "16", "Emma", "normal", "Tutorial", "dialog_16", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
-			Rows.Add(new DialogueDataRow("row17", "17", "Emma", "normal", "Tutorial", "dialog_17", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
+			Rows.Add(new DialogueDataRow("row12", "12", "Emma", "normal", "Tutorial", "dialog_12", "OK|action:tween_in_mails", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
+			Rows.Add(new DialogueDataRow("row13", "13", "Emma", "normal", "Tutorial", "dialog_13", "OK", "", "", "", "swiped_item", "", "0,0", "FALSE", "FALSE", ""));
+			Rows.Add(new DialogueDataRow("row14", "14", "Emma", "normal", "Tutorial", "dialog_14", "OK", "", "", "", "letter_opened", "", "0,0", "FALSE", "FALSE", ""));
+			Rows.Add(new DialogueDataRow("row15", "15", "Emma", "normal", "Tutorial", "dialog_15", "OK|action:slide_in_photo", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
+			Rows.Add(new DialogueDataRow("row16", "16", "Emma", "normal", "Tutorial", "dialog_16", "OK|action:slide_out_photo", "", "", "", "slide_completed", "", "0,0", "FALSE", "FALSE", ""));
+			Rows.Add(new DialogueDataRow("row17", "17", "Emma", "normal", "Tutorial", "dialog_17", "OK|action:show_travel_anim", "", "", "", "slide_completed", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row18", "18", "Emma", "normal", "Tutorial", "dialog_18", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row19", "19", "Emma", "normal", "Tutorial", "dialog_19", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row20", "20", "Emma", "normal", "Tutorial", "dialog_20", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));

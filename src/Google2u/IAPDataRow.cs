@@ -59,9 +59,8 @@ namespace Google2u
             {
                 Debug.LogError("Failed To Convert _Bonus string: " + __Bonus + " to float");
             }
-            // Requirement is split the same way as Info. An empty cell gives one empty entry, so
-            // callers should not treat Count > 0 as meaning a requirement exists.
-            string[] _Requirement_StringList = __Requirement.Split("|".ToCharArray());
+            // Requirement is split on '|' dropping empty pieces, so an empty cell gives an empty list.
+            string[] _Requirement_StringList = __Requirement.Split("|".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             for(int i = 0; i < _Requirement_StringList.Length; i++)
             {
                 _Requirement.Add(_Requirement_StringList[i].Trim());

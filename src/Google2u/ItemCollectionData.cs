@@ -29,9 +29,10 @@ namespace Google2u
 
 		private ItemCollectionData()
 		{
-			// Columns: No, Type, Name, Items, ExtraItems, Reward. Rewards are "name + amount" phrases.
-			Rows.Add(new ItemCollectionDataRow("row1", "1", "normal", "Exotic Plant Seeds", "Knife|Book|Lemon Slice|Trousers|Wire", "Spoon|Cookies|Discs|Scarf", "Money + 500|Gem + 5"));
-			Rows.Add(new ItemCollectionDataRow("row2", "2", "normal", "Desserts", "Brush|Saw|Shoes|Tripod|Bamboo", "Wrench|Horn|Screwdriver|Box", "Money + 500|Gem + 5"));
+			// Columns: No, Type, Name, Items, ExtraItems, Reward. Extra items are ExtraItem rows; rewards are
+			// "name +amount" phrases.
+			Rows.Add(new ItemCollectionDataRow("row1", "1", "normal", "Exotic Plant Seeds", "Knife|Book|Spoon|Trousers|Wire", "Glue|Plier|Pasta|Rubber Band", "Money +500|Gem +5"));
+			Rows.Add(new ItemCollectionDataRow("row2", "2", "normal", "Desserts", "Brush|Saw|Shoes|Tripod|Bamboo", "Pipe|Teapot|Pencil|Feather", "Money +500|Gem +5"));
 		}
 
 		public IGoogle2uRow GetGenRow(string in_RowString)

@@ -575,7 +575,8 @@ namespace UnityEngine
             var built = new List<GameObject>();
             var cam = new GameObject("Main Camera", false, false) { tag = "MainCamera", isPlaceholder = true };
             cam.m_Transform.m_LocalPosition = new Vector3(0, 0, -10);
-            cam.AddComponent<Camera>();
+            // The game's scenes show 600 pixels high at 100 pixels a unit.
+            cam.AddComponent<Camera>().orthographicSize = 3f;
             built.Add(cam);
             bool first = true;
             foreach (var type in def.components)

@@ -169,7 +169,8 @@ namespace UnityEngine
                 var c = go.FindComponent(type);
                 if (c != null) return c;
             }
-            if (isPlaceholder && (includeInactive || activeInHierarchy)) return GetComponent(type);
+            // A placeholder holds the engine's and plug-ins' parts it is asked for; the game's own scripts are found or not.
+            if (isPlaceholder && (includeInactive || activeInHierarchy) && type.Assembly == typeof(GameObject).Assembly) return GetComponent(type);
             return null;
         }
 

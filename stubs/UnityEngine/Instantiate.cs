@@ -323,24 +323,27 @@ namespace UnityEngine
             return null;
         }
 
-        // A prefab from Resources: a placeholder named after the path's last part, carrying the MonoBehaviour of that name.
+        // A prefab from Resources: a placeholder named after the path's last part, carrying the MonoBehaviour of that name;
+        // a window (under "Windows/") is UI, so its objects have RectTransforms.
         internal static GameObject Prefab(string path)
         {
             string last = path.Replace('\\', '/');
+            bool window = last.StartsWith("Windows/");
+            string folder = last.Substring(0, Math.Max(0, last.LastIndexOf('/')));
             last = last.Substring(last.LastIndexOf('/') + 1);
-            var go = new GameObject(last, false, false) { isPlaceholder = true };
-            var type = FindBehaviourType(last.Replace(" ", ""));
+            var go = new GameObject(last, false, window) { isPlaceholder = true };
+            var type = FindBehaviourType(last.Replace(" ", ""), folder.Replace('/', '.'));
             if (type != null) go.AddComponent(type);
             return go;
         }
 
         static readonly Dictionary<string, Type> typeCache = new Dictionary<string, Type>();
 
-        internal static Type FindBehaviourType(string name)
+        internal static Type FindBehaviourType(string name, string folder = "")
         {
             lock (typeCache)
             {
-                if (typeCache.TryGetValue(name, out var t)) return t;
+                if (typeCache.TryGetValue(folder + "/" + name, out var t)) return t;
                 var found = new List<Type>();
                 foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
                 {
@@ -349,9 +352,11 @@ namespace UnityEngine
                     catch (ReflectionTypeLoadException e) { types = e.Types.Where(x => x != null).ToArray(); }
                     found.AddRange(types.Where(x => x.Name == name && typeof(MonoBehaviour).IsAssignableFrom(x) && !x.IsAbstract && !x.ContainsGenericParameters));
                 }
-                // Where several namespaces have the name, the caller's GetComponent<T> picks the right one.
+                // Where several namespaces have the name, the one named like the prefab's folder ("Windows/HO" holds
+                // Windows.HO's), else the caller's GetComponent<T> picks the right one.
+                if (found.Count > 1) found = found.Where(x => x.Namespace == folder).ToList();
                 t = found.Count == 1 ? found[0] : null;
-                typeCache[name] = t;
+                typeCache[folder + "/" + name] = t;
                 return t;
             }
         }
