@@ -5,7 +5,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Match3HexaScene: the timer counts down from 120 seconds, and each tile's collider (tagged "tile_collider", one cell
-/// in size) is what the board's ray cast finds under the mouse; the summary's numbers start at "0".
+/// in size) is what the board's ray cast finds under the mouse; the summary's numbers start at "0"; the booster help
+/// window carries its script.
 /// </summary>
 public class HexBoardScene : MonoBehaviour
 {
@@ -19,6 +20,7 @@ public class HexBoardScene : MonoBehaviour
         tileCollider.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.55f);
         var summary = Resources.Load<GameObject>("Match3Hexagonal/WLevelComplete").GetComponent<Elvevan.Match3hexa.WLevelComplete>();
         foreach (var label in new[] { summary.txtHoneyCollected, summary.txtLongestMatch, summary.txtMatchedCount, summary.txtMoneyEarned }) label.text = "0";
+        Resources.Load<GameObject>("Match3Hexagonal/WBoosterInfo").GetComponent<Elvevan.Match3hexa.WBoosterInfo>();
     }
 }
 
@@ -45,11 +47,12 @@ public class SolitaireTable : MonoBehaviour
     }
 }
 
-/// <summary>Match3Scene: the board kit's result window carries its script.</summary>
+/// <summary>Match3Scene: the board kit's result window and the booster help window carry their scripts.</summary>
 public class Match3SceneContent : MonoBehaviour
 {
     void Awake()
     {
         Resources.Load<GameObject>("Windows/M3/WLevelComplete").GetComponent<Windows.M3.WLevelComplete>();
+        Resources.Load<GameObject>("Windows/M3/WBoosterInfo").GetComponent<WBoosterInfo>();
     }
 }

@@ -251,7 +251,7 @@ public static class GameHost
 /// <summary>
 /// The map scene's own content: one room per available scene under the controller's scenes container, named "scene_N"
 /// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there);
-/// and the map's currency panels carrying their panel controllers.
+/// the map's currency panels carrying their panel controllers; the panel showing the boosters in use.
 /// </summary>
 public class MapRooms : MonoBehaviour
 {
@@ -271,6 +271,9 @@ public class MapRooms : MonoBehaviour
         Panel(map.expPanel, GlobalPanelType.Experience);
         Panel(map.energyPanel, GlobalPanelType.Energy);
         Panel(map.ticketPanel, GlobalPanelType.Ticket);
+        var amulets = (GameObject)Instantiate(Resources.Load<GameObject>("Amulets Display Panel"));
+        amulets.name = "Amulets Display Panel";
+        amulets.AddComponent<AmuletsDisplayManager>();
     }
 
     /// <summary>A currency panel: its controller and the currency it shows.</summary>

@@ -8,30 +8,30 @@ public class HiddenObjectTests : GameTest
 {
     const string Items = "HiddenObjectSceneController/timerManager/hoSystem/";
 
-    /// <summary>A profile past the tutorials (as after a few levels), on the map.</summary>
-    void OnTheMap()
+    static HiddenObjectSceneController Level => Object.FindObjectOfType<HiddenObjectSceneController>();
+
+    /// <summary>A profile past the tutorials, as after two levels, with energy to play and room 1's first four modes played.</summary>
+    void PastTheTutorials()
     {
-        Application.logMessageReceived += (m, t, ty) => { if (ty == LogType.Exception || ty == LogType.Error) output.WriteLine("LOGX " + m + "\n" + t); };
         Run("wait 3");
         var pd = SaveManager.playerData;
         pd.playerName = "Anna";
         for (int i = 0; i < pd.dialogueShowed.Count; i++) pd.dialogueShowed[i] = true;
         pd.HOPlayedCount = 2;
         pd.energy = 100;
-        LoadScene(SceneID.LevelSelectScene);
+        pd.sceneLastPlayedMode[0] = 4;
     }
 
-    /// <summary>Taps room 1 on the map (its collider "_1", as the scene has it) and plays it from WLevelInfo.</summary>
-    void PlayRoom1()
+    /// <summary>Room 1 loaded as the map's "play" loads it.</summary>
+    void InRoom1()
     {
-        var room = new GameObject("_1");
-        room.AddComponent<BoxCollider2D>();
-        room.transform.SetParent(Engine.Find("LevelSelectSceneController/scenesTG").transform);
-        Run("tap LevelSelectSceneController/scenesTG/_1", "wait 1",
-            "call \"Overlay Canvas/WLevelInfo\" OnButtonClick play", "wait 3");
+        PastTheTutorials();
+        HOGameplayManager.storyMode = true;
+        HOGameplayManager.HOSceneIdx = 0;
+        HOGameplayManager.HOGameMode = HOGameMode.Classic;
+        HOGameplayManager.HOSearchMode = HOSearchMode.Picture;
+        LoadScene(SceneID.HiddenObjectScene);
     }
-
-    static HiddenObjectSceneController Level => Object.FindObjectOfType<HiddenObjectSceneController>();
 
     /// <summary>Taps each item an active customer asks for, and each coin a served customer left.</summary>
     void ServeCustomers()
@@ -45,31 +45,67 @@ public class HiddenObjectTests : GameTest
     [Fact]
     public void RoomPlayedFromTheMapEndsWithResults()
     {
-        OnTheMap();
+        PastTheTutorials();
+        LoadScene(SceneID.LevelSelectScene);
         var pd = SaveManager.playerData;
-        int energy = pd.energy, coins = pd.totalCoins;
-        PlayRoom1();
-        Run("tree Overlay Canvas");
-        System.IO.File.WriteAllText("/tmp/h6/t.txt", output.ToString());
+        int energy = pd.energy, coins = pd.totalCoins, exp = pd.experience;
+
+        // The map's room 1 (its collider "_1", as the scene has it), then "play".
+        var room = new GameObject("_1");
+        room.AddComponent<BoxCollider2D>();
+        room.transform.SetParent(Engine.Find("LevelSelectSceneController/scenesTG").transform);
+        Run("tap LevelSelectSceneController/scenesTG/_1", "wait 1",
+            "call \"Overlay Canvas/WLevelInfo\" OnButtonClick play", "wait 3");
         Assert.Equal("HiddenObjectScene", SceneManager.GetActiveScene().name);
         Assert.Equal(energy - HOGameplayManager.energyCost, pd.energy);
 
-        output.WriteLine("DBG hold=" + Level.holdCustomers + " dlg=" + Core.Instance.dialogueManager.currentDialogueId + " " + string.Join(",", Level.customers.Select(c => c.active + ":" + string.Join("+", c.itemsWanted))) + " listed=" + Level.hoSystem.listedCount + " timer=" + Level.timerManager.timeLeft);
-        for (int i = 0; i < 40 && Window<Windows.HO.WLevelComplete>("Overlay Canvas/WLevelComplete") == null; i++)
+        // The fifth play of a room is its bonus mode, here Difference: its info first.
+        Assert.Equal(HOGameMode.Difference, HOGameplayManager.HOGameMode);
+        Run("call \"Overlay Canvas/WGameModeInfo\" OnButtonClick ok", "wait 2");
+
+        for (int i = 0; i < 20 && Window<Windows.HO.WLevelComplete>("Overlay Canvas/WLevelComplete") == null; i++)
         {
             ServeCustomers();
             Run("wait 2");
-            output.WriteLine("DBG " + i + " found=" + Level.itemsFound + " left=" + Level.customersLeft + " served=" + Level.customersServed + " act=" + HOCustomer.totalActiveCustomers + " coins=" + HOCustomer.totalCoinsNotCollected + " " + string.Join(",", Level.customers.Select(c => c.active + ":" + string.Join("+", c.itemsWanted))));
         }
-        Run("tree");
-        System.IO.File.WriteAllText("/tmp/h6/t.txt", output.ToString());
         Assert.NotNull(Window<Windows.HO.WLevelComplete>("Overlay Canvas/WLevelComplete"));
         Assert.Equal(Level.hoSystem.listedCount, Level.itemsFound);
-        output.WriteLine("DBG pc=" + pd.HOPlayedCount + " story=" + HOGameplayManager.storyMode);
-        Run("wait 5", "tree \"Overlay Canvas/WLevelComplete\"");
-        System.IO.File.WriteAllText("/tmp/h6/t.txt", output.ToString());
+        Run("wait 5");
         Assert.True(pd.totalCoins > coins);
         Assert.Equal(3, pd.HOPlayedCount);
-        Assert.True(pd.sceneCurrentStars[0] >= 0);
+        Assert.Equal(1, pd.sceneCurrentStars[0]);
+
+        // Back on the map the drops (the experience among them) are added.
+        Run("call \"Overlay Canvas/WLevelComplete\" OnButtonClick map", "wait 3");
+        Assert.Equal("LevelSelectScene", SceneManager.GetActiveScene().name);
+        Assert.True(pd.experience > exp);
+    }
+
+    [Fact]
+    public void TenWrongClicksShowThePenalty()
+    {
+        InRoom1();
+        string unlisted = Level.hoSystem.unlistedItems.First(n => Engine.Find(Items + n) != null);
+        for (int i = 0; i < 10; i++) Run($"tap \"{Items}{unlisted}\"");
+        Assert.Equal(10, Level.missClicks);
+        Assert.True(Level.hoSystem.penaltyText.activeSelf);
+        Run("wait 4");
+        Assert.False(Level.hoSystem.penaltyText.activeSelf);
+    }
+
+    [Fact]
+    public void HintUsesAnAmuletOrOffersToBuyOne()
+    {
+        InRoom1();
+        Core.Instance.storageManager.AddItem(AmuletID.Magnifier, 2);
+        Run("call HiddenObjectSceneController OnButtonClick hint1", "wait 1");
+        Assert.Equal(1, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
+        Assert.Equal(1, Level.hoSystem.totalHintShowing);
+        Assert.Contains("magnifier", Level.hoSystem.usedHint);
+
+        // No compass owned: the buy window instead, and nothing used.
+        Run("call HiddenObjectSceneController OnButtonClick hint3", "wait 1");
+        Assert.NotNull(Window<WBuyAmulet>("Overlay Canvas/WBuyAmulet"));
+        Assert.DoesNotContain("compass", Level.hoSystem.usedHint);
     }
 }

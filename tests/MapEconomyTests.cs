@@ -18,17 +18,11 @@ public class MapEconomyTests : GameTest
         setup(pd);
         SaveManager.SaveGame(writeImmediately: true);
         GameHost.Boot(dataDir);
-        Application.logMessageReceived += (m, st, t) => { if (t == LogType.Exception || t == LogType.Error) System.IO.File.AppendAllText("/tmp/i7/log.txt", "### " + m + "\n" + st + "\n"); };
         Run("wait 3");
         LoadScene(SceneID.LevelSelectScene);
     }
 
-    /// <summary>The shop opened from the map; its first item (the first helper booster).</summary>
-    ShopItemController OpenShop()
-    {
-        Run("call LevelSelectSceneController OnButtonClick shop", "wait 1");
-        return Window<WShop>("Overlay Canvas/WShop").itemControllers[0].GetComponent<ShopItemController>();
-    }
+    const string FirstShopItem = "\"Overlay Canvas/WShop/itemsContainer/shopItemPf(Clone)\"";
 
     [Fact]
     public void LevelUpOpensTheShop()
@@ -45,10 +39,8 @@ public class MapEconomyTests : GameTest
     public void BoosterBoughtForCoins()
     {
         OpenMap(pd => { pd.playerLevel = 5; pd.totalCoins = 1000; });
-        ShopItemController magnifier = OpenShop();
-
-        magnifier.OnButtonClick("buy");
-        Run("wait 1", "call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 1");
+        Run("call LevelSelectSceneController OnButtonClick shop", "wait 1",
+            $"call {FirstShopItem} OnButtonClick buy", "wait 1", "call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 1");
 
         Assert.Equal(925, SaveManager.playerData.totalCoins);
         Assert.Equal(1, Core.Instance.storageManager.GetItemCount(AmuletID.Magnifier));
@@ -58,10 +50,8 @@ public class MapEconomyTests : GameTest
     public void TooFewCoinsBuyNothing()
     {
         OpenMap(pd => { pd.playerLevel = 5; pd.totalCoins = 10; });
-        ShopItemController magnifier = OpenShop();
-
-        magnifier.OnButtonClick("buy");
-        Run("wait 1", "call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 1");
+        Run("call LevelSelectSceneController OnButtonClick shop", "wait 1",
+            $"call {FirstShopItem} OnButtonClick buy", "wait 1", "call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 1");
 
         Assert.NotNull(Engine.Find("Overlay Canvas/WInfo"));
         Assert.Equal(10, SaveManager.playerData.totalCoins);
@@ -69,12 +59,21 @@ public class MapEconomyTests : GameTest
     }
 
     [Fact]
+    public void UnpaidPackGrantsNothing()
+    {
+        OpenMap(pd => { pd.playerLevel = 5; pd.totalGems = 5; });
+        Run("call LevelSelectSceneController/gemsPanel OnTappedAdd", "wait 1", $"call {FirstShopItem} OnButtonClick buy", "wait 2");
+
+        Assert.Equal(5, SaveManager.playerData.totalGems);
+        Assert.Empty(SaveManager.playerData.purchasedIAPs);
+    }
+
+    [Fact]
     public void StorageItemSold()
     {
-        OpenMap(pd => pd.storageItems.Add(new StorageItem { type = StorageItemType.Booster, name = "Magnifier", count = 1, idx = (int)AmuletID.Magnifier }));
-        Run("call LevelSelectSceneController OnButtonClick storage", "wait 1");
-        WStorage storage = Window<WStorage>("Overlay Canvas/WStorage");
-        storage.selectedItem = SaveManager.playerData.storageItems.First(i => i.name == "Magnifier");
+        OpenMap(pd => pd.storageItems.Add(new StorageItem { type = StorageItemType.Hint, name = "Magnifier", count = 1, idx = (int)AmuletID.Magnifier }));
+        Run("call LevelSelectSceneController OnButtonClick storage", "wait 1",
+            "call \"Overlay Canvas/WStorage/content/Storage Item(Clone)\" OnClick");
 
         Run("call \"Overlay Canvas/WStorage\" OnButtonClick sell", "wait 1",
             "call \"Overlay Canvas/WSellStorageItem\" OnButtonClick sell", "wait 1",
@@ -107,7 +106,6 @@ public class MapEconomyTests : GameTest
         Google2u.ItemCollectionDataRow row = Google2u.ItemCollectionData.Instance.Rows[0];
         OpenMap(pd =>
         {
-            pd.claimedQuest = Enumerable.Range(1, 7).ToList();
             foreach (string piece in row._Items.Concat(row._ExtraItems))
                 pd.storageItems.Add(new StorageItem { type = StorageItemType.WishlistItem, name = piece, count = 1 });
         });
@@ -117,6 +115,7 @@ public class MapEconomyTests : GameTest
 
         Assert.Equal(1, Core.Instance.storageManager.GetItemCount(StorageItemType.ItemCollection, row._Name));
         Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, row._Items[0]));
+        Assert.Equal(500, SaveManager.playerData.totalCoins);
     }
 
     [Fact]

@@ -16,8 +16,8 @@ public class QuestTests : GameTest
         Engine.RunFrame();
     }
 
-    /// <summary>Quests 1 to 10 claimed, as a player further on has them; the next boot reads them back.</summary>
-    void ProfileWithQuestsClaimed(params int[] claimed)
+    /// <summary>A profile with the main quests CLAIMED claimed, as a player further on has it, started again.</summary>
+    void RestartWithQuestsClaimed(params int[] claimed)
     {
         MakeProfile("Anna");
         SaveManager.playerData.claimedQuest = claimed.ToList();
@@ -88,7 +88,7 @@ public class QuestTests : GameTest
     public void DailyQuestClaimed()
     {
         // Daily quests open with main quest 12.
-        ProfileWithQuestsClaimed(1, 4, 7, 10);
+        RestartWithQuestsClaimed(1, 4, 7, 10);
         Assert.True(Core.Instance.featuresManager.IsUnlocked(FeaturesID.DailyQuest));
         DailyQuestManager dq = Core.Instance.dailyQuestManager;
         Assert.True(dq.IsActive(1));
@@ -103,7 +103,7 @@ public class QuestTests : GameTest
         Assert.Equal(coins + 50, SaveManager.playerData.totalCoins);
         Assert.True(dq.IsClaimed(1));
         Assert.Contains(1, SaveManager.playerData.claimedDailyQuest);
-        Assert.False(Engine.Find("Overlay Canvas/WDailyQuestView/goQuest1/btnClaim") != null);
+        Assert.Null(Engine.Find("Overlay Canvas/WDailyQuestView/goQuest1/btnClaim"));
 
         // The next day (the list was made yesterday) brings a fresh set.
         SaveManager.playerData.currentDailyQuestTime = System.DateTime.Now.Date.AddDays(-1);
@@ -145,7 +145,7 @@ public class QuestTests : GameTest
     [Fact]
     public void SeasonalTaskClaimedAndItemRedeemed()
     {
-        MakeProfile("Anna");
+        RestartWithQuestsClaimed();
         SeasonalDailyTaskManager tasks = Core.Instance.seasonalDailyTaskManager;
         Assert.True(SeasonalManager.HasEvent);
         Assert.True(tasks.isActive);
@@ -153,7 +153,6 @@ public class QuestTests : GameTest
         Assert.NotNull(Engine.Find("Overlay Canvas/WEventAnnouncement"));
 
         // A won level counts for the first task and drops event items.
-        Run("call \"Overlay Canvas/WEventAnnouncement\" OnButtonClick close");
         PlayLevel();
         Utilities.AddRegular(Utilities.ParseRegular("6 seasonal item", ParseRegularFormat.NormalWithAmount));
         Assert.Equal(SeasonalDailyTaskManager.TaskState.COMPLETE, tasks.GetState(1));
@@ -186,7 +185,7 @@ public class QuestTests : GameTest
     [Fact]
     public void RewardTextGivesCoins()
     {
-        MakeProfile("Anna");
+        Run("wait 3");
         int coins = SaveManager.playerData.totalCoins;
         new RegularDataQuestReward("5 money").ClaimReward();
         Assert.Equal(coins + 5, SaveManager.playerData.totalCoins);

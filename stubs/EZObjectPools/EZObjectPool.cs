@@ -50,6 +50,12 @@ namespace EZObjectPools
         // and the pool may not grow.
         public bool TryGetNextObject(Vector3 position, Quaternion rotation, out GameObject obj)
         {
+            // A pool set up in a scene whose file is not here (a placeholder) copies a blank prefab and grows.
+            if (Template == null && gameObject.isPlaceholder)
+            {
+                Template = Resources.Load<GameObject>(name);
+                AutoResize = true;
+            }
             ObjectList.RemoveAll(o => o == null);
             obj = ObjectList.Find(o => !o.activeSelf);
             if (obj == null)
