@@ -20,8 +20,7 @@ public static class GameHost
         Engine.Scenes.Add(new Engine.SceneDef("InitScene", typeof(InitSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController)) { tags = new[] { "StandPoints" } });
         Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController), typeof(MapRooms)));
-        // The level's own coin counter (not the player's purse) sits on the controller's object.
-        Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController)) { values = go => go.AddComponent<CoinsManager>().isGlobal = false });
+        Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController), typeof(LevelContent)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI), typeof(Match3SceneContent)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3HexaScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController), typeof(HexBoardScene)));
         Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
@@ -245,6 +244,23 @@ public static class GameHost
             if (!Run(line, Console.Out)) break;
         }
         return 0;
+    }
+}
+
+/// <summary>
+/// The hidden-object scene's own content: the level's coin counter on the controller's object counts the level's coins
+/// (not the player's purse); the room's background, "HO Items Container", a collider under the items' tap gesture
+/// (a tap on it is a tap on no item).
+/// </summary>
+public class LevelContent : MonoBehaviour
+{
+    void Awake()
+    {
+        var level = GameObject.FindWithTag("GameController").GetComponent<HiddenObjectSceneController>();
+        level.GetComponent<CoinsManager>().isGlobal = false;
+        var background = new GameObject("HO Items Container");
+        background.transform.SetParent(level.hoSystem.transform, false);
+        background.AddComponent<BoxCollider2D>().size = new Vector2(10.24f, 6f);
     }
 }
 

@@ -16,8 +16,6 @@ namespace UnityEngine
             public Type[] components;
             // Further root objects the scene holds that the code finds by tag (their contents are not here): each named after its tag.
             public string[] tags = new string[0];
-            // Values the scene file sets on its first root object (the file is not here), applied before it wakes.
-            public Action<GameObject> values;
 
             public SceneDef(string name, params Type[] components)
             {
@@ -583,9 +581,8 @@ namespace UnityEngine
             {
                 var go = new GameObject(type.Name, false, false) { isPlaceholder = true };
                 if (first) go.tag = "GameController";
-                go.AddComponent(type);
-                if (first) def.values?.Invoke(go);
                 first = false;
+                go.AddComponent(type);
                 built.Add(go);
             }
             foreach (var tag in def.tags)

@@ -70,6 +70,13 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 size { get; set; } = Vector2.one;
+
+        // Added beside a sprite, it takes the sprite's size, as Unity does.
+        public BoxCollider2D()
+        {
+            var sr = m_GameObject != null ? m_GameObject.FindComponent(typeof(SpriteRenderer)) as SpriteRenderer : null;
+            if (sr != null && sr.sprite != null) size = sr.sprite.bounds.size;
+        }
         public float edgeRadius { get; set; }
 
         internal override Vector2 LocalSize => size;
