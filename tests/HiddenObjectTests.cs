@@ -50,11 +50,7 @@ public class HiddenObjectTests : GameTest
         var pd = SaveManager.playerData;
         int energy = pd.energy, coins = pd.totalCoins, exp = pd.experience;
 
-        // The map's room 1 (its collider "_1", as the scene has it), then "play".
-        var room = new GameObject("_1");
-        room.AddComponent<BoxCollider2D>();
-        room.transform.SetParent(Engine.Find("LevelSelectSceneController/scenesTG").transform);
-        Run("tap LevelSelectSceneController/scenesTG/_1", "wait 1",
+        Run("tap LevelSelectSceneController/scenesTG/scenesContainer/scene_1", "wait 1",
             "call \"Overlay Canvas/WLevelInfo\" OnButtonClick play", "wait 3");
         Assert.Equal("HiddenObjectScene", SceneManager.GetActiveScene().name);
         Assert.Equal(energy - HOGameplayManager.energyCost, pd.energy);
@@ -85,8 +81,11 @@ public class HiddenObjectTests : GameTest
     public void TenWrongClicksShowThePenalty()
     {
         InRoom1();
+        // A tap on an item no customer asks for, then nine on the room's background.
         string unlisted = Level.hoSystem.unlistedItems.First(n => Engine.Find(Items + n) != null);
-        for (int i = 0; i < 10; i++) Run($"tap \"{Items}{unlisted}\"");
+        Run($"tap \"{Items}{unlisted}\"");
+        for (int i = 0; i < 9; i++) Run($"tap \"{Items}HO Items Container\"");
+        Assert.Equal(0, Level.itemsFound);
         Assert.Equal(10, Level.missClicks);
         Assert.True(Level.hoSystem.penaltyText.activeSelf);
         Run("wait 4");
