@@ -217,6 +217,8 @@ public static class GameHost
         sb.Append(string.Join(", ", t.gameObject.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name))).Append(']');
         if (t.TryGetComponent(out TMP_Text text) && !string.IsNullOrEmpty(text.text)) sb.Append(" \"").Append(text.text).Append('"');
         if (t.TryGetComponent(out SpriteRenderer sprite) && sprite.sprite != null) sb.Append(" <").Append(sprite.sprite.name).Append('>');
+        // An image's picture, where it is not the blank one named after its object.
+        if (t.TryGetComponent(out Image image) && image.sprite != null && image.sprite.name != t.name) sb.Append(" <").Append(image.sprite.name).Append('>');
         output.WriteLine(sb.ToString());
         foreach (Transform child in t) Tree(child, depth + 1, output);
     }
