@@ -18,7 +18,7 @@ public static class GameHost
     {
         Engine.Scenes.Clear();
         Engine.Scenes.Add(new Engine.SceneDef("InitScene", typeof(InitSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController)) { tags = new[] { "StandPoints" } });
+        Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController), typeof(HomeSceneContent)) { tags = new[] { "StandPoints" } });
         Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController), typeof(MapRooms)));
         Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController), typeof(LevelContent)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI), typeof(Match3SceneContent)));
@@ -50,10 +50,6 @@ public static class GameHost
         RegisterScenes();
         // A new start: the game's one-time setup runs again (its static flags would otherwise outlive the old world).
         Core.alreadyInit = Core.isReInit = false;
-        // The debug panel prefab's add-item dropdown entries: the labels DebugPanelController switches on.
-        Resources.Load<GameObject>("AllScene/Debug Panel").GetComponent<DebugPanelController>().addItemDropdown.options =
-            new[] { "Money", "Gem", "Energy", "Ticket", "Experience", "Influence", "Materials", "Item Collection", "Chest",
-                "Unlock Scene", "Emma Outfit", "Toggle Cat Owned", "Seasonal Item" }.Select(t => new TMP_Dropdown.OptionData(t)).ToList();
         MapRooms.FillPrefabs();
         Engine.LoadScene(0);
         Engine.RunFrame();
@@ -246,77 +242,5 @@ public static class GameHost
             if (!Run(line, Console.Out)) break;
         }
         return 0;
-    }
-}
-
-/// <summary>
-/// The hidden-object scene's own content: the level's coin counter on the controller's object counts the level's coins
-/// (not the player's purse); the room's background, "HO Items Container", a collider under the items' tap gesture
-/// (a tap on it is a tap on no item).
-/// </summary>
-public class LevelContent : MonoBehaviour
-{
-    void Awake()
-    {
-        var level = GameObject.FindWithTag("GameController").GetComponent<HiddenObjectSceneController>();
-        level.GetComponent<CoinsManager>().isGlobal = false;
-        var background = new GameObject("HO Items Container");
-        background.transform.SetParent(level.hoSystem.transform, false);
-        background.AddComponent<BoxCollider2D>().size = new Vector2(10.24f, 6f);
-    }
-}
-
-/// <summary>
-/// The map scene's own content: one room per available scene under the controller's scenes container, named "scene_N"
-/// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there);
-/// the map's currency panels carrying their panel controllers; the panel showing the boosters in use.
-/// </summary>
-public class MapRooms : MonoBehaviour
-{
-    void Awake()
-    {
-        var map = GameObject.FindWithTag("GameController").GetComponent<LevelSelectSceneController>();
-        map.scenesContainer.SetParent(map.scenesTG.transform, false);
-        for (int i = 1; i <= Elvevan.HM4.Settings.totalAvailableScenes; i++) {
-            var room = new GameObject("scene_" + i);
-            room.transform.SetParent(map.scenesContainer, false);
-            room.transform.position = new Vector3(i - 8, 0, 0);
-            room.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("locked");
-            room.AddComponent<BoxCollider2D>();
-        }
-        Panel(map.coinsPanel, GlobalPanelType.Money);
-        Panel(map.gemsPanel, GlobalPanelType.Gem);
-        Panel(map.expPanel, GlobalPanelType.Experience);
-        Panel(map.energyPanel, GlobalPanelType.Energy);
-        Panel(map.ticketPanel, GlobalPanelType.Ticket);
-        var amulets = (GameObject)Instantiate(Resources.Load<GameObject>("Amulets Display Panel"));
-        amulets.name = "Amulets Display Panel";
-        amulets.AddComponent<AmuletsDisplayManager>();
-    }
-
-    /// <summary>A currency panel: its controller and the currency it shows.</summary>
-    static void Panel(GameObject go, GlobalPanelType type)
-    {
-        var controllers = new[] { typeof(CoinsPanelController), typeof(GemsPanelController), typeof(ExperiencePanelController), typeof(EnergyPanelController),
-            typeof(TicketPanelController), typeof(SocialEnergyPanelController), typeof(GlobalPanelController), typeof(InfluencePanelController) };
-        ((GlobalPanelController)go.AddComponent(controllers[(int)type])).type = type;
-    }
-
-    /// <summary>
-    /// The prefab values the map's panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
-    /// first sub-tab button (cloned for the others), the storage's slot prefab and its filter's caption and entries.
-    /// </summary>
-    public static void FillPrefabs()
-    {
-        for (int i = 0; i < GlobalPanelBase.prefabNames.Length; i++) {
-            Panel(Resources.Load<GameObject>("AllScene/" + GlobalPanelBase.prefabNames[i]), (GlobalPanelType)i);
-        }
-        GameObject shop = Resources.Load<GameObject>("Windows/LevelSelect/WShop");
-        shop.GetComponent<WShop>().subTabs.Add(shop.transform.Find("Sub Tab 1").gameObject);
-        WStorage storage = Resources.Load<GameObject>("Windows/LevelSelect/WStorage").GetComponent<WStorage>();
-        storage.storageItemPF = Resources.Load<GameObject>("LevelSelect/Storage Item");
-        storage.filterDropdown.captionText = storage.filterDropdown.transform.Find("Label").GetComponent<TextMeshProUGUI>();
-        storage.filterDropdown.options = new[] { "All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event" }
-            .Select(t => new TMP_Dropdown.OptionData(t)).ToList();
     }
 }

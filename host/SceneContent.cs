@@ -1,0 +1,175 @@
+// The scenes' and prefabs' own content that the jobs need (Inspector values and hierarchy the missing scene and prefab
+// files hold), listed in the host's scene table or set on the placeholder prefabs at boot.
+using System.Linq;
+using TMPro;
+using Elvevan.Match3hexa;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Match3HexaScene: the timer counts down from 120 seconds, and each tile's collider (tagged "tile_collider", one cell
+/// in size) is what the board's ray cast finds under the mouse; the summary's numbers start at "0"; the booster help
+/// window carries its script.
+/// </summary>
+public class HexBoardScene : MonoBehaviour
+{
+    void Awake()
+    {
+        var game = GameObject.FindWithTag("GameController").GetComponent<Match3HexagonalGameDataController>();
+        game.gameTimerController.timeScale = -1;
+        game.gameTimerController.GetComponent<Slider>().maxValue = 120;
+        GameObject tileCollider = Resources.Load<GameObject>("Match3Hexagonal/tile_collider");
+        tileCollider.tag = "tile_collider";
+        tileCollider.GetComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.55f);
+        var summary = Resources.Load<GameObject>("Match3Hexagonal/WLevelComplete").GetComponent<Elvevan.Match3hexa.WLevelComplete>();
+        foreach (var label in new[] { summary.txtHoneyCollected, summary.txtLongestMatch, summary.txtMatchedCount, summary.txtMoneyEarned }) label.text = "0";
+        Resources.Load<GameObject>("Match3Hexagonal/WBoosterInfo").GetComponent<Elvevan.Match3hexa.WBoosterInfo>();
+    }
+}
+
+/// <summary>
+/// SolitaireScene: the field and the draw pile lie under the card container that carries the tap gesture; the card
+/// prefabs have their colliders (covering is found by their overlaps) and are kept off the table; the draw pile's
+/// slots are draw slots; the summary windows carry their scripts.
+/// </summary>
+public class SolitaireTable : MonoBehaviour
+{
+    void Awake()
+    {
+        var game = GameObject.FindWithTag("GameController").GetComponent<SolitaireSceneController>();
+        game.fieldCardContainer.transform.SetParent(game.cardContainer.transform, false);
+        game.drawController.transform.SetParent(game.cardContainer.transform, false);
+        var prefabs = new GameObject("Prefabs");
+        prefabs.SetActive(false);
+        foreach (GameObject card in new[] { game.prefabCard, game.prefabSandCard, game.prefabWaterCard, game.prefabStoneCard, game.prefabWoodCard }) {
+            card.AddComponent<BoxCollider2D>();
+            card.transform.SetParent(prefabs.transform, false);
+        }
+        for (int i = 0; i < 6; i++) game.drawController.GetTransformForSlot(i).GetComponent<CardObject>().type = CardObject.Type.DrawSlot;
+        Resources.Load<GameObject>("Windows/Solitaire/WLevelComplete").GetComponent<WLevelComplete>();
+    }
+}
+
+/// <summary>Match3Scene: the board kit's result window and the booster help window carry their scripts.</summary>
+public class Match3SceneContent : MonoBehaviour
+{
+    void Awake()
+    {
+        Resources.Load<GameObject>("Windows/M3/WLevelComplete").GetComponent<Windows.M3.WLevelComplete>();
+        Resources.Load<GameObject>("Windows/M3/WBoosterInfo").GetComponent<WBoosterInfo>();
+    }
+}
+
+/// <summary>
+/// The hidden-object scene's own content: the level's coin counter on the controller's object counts the level's coins
+/// (not the player's purse); the room's background, "HO Items Container", a collider under the items' tap gesture
+/// (a tap on it is a tap on no item).
+/// </summary>
+public class LevelContent : MonoBehaviour
+{
+    void Awake()
+    {
+        var level = GameObject.FindWithTag("GameController").GetComponent<HiddenObjectSceneController>();
+        level.GetComponent<CoinsManager>().isGlobal = false;
+        var background = new GameObject("HO Items Container");
+        background.transform.SetParent(level.hoSystem.transform, false);
+        background.AddComponent<BoxCollider2D>().size = new Vector2(10.24f, 6f);
+    }
+}
+
+/// <summary>
+/// The map scene's own content: one room per available scene under the controller's scenes container, named "scene_N"
+/// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there);
+/// the map's currency panels carrying their panel controllers; the panel showing the boosters in use.
+/// </summary>
+public class MapRooms : MonoBehaviour
+{
+    void Awake()
+    {
+        var map = GameObject.FindWithTag("GameController").GetComponent<LevelSelectSceneController>();
+        map.scenesContainer.SetParent(map.scenesTG.transform, false);
+        for (int i = 1; i <= Elvevan.HM4.Settings.totalAvailableScenes; i++) {
+            var room = new GameObject("scene_" + i);
+            room.transform.SetParent(map.scenesContainer, false);
+            room.transform.position = new Vector3(i - 8, 0, 0);
+            room.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("locked");
+            room.AddComponent<BoxCollider2D>();
+        }
+        Panel(map.coinsPanel, GlobalPanelType.Money);
+        Panel(map.gemsPanel, GlobalPanelType.Gem);
+        Panel(map.expPanel, GlobalPanelType.Experience);
+        Panel(map.energyPanel, GlobalPanelType.Energy);
+        Panel(map.ticketPanel, GlobalPanelType.Ticket);
+        var amulets = (GameObject)Instantiate(Resources.Load<GameObject>("Amulets Display Panel"));
+        amulets.name = "Amulets Display Panel";
+        amulets.AddComponent<AmuletsDisplayManager>();
+    }
+
+    /// <summary>A currency panel: its controller and the currency it shows.</summary>
+    static void Panel(GameObject go, GlobalPanelType type)
+    {
+        var controllers = new[] { typeof(CoinsPanelController), typeof(GemsPanelController), typeof(ExperiencePanelController), typeof(EnergyPanelController),
+            typeof(TicketPanelController), typeof(SocialEnergyPanelController), typeof(GlobalPanelController), typeof(InfluencePanelController) };
+        ((GlobalPanelController)go.AddComponent(controllers[(int)type])).type = type;
+    }
+
+    /// <summary>
+    /// The prefab values the panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
+    /// first sub-tab button (cloned for the others), the storage's slot prefab and its filter's caption and entries,
+    /// the debug panel's add-item entries (the labels DebugPanelController switches on), the characters' front and back
+    /// armatures with their walk and idle animations, the first-week bonus's seven days.
+    /// </summary>
+    public static void FillPrefabs()
+    {
+        Resources.Load<GameObject>("AllScene/Debug Panel").GetComponent<DebugPanelController>().addItemDropdown.options =
+            new[] { "Money", "Gem", "Energy", "Ticket", "Experience", "Influence", "Materials", "Item Collection", "Chest",
+                "Unlock Scene", "Emma Outfit", "Toggle Cat Owned", "Seasonal Item" }.Select(t => new TMP_Dropdown.OptionData(t)).ToList();
+        CharacterMoveController emma = Resources.Load<GameObject>("HomeScene/Emma Character").GetComponent<EmmaCharacterController>();
+        CharacterMoveController cat = Resources.Load<GameObject>("HomeScene/Cat Character").GetComponent<CatCharacterController>();
+        foreach (CharacterMoveController character in new[] { emma, cat }) {
+            character.transform.Find("Front").GetComponent<Spine.Unity.SkeletonAnimation>();
+            character.transform.Find("Back").GetComponent<Spine.Unity.SkeletonAnimation>();
+        }
+        emma.walkAnims = new[] { "walk_HD", CharacterMoveController.ACTION_WALK };
+        cat.walkAnims = new[] { "walk_HD", "walk_HB" };
+        emma.idleAnims = new[] { "idle_HD", CharacterMoveController.ACTION_IDLE };
+        cat.idleAnims = new[] { "idle_HD", "idle_HB" };
+        GameObject week = Resources.Load<GameObject>("Windows/AllScene/WFirstWeekBonus");
+        week.GetComponent<WFirstWeekBonus>().rewardGOList = Enumerable.Range(1, 7).Select(d => week.transform.Find("Day " + d).gameObject).ToList();
+        for (int i = 0; i < GlobalPanelBase.prefabNames.Length; i++) {
+            Panel(Resources.Load<GameObject>("AllScene/" + GlobalPanelBase.prefabNames[i]), (GlobalPanelType)i);
+        }
+        GameObject shop = Resources.Load<GameObject>("Windows/LevelSelect/WShop");
+        shop.GetComponent<WShop>().subTabs.Add(shop.transform.Find("Sub Tab 1").gameObject);
+        WStorage storage = Resources.Load<GameObject>("Windows/LevelSelect/WStorage").GetComponent<WStorage>();
+        storage.storageItemPF = Resources.Load<GameObject>("LevelSelect/Storage Item");
+        storage.filterDropdown.captionText = storage.filterDropdown.transform.Find("Label").GetComponent<TextMeshProUGUI>();
+        storage.filterDropdown.options = new[] { "All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event" }
+            .Select(t => new TMP_Dropdown.OptionData(t)).ToList();
+    }
+}
+
+/// <summary>
+/// The home scene's own content: the stand points Emma and the cat walk between (one for each point the characters name,
+/// in a row, each joined to its neighbours), and the floor tile that the decor controller copies into the floor's grid.
+/// </summary>
+public class HomeSceneContent : MonoBehaviour
+{
+    void Awake()
+    {
+        Transform container = GameObject.FindWithTag("StandPoints").transform;
+        var points = new StandPointController[21];
+        for (int i = 0; i < points.Length; i++) {
+            var point = new GameObject("Stand Point " + i);
+            point.transform.SetParent(container, false);
+            point.transform.position = new Vector3(-5 + i * 0.5f, -1, 0);
+            points[i] = point.AddComponent<StandPointController>();
+            points[i].index = i;
+        }
+        for (int i = 0; i < points.Length; i++) {
+            points[i].connections = points.Where(p => System.Math.Abs(p.index - i) == 1).ToArray();
+        }
+        var home = GameObject.FindWithTag("GameController").GetComponent<HomeSceneController>();
+        new GameObject("Floor Tile").transform.SetParent(home.decorItemsController.decorItemContainers[13].transform, false);
+    }
+}
