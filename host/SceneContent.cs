@@ -117,7 +117,7 @@ public class MapRooms : MonoBehaviour
     /// The prefab values the panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
     /// first sub-tab button (cloned for the others), the storage's slot prefab and its filter's caption and entries,
     /// the debug panel's add-item entries (the labels DebugPanelController switches on), the characters' front and back
-    /// armatures with their walk and idle animations, the first-week bonus's seven days.
+    /// armatures with their walk and idle animations, the dress-up window's Emma panel script, the first-week bonus's seven days.
     /// </summary>
     public static void FillPrefabs()
     {
@@ -134,6 +134,7 @@ public class MapRooms : MonoBehaviour
         cat.walkAnims = new[] { "walk_HD", "walk_HB" };
         emma.idleAnims = new[] { "idle_HD", CharacterMoveController.ACTION_IDLE };
         cat.idleAnims = new[] { "idle_HD", "idle_HB" };
+        Resources.Load<GameObject>("Windows/Home/WDressUp").transform.Find("emmaPanel").GetComponent<DressUpEmmaController>();
         GameObject week = Resources.Load<GameObject>("Windows/AllScene/WFirstWeekBonus");
         week.GetComponent<WFirstWeekBonus>().rewardGOList = Enumerable.Range(1, 7).Select(d => week.transform.Find("Day " + d).gameObject).ToList();
         for (int i = 0; i < GlobalPanelBase.prefabNames.Length; i++) {
