@@ -72,12 +72,10 @@ public class ASCSDKInterface
     public static bool RateFlag = false;
 
     static ASCSDKInterface instance;
-    static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
 
     static ASCSDKInterface()
     {
-        Engine.TweenStep += RunPending;
-        Engine.Resetting += () => { pending.Clear(); instance = null; NextPayResult = CallBackStatus.PAY_FAILED; RateFlag = false; };
+        Engine.Resetting += () => { instance = null; NextPayResult = CallBackStatus.PAY_FAILED; RateFlag = false; };
     }
 
     public static ASCSDKInterface Instance
@@ -89,20 +87,8 @@ public class ASCSDKInterface
         }
     }
 
-    static void RunPending()
-    {
-        // Only calls made before this frame are answered now.
-        var now = pending.Where(p => p.Key < Engine.Frame).ToArray();
-        if (now.Length == 0) return;
-        pending.RemoveRange(0, now.Length);
-        foreach (var answer in now)
-        {
-            try { answer.Value(); }
-            catch (Exception e) { Debug.LogException(e); }
-        }
-    }
 
-    static void Later(Action answer) { pending.Add(new KeyValuePair<int, Action>(Engine.Frame, answer)); }
+    static void Later(Action answer) => Engine.Later(answer);
 
     public void Init() { }
 

@@ -39,32 +39,13 @@ namespace PlayFab
     {
         const string OwnId = "local-player";
 
-        static readonly List<KeyValuePair<int, Action>> pending = new List<KeyValuePair<int, Action>>();
         static readonly Dictionary<string, Dictionary<string, UserDataRecord>> userData = new Dictionary<string, Dictionary<string, UserDataRecord>>();
         static readonly Dictionary<string, string> displayNames = new Dictionary<string, string>();
         static readonly Dictionary<string, int> statistics = new Dictionary<string, int>();
         static uint dataVersion;
 
-        static PlayFabClientAPI()
-        {
-            Engine.TweenStep += RunPending;
-            Engine.Resetting += () => pending.Clear();
-        }
 
-        static void RunPending()
-        {
-            // Only calls made before this frame are answered now.
-            var now = pending.Where(p => p.Key < Engine.Frame).ToArray();
-            if (now.Length == 0) return;
-            pending.RemoveRange(0, now.Length);
-            foreach (var answer in now)
-            {
-                try { answer.Value(); }
-                catch (Exception e) { Debug.LogException(e); }
-            }
-        }
-
-        static void Later(Action answer) { pending.Add(new KeyValuePair<int, Action>(Engine.Frame, answer)); }
+        static void Later(Action answer) => Engine.Later(answer);
 
         static void Answer<T>(Action<T> resultCallback, Func<T> result)
         {

@@ -36,6 +36,8 @@ namespace UnityEngine
         public static bool MouseHeld, MouseDown, MouseUp;
         public static Vector3 MousePosition;
         public static event Action TweenStep;
+        // Outside services' answers, given on a later frame (with the tweens); a new world drops them.
+        static readonly List<KeyValuePair<int, Action>> later = new List<KeyValuePair<int, Action>>();
         public static event Action Resetting;
 
         static int seed;
@@ -112,6 +114,7 @@ namespace UnityEngine
             Random.InitState(seed);
             SceneManager.ClearEvents();
             Application.ClearEvents();
+            later.Clear();
             Resetting?.Invoke();
         }
 
@@ -128,6 +131,21 @@ namespace UnityEngine
         {
             int n = (int)Math.Round(seconds / FrameTime);
             for (int i = 0; i < n; i++) RunFrame();
+        }
+
+        /// <summary>Answers on a later frame, as a service answers through its callbacks.</summary>
+        public static void Later(Action answer) => later.Add(new KeyValuePair<int, Action>(Frame, answer));
+
+        static void RunLater()
+        {
+            // Only calls made before this frame are answered now.
+            var now = later.Where(p => p.Key < Frame).ToArray();
+            later.RemoveRange(0, now.Length);
+            foreach (var answer in now)
+            {
+                try { answer.Value(); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
         }
 
         public static void RunFrame()
@@ -152,6 +170,7 @@ namespace UnityEngine
                 if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "Update");
             StepCoroutines(false);
             RunInvokes();
+            RunLater();
             try { TweenStep?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             foreach (var c in updateList.ToArray())
                 if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "LateUpdate");
