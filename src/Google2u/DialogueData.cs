@@ -134,7 +134,7 @@ namespace Google2u
 			Rows.Add(new DialogueDataRow("row52", "52", "Emma", "normal", "Tutorial", "dialog_52", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row53", "53", "Emma", "normal", "Tutorial", "dialog_53", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row54", "54", "Emma", "normal", "Tutorial", "dialog_54", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
-			Rows.Add(new DialogueDataRow("row55", "55", "Emma", "normal", "Tutorial", "dialog_55", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
+			Rows.Add(new DialogueDataRow("row55", "55", "Emma", "normal", "Tutorial", "dialog_55", "OK|action:give_7_days_gem", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row56", "56", "Emma", "normal", "Tutorial", "dialog_56", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row57", "57", "Emma", "normal", "Tutorial", "dialog_57", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
 			Rows.Add(new DialogueDataRow("row58", "58", "Emma", "normal", "Tutorial", "dialog_58", "OK", "", "", "", "", "", "0,0", "FALSE", "FALSE", ""));
