@@ -161,7 +161,7 @@ public static class GameHost
     static void Mouse(Vector3 from, Vector3 delta)
     {
         Engine.MousePosition = from;
-        Engine.MouseHeld = Engine.MouseDown = true;
+        Engine.MouseHeld = true;
         Engine.RunFrame();
         for (int i = 1; i <= 10 && delta != Vector3.zero; i++) {
             Engine.MousePosition = from + delta * (i / 10f);

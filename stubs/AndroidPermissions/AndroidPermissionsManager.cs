@@ -4,22 +4,15 @@ using System;
 public class AndroidPermissionCallback
 {
     public event Action<string> OnPermissionGrantedAction;
-    public event Action<string> OnPermissionDeniedAction;
 
     public AndroidPermissionCallback(Action<string> onGrantedCallback, Action<string> onDeniedCallback)
     {
         OnPermissionGrantedAction += onGrantedCallback;
-        OnPermissionDeniedAction += onDeniedCallback;
     }
 
     public void onPermissionGranted(string permissionName)
     {
         if (OnPermissionGrantedAction != null) OnPermissionGrantedAction(permissionName);
-    }
-
-    public void onPermissionDenied(string permissionName)
-    {
-        if (OnPermissionDeniedAction != null) OnPermissionDeniedAction(permissionName);
     }
 }
 

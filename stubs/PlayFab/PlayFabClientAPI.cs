@@ -16,11 +16,9 @@ namespace PlayFab
 
     public class PlayFabError
     {
-        public int HttpCode;
         public string HttpStatus;
         public PlayFabErrorCode Error;
         public string ErrorMessage;
-        public Dictionary<string, List<string>> ErrorDetails;
 
         public string GenerateErrorReport()
         {
@@ -42,7 +40,6 @@ namespace PlayFab
         static readonly Dictionary<string, Dictionary<string, UserDataRecord>> userData = new Dictionary<string, Dictionary<string, UserDataRecord>>();
         static readonly Dictionary<string, string> displayNames = new Dictionary<string, string>();
         static readonly Dictionary<string, int> statistics = new Dictionary<string, int>();
-        static uint dataVersion;
 
 
         static void Later(Action answer) => Engine.Later(answer);
@@ -58,7 +55,7 @@ namespace PlayFab
             {
                 if (errorCallback != null)
                 {
-                    errorCallback(new PlayFabError { HttpCode = httpCode, HttpStatus = httpCode == 404 ? "NotFound" : "BadRequest", Error = code, ErrorMessage = message });
+                    errorCallback(new PlayFabError { HttpStatus = httpCode == 404 ? "NotFound" : "BadRequest", Error = code, ErrorMessage = message });
                 }
             });
         }
@@ -86,12 +83,12 @@ namespace PlayFab
             List<string> keys = request.Keys == null ? null : new List<string>(request.Keys);
             Answer(resultCallback, () =>
             {
-                var result = new GetUserDataResult { Data = new Dictionary<string, UserDataRecord>(), DataVersion = dataVersion };
+                var result = new GetUserDataResult { Data = new Dictionary<string, UserDataRecord>() };
                 foreach (var pair in DataOf(id))
                 {
                     if (keys != null && !keys.Contains(pair.Key)) continue;
                     if (id != OwnId && pair.Value.Permission != UserDataPermission.Public) continue;
-                    result.Data[pair.Key] = new UserDataRecord { Value = pair.Value.Value, LastUpdated = pair.Value.LastUpdated, Permission = pair.Value.Permission };
+                    result.Data[pair.Key] = new UserDataRecord { Value = pair.Value.Value, Permission = pair.Value.Permission };
                 }
                 return result;
             });
@@ -108,10 +105,9 @@ namespace PlayFab
                 foreach (var pair in values)
                 {
                     if (pair.Value == null) data.Remove(pair.Key);
-                    else data[pair.Key] = new UserDataRecord { Value = pair.Value, LastUpdated = DateTime.UtcNow, Permission = permission };
+                    else data[pair.Key] = new UserDataRecord { Value = pair.Value, Permission = permission };
                 }
-                dataVersion++;
-                return new UpdateUserDataResult { DataVersion = dataVersion };
+                return new UpdateUserDataResult();
             });
         }
 
@@ -135,7 +131,7 @@ namespace PlayFab
                 displayNames.TryGetValue(id, out name);
                 return new GetPlayerProfileResult
                 {
-                    PlayerProfile = new PlayerProfileModel { PlayerId = id, DisplayName = name, LinkedAccounts = new List<LinkedPlatformAccountModel>() }
+                    PlayerProfile = new PlayerProfileModel { DisplayName = name, LinkedAccounts = new List<LinkedPlatformAccountModel>() }
                 };
             });
         }
@@ -173,7 +169,7 @@ namespace PlayFab
             var fbIds = request.FacebookIDs == null ? new List<string>() : request.FacebookIDs.ToList();
             Answer(resultCallback, () => new GetPlayFabIDsFromFacebookIDsResult
             {
-                Data = fbIds.Select(fbId => new FacebookPlayFabIdPair { FacebookId = fbId, PlayFabId = "FB" + fbId }).ToList()
+                Data = fbIds.Select(fbId => new FacebookPlayFabIdPair { PlayFabId = "FB" + fbId }).ToList()
             });
         }
 

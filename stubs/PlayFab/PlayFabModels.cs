@@ -16,7 +16,6 @@ namespace PlayFab.ClientModels
     public class UserDataRecord
     {
         public string Value;
-        public DateTime LastUpdated;
         public UserDataPermission? Permission;
     }
 
@@ -29,7 +28,6 @@ namespace PlayFab.ClientModels
     public class GetUserDataResult
     {
         public Dictionary<string, UserDataRecord> Data;
-        public uint DataVersion;
     }
 
     public class UpdateUserDataRequest
@@ -40,7 +38,6 @@ namespace PlayFab.ClientModels
 
     public class UpdateUserDataResult
     {
-        public uint DataVersion;
     }
 
     public class UpdateUserTitleDisplayNameRequest
@@ -97,7 +94,6 @@ namespace PlayFab.ClientModels
 
     public class PlayerProfileModel
     {
-        public string PlayerId;
         public string DisplayName;
         public List<LinkedPlatformAccountModel> LinkedAccounts;
     }
@@ -146,7 +142,6 @@ namespace PlayFab.ClientModels
 
     public class FacebookPlayFabIdPair
     {
-        public string FacebookId;
         public string PlayFabId;
     }
 

@@ -20,11 +20,7 @@ namespace SimpleJSON
         public virtual string Value { get => string.Empty; set { } }
         public virtual int Count => 0;
         public virtual bool IsArray => false;
-        public virtual bool IsObject => false;
         public virtual bool IsString => false;
-        public virtual bool IsNumber => false;
-        public virtual bool IsBoolean => false;
-        public virtual bool IsNull => false;
         public virtual IEnumerable<string> Keys { get { yield break; } }
 
         public virtual void Add(string aKey, JSONNode aItem) { }
@@ -256,7 +252,6 @@ namespace SimpleJSON
         readonly Dictionary<string, JSONNode> dict = new Dictionary<string, JSONNode>();
         readonly List<string> order = new List<string>();
 
-        public override bool IsObject => true;
         public override int Count => order.Count;
         public override string Value { get => ToString(); set { } }
         public override IEnumerable<string> Keys => order.ToArray();
@@ -316,7 +311,6 @@ namespace SimpleJSON
     {
         double data;
         public JSONNumber(double aData) { data = aData; }
-        public override bool IsNumber => true;
         public override string Value
         {
             get => data.ToString("R", CultureInfo.InvariantCulture);
@@ -332,7 +326,6 @@ namespace SimpleJSON
     {
         bool data;
         public JSONBool(bool aData) { data = aData; }
-        public override bool IsBoolean => true;
         public override string Value { get => data ? "true" : "false"; set { if (bool.TryParse(value, out bool v)) data = v; } }
         public override bool AsBool { get => data; set => data = value; }
         public override double AsDouble { get => data ? 1 : 0; set => data = value != 0; }
@@ -341,7 +334,6 @@ namespace SimpleJSON
 
     public class JSONNull : JSONNode
     {
-        public override bool IsNull => true;
         internal override void Write(StringBuilder sb) => sb.Append("null");
     }
 
@@ -385,7 +377,6 @@ namespace SimpleJSON
         public override string Value { get => made is not null ? made.Value : string.Empty; set { } }
         public override int Count => made is not null ? made.Count : 0;
         public override bool IsArray => made is not null && made.IsArray;
-        public override bool IsObject => made is not null && made.IsObject;
         public override IEnumerable<string> Keys => made is not null ? made.Keys : new string[0];
         public override JSONArray AsArray => made is not null ? made.AsArray : new JSONArray();
         public override JSONObject AsObject => made is not null ? made.AsObject : new JSONObject();

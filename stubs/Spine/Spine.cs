@@ -27,12 +27,10 @@ namespace Spine
 
         internal TrackEntry(int trackIndex, Animation animation, bool loop)
         {
-            TrackIndex = trackIndex;
             Animation = animation;
             Loop = loop;
         }
 
-        public int TrackIndex { get; }
         public Animation Animation { get; }
         public bool Loop { get; }
         public float timeScale = 1f;

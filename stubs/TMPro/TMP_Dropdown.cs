@@ -30,7 +30,6 @@ namespace TMPro
 
         public TMP_Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; } }
         public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
-        public bool IsExpanded { get; private set; }
 
         public int value
         {
@@ -52,14 +51,8 @@ namespace TMPro
                 m_CaptionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text : string.Empty;
         }
 
-        public void Show()
-        {
-            IsExpanded = true;
-        }
-
         public void Hide()
         {
-            IsExpanded = false;
         }
     }
 }

@@ -19,8 +19,6 @@ namespace TMPro
         public SubmitEvent onEndEdit = new SubmitEvent();
         public SubmitEvent onSubmit = new SubmitEvent();
 
-        public bool isFocused { get; private set; }
-
         public string text
         {
             get { return m_Text; }
@@ -36,7 +34,6 @@ namespace TMPro
 
         public void ActivateInputField()
         {
-            isFocused = true;
         }
     }
 }

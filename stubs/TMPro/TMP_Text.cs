@@ -111,8 +111,4 @@ namespace TMPro
     public class TextMeshProUGUI : TMP_Text
     {
     }
-
-    public class TextMeshPro : TMP_Text
-    {
-    }
 }

@@ -24,12 +24,10 @@ namespace UTNotifications
             Engine.Resetting += () => instance = null;
         }
 
-        public bool Initialized { get; private set; }
         public readonly List<ScheduledNotification> Scheduled = new List<ScheduledNotification>();
 
         public bool Initialize(bool willHandleReceivedNotifications, int startId = 0, bool incrementalId = false)
         {
-            Initialized = true;
             return true;
         }
 

@@ -20,7 +20,6 @@ namespace UnityEngine.Networking
     {
         internal byte[] bytes = new byte[0];
 
-        public byte[] data { get { return bytes; } }
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
     }
 
@@ -30,10 +29,9 @@ namespace UnityEngine.Networking
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
-        public UnityWebRequest webRequest { get; internal set; }
     }
 
-    public class UnityWebRequest : IDisposable
+    public class UnityWebRequest
     {
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
@@ -49,7 +47,6 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public bool isDone { get; private set; }
         public bool isNetworkError { get; private set; }
-        public bool isHttpError { get { return responseCode >= 400; } }
         public bool isError { get { return isNetworkError; } }
         public string error { get; private set; }
         public long responseCode { get; private set; }
@@ -79,18 +76,13 @@ namespace UnityEngine.Networking
         }
 
         // The request runs to its end here, so the frame that yields on it goes on at once.
-        public UnityWebRequestAsyncOperation SendWebRequest()
+        public UnityWebRequestAsyncOperation Send()
         {
             if (!isDone)
                 Run();
-            var operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            var operation = new UnityWebRequestAsyncOperation();
             operation.Finish();
             return operation;
-        }
-
-        public UnityWebRequestAsyncOperation Send()
-        {
-            return SendWebRequest();
         }
 
         void Run()
@@ -132,10 +124,6 @@ namespace UnityEngine.Networking
                 error = e.InnerException != null ? e.InnerException.Message : e.Message;
             }
             isDone = true;
-        }
-
-        public void Dispose()
-        {
         }
     }
 }

@@ -4,12 +4,6 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode
-    {
-        Single,
-        Additive
-    }
-
     public struct Scene : IEquatable<Scene>
     {
         readonly string m_Name;
@@ -25,11 +19,6 @@ namespace UnityEngine.SceneManagement
 
         public string name => m_Name ?? "";
         public int buildIndex => m_Valid ? m_BuildIndex : -1;
-        public bool isLoaded => m_Valid;
-        public string path => m_Valid ? "Assets/Scenes/" + m_Name + ".unity" : "";
-        public int rootCount => m_Valid ? Engine.Roots.Count : 0;
-        public bool IsValid() => m_Valid;
-        public GameObject[] GetRootGameObjects() => System.Linq.Enumerable.ToArray(Engine.Roots);
 
         public static bool operator ==(Scene a, Scene b) => a.Equals(b);
         public static bool operator !=(Scene a, Scene b) => !a.Equals(b);
@@ -41,39 +30,23 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static event UnityAction<Scene, Scene> activeSceneChanged;
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-
-        public static int sceneCount => Engine.activeScene.IsValid() ? 1 : 0;
-        public static int sceneCountInBuildSettings => Engine.Scenes.Count;
 
         public static Scene GetActiveScene() => Engine.activeScene;
 
-        public static Scene GetSceneByBuildIndex(int buildIndex) =>
-            buildIndex >= 0 && buildIndex < Engine.Scenes.Count ? new Scene(Engine.Scenes[buildIndex].name, buildIndex) : default;
-
         public static void LoadScene(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
         public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) => Engine.LoadScene(sceneBuildIndex);
-        public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.LoadScene(sceneName);
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) => Engine.LoadScene(sceneBuildIndex);
         public static AsyncOperation LoadSceneAsync(string sceneName) => Engine.LoadScene(sceneName);
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) => Engine.LoadScene(sceneBuildIndex);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) => Engine.LoadScene(sceneName);
 
         internal static void ClearEvents()
         {
             activeSceneChanged = null;
-            sceneLoaded = null;
-            sceneUnloaded = null;
         }
 
         internal static void RaiseLoaded(Scene scene, Scene old)
         {
             try
             {
-                if (old.IsValid()) sceneUnloaded?.Invoke(old);
-                sceneLoaded?.Invoke(scene, LoadSceneMode.Single);
                 activeSceneChanged?.Invoke(old, scene);
             }
             catch (Exception e)

@@ -17,6 +17,5 @@ namespace UnityEngine.UI
 
     public class MaskableGraphic : Graphic
     {
-        public bool maskable = true;
     }
 }

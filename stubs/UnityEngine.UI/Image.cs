@@ -10,7 +10,6 @@ namespace UnityEngine.UI
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
         public Type type { get; set; }
-        public bool preserveAspect { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
         public float preferredWidth { get { return m_Sprite == null ? 0f : m_Sprite.rect.width; } }

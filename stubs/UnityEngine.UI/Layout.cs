@@ -7,7 +7,6 @@ namespace UnityEngine.UI
     {
         public RectTransform content { get; set; }
         public bool horizontal { get; set; } = true;
-        public bool vertical { get; set; } = true;
         public float horizontalNormalizedPosition { get; set; }
         public float verticalNormalizedPosition { get; set; }
     }
@@ -21,7 +20,6 @@ namespace UnityEngine.UI
     {
         public enum FitMode { Unconstrained, MinSize, PreferredSize }
 
-        public FitMode horizontalFit { get; set; }
         public FitMode verticalFit { get; set; }
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine.UI
         Graphic m_TargetGraphic;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 
         // The target graphic is set in the prefab; here it is the control's own Image.
         public Image image
@@ -23,8 +22,6 @@ namespace UnityEngine.UI
             }
             set { m_TargetGraphic = value; }
         }
-
-        public virtual bool IsInteractable() { return m_Interactable; }
     }
 
     public class Button : Selectable

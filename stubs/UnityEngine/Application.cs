@@ -31,19 +31,6 @@ namespace UnityEngine
         Exception = 4
     }
 
-    public enum SystemLanguage
-    {
-        English = 10,
-        Unknown = 42
-    }
-
-    public enum NetworkReachability
-    {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
-    }
-
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -76,23 +63,12 @@ namespace UnityEngine
             }
         }
 
-        public static string temporaryCachePath => Path.Combine(Path.GetTempPath(), "game-cache");
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static string version => "1.0";
         public static string identifier => "com.example.game";
         public static string productName => "Game";
-        public static string companyName => "Studio";
         public static string unityVersion => "2019.4.0f1";
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => true;
-        public static bool isPlaying => true;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
 
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
 
@@ -133,13 +109,10 @@ namespace UnityEngine
 
         public static void Log(object message) => Write(LogType.Log, message);
         public static void Log(object message, Object context) => Write(LogType.Log, message);
-        public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogWarning(object message, Object context) => Write(LogType.Warning, message);
-        public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
         public static void LogError(object message) => Write(LogType.Error, message);
         public static void LogError(object message, Object context) => Write(LogType.Error, message);
-        public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
         public static void LogException(Exception exception, Object context) => Write(LogType.Exception, exception);
 
@@ -153,10 +126,6 @@ namespace UnityEngine
             if (!condition) Write(LogType.Assert, message);
         }
 
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void Break() { }
     }
 
     // A real key/value store in a file in persistentDataPath, written on Save (and on quit).
@@ -190,16 +159,7 @@ namespace UnityEngine
         internal static void ClearCache() => store = null;
 
         public static void SetInt(string key, int value) => Store[key] = new JValue(value);
-        public static void SetFloat(string key, float value) => Store[key] = new JValue(value);
         public static void SetString(string key, string value) => Store[key] = new JValue(value ?? "");
-
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) =>
-            Store.TryGetValue(key, out var v) && v.Type == JTokenType.Integer ? v.Value<int>() : defaultValue;
-
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-        public static float GetFloat(string key, float defaultValue) =>
-            Store.TryGetValue(key, out var v) && v.Type == JTokenType.Float ? v.Value<float>() : defaultValue;
 
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) =>
@@ -228,28 +188,20 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int tapCount { get; set; }
     }
 
     // Keys come from the host's `key` command for one frame, the mouse from its tap and drag; there is no touch screen.
     public static class Input
     {
         public static bool GetKeyDown(KeyCode key) => Engine.KeysDown.Contains(key);
-        public static bool GetKey(KeyCode key) => Engine.KeysDown.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
         public static bool GetMouseButton(int button) => button == 0 && Engine.MouseHeld;
-        public static bool GetMouseButtonDown(int button) => button == 0 && Engine.MouseDown;
         public static bool GetMouseButtonUp(int button) => button == 0 && Engine.MouseUp;
         public static Vector3 mousePosition => Engine.MousePosition;
         public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static bool anyKeyDown => Engine.KeysDown.Count > 0;
-        public static bool multiTouchEnabled { get; set; } = true;
     }
 
     public struct Resolution
@@ -261,15 +213,6 @@ namespace UnityEngine
         public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
     }
 
-    public enum ScreenOrientation
-    {
-        Portrait = 1,
-        PortraitUpsideDown = 2,
-        LandscapeLeft = 3,
-        LandscapeRight = 4,
-        AutoRotation = 5
-    }
-
     public static class Screen
     {
         public static int width => 1024;
@@ -277,8 +220,6 @@ namespace UnityEngine
         public static float dpi => 160f;
         public static bool fullScreen { get; set; } = true;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
-        public static int sleepTimeout { get; set; }
     }
 
     public enum DeviceType

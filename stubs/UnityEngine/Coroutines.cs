@@ -43,10 +43,6 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -98,8 +94,6 @@ namespace UnityEngine
 
         public bool isDone => m_Done;
         public float progress => m_Done ? 1f : m_Progress;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
 
         public event Action<AsyncOperation> completed;
 
@@ -118,14 +112,7 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.time;
         public static float deltaTime => Engine.deltaTime;
-        public static float unscaledTime => (float)Engine.unscaledTime;
         public static float unscaledDeltaTime => Engine.unscaledDeltaTime;
-        public static float realtimeSinceStartup => (float)Engine.unscaledTime;
-        public static float timeSinceLevelLoad => (float)Engine.time;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float smoothDeltaTime => Engine.deltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
-        public static int frameCount => Engine.Frame;
 
         public static float timeScale
         {

@@ -32,8 +32,8 @@ namespace UnityEngine
         public static bool QuitRequested;
         public static bool LogToConsole = true;
         public static HashSet<KeyCode> KeysDown = new HashSet<KeyCode>();
-        // The mouse, moved by the host's tap and drag where no gesture takes them; Down and Up last one frame.
-        public static bool MouseHeld, MouseDown, MouseUp;
+        // The mouse, moved by the host's tap and drag where no gesture takes them; the release lasts one frame.
+        public static bool MouseHeld, MouseUp;
         public static Vector3 MousePosition;
         public static event Action TweenStep;
         // Outside services' answers, given on a later frame (with the tweens); a new world drops them.
@@ -107,7 +107,7 @@ namespace UnityEngine
             deltaTime = unscaledDeltaTime = 0;
             timeScale = 1f;
             KeysDown.Clear();
-            MouseHeld = MouseDown = MouseUp = false;
+            MouseHeld = MouseUp = false;
             QuitRequested = false;
             Resources.ClearCache();
             PlayerPrefs.ClearCache();
@@ -185,7 +185,7 @@ namespace UnityEngine
             });
             coroutines.RemoveAll(c => c.done);
             KeysDown.Clear();
-            MouseDown = MouseUp = false;
+            MouseUp = false;
         }
 
         // The project's script execution order (its settings file is not here; the host fills it): a type's
@@ -479,9 +479,6 @@ namespace UnityEngine
                 if (e.target == (object)mb && (method == null || e.method == method)) e.cancelled = true;
             invokes.RemoveAll(e => e.cancelled);
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            invokes.Any(e => !e.cancelled && e.target == (object)mb && (method == null || e.method == method));
 
         static void RunInvokes()
         {

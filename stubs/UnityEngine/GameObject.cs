@@ -93,7 +93,7 @@ namespace UnityEngine
             if (!CanAdd(componentType)) return null;
             if (NeedsRect(componentType) && !(m_Transform is RectTransform)) ReplaceTransform();
             foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var rt in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+                foreach (var rt in new[] { req.m_Type0, req.m_Type1 })
                     if (rt != null && FindComponent(rt) == null) AddComponent(rt);
             var c = Component.Create(componentType, this);
             components.Add(c);
@@ -243,14 +243,6 @@ namespace UnityEngine
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
         }
 
-        public void SendMessageUpwards(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool received = false;
-            for (var t = m_Transform; t != null; t = t.m_Parent) received |= Messages.Send(t.m_GameObject, methodName, null);
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
-        }
-
         // ---- finding ----
 
         public static GameObject Find(string name)
@@ -288,11 +280,7 @@ namespace UnityEngine
                     if (go.m_Tag == tag || go.isPlaceholder && go.m_Tag == "Untagged" && go.components.Any(c => !c.destroyed && c.GetType().Name == tag)) list.Add(go);
             return list.ToArray();
         }
-
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString());
     }
-
-    public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
     public enum SendMessageOptions
     {

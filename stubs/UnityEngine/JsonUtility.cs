@@ -52,9 +52,6 @@ namespace UnityEngine
             return JsonConvert.DeserializeObject(json, type, settings);
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite) =>
-            JsonConvert.PopulateObject(json, objectToOverwrite, settings);
-
         public static string ToJson(object obj) => ToJson(obj, false);
 
         public static string ToJson(object obj, bool prettyPrint) =>

@@ -19,8 +19,6 @@ namespace UnityEngine
             set => m_Name = value;
         }
 
-        public HideFlags hideFlags { get; set; }
-
         public int GetInstanceID() => instanceId;
 
         internal static bool IsAlive(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
@@ -99,29 +97,12 @@ namespace UnityEngine
         public static Object[] FindObjectsOfType(Type type) => Engine.SceneObjects(type, false).ToArray();
     }
 
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
-    }
-
     public class MissingReferenceException : Exception
     {
-        public MissingReferenceException() { }
-        public MissingReferenceException(string message) : base(message) { }
     }
 
     public class UnityException : Exception
     {
-        public UnityException() { }
         public UnityException(string message) : base(message) { }
     }
 }

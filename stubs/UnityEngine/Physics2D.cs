@@ -8,37 +8,19 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize { get; set; } = 5f;
-        public bool orthographic { get; set; } = true;
         public float aspect { get; set; } = (float)Screen.width / Screen.height;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public Color backgroundColor { get; set; } = Color.black;
-        public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public int pixelWidth => Screen.width;
-        public int pixelHeight => Screen.height;
 
         // The enabled camera tagged "MainCamera".
         public static Camera main =>
             Engine.SceneObjects(typeof(Camera), false).Cast<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
 
-        public static Camera current => main;
-
         // Screen and world points are the same numbers here (nothing is drawn).
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
-        public Vector3 WorldToScreenPoint(Vector3 position) => position;
-        public Vector3 ScreenToViewportPoint(Vector3 position) => new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        public Vector3 ViewportToWorldPoint(Vector3 position) => new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-        public Vector3 WorldToViewportPoint(Vector3 position) => ScreenToViewportPoint(position);
     }
 
     public class Collider2D : Behaviour
     {
         public Vector2 offset { get; set; }
-        public bool isTrigger { get; set; }
-        public Rigidbody2D attachedRigidbody => GetComponent<Rigidbody2D>();
 
         public Collider2D()
         {
@@ -59,12 +41,6 @@ namespace UnityEngine
                 return new Bounds(new Vector3(center.x, center.y, t.position.z), size);
             }
         }
-
-        public bool OverlapPoint(Vector2 point)
-        {
-            var b = bounds;
-            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
-        }
     }
 
     public class BoxCollider2D : Collider2D
@@ -77,27 +53,16 @@ namespace UnityEngine
             var sr = m_GameObject != null ? m_GameObject.FindComponent(typeof(SpriteRenderer)) as SpriteRenderer : null;
             if (sr != null && sr.sprite != null) size = sr.sprite.bounds.size;
         }
-        public float edgeRadius { get; set; }
 
         internal override Vector2 LocalSize => size;
-    }
-
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius { get; set; } = 0.5f;
-
-        internal override Vector2 LocalSize => new Vector2(radius * 2, radius * 2);
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
         public float distance { get; set; }
-        public float fraction { get; set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
 
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
@@ -105,7 +70,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => Raycast(origin, direction, float.PositiveInfinity, DefaultRaycastLayers);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => Raycast(origin, direction, distance, DefaultRaycastLayers);
@@ -130,15 +94,10 @@ namespace UnityEngine
                 if ((layerMask & (1 << c.m_GameObject.layer)) == 0) continue;
                 var b = c.bounds;
                 if (Slab(origin, dir, b, out float t) && t <= distance)
-                    hits.Add(new RaycastHit2D { collider = c, point = origin + dir * t, distance = t, fraction = float.IsInfinity(distance) ? 0 : t / Math.Max(distance, 1e-6f) });
+                    hits.Add(new RaycastHit2D { collider = c, point = origin + dir * t, distance = t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
-
-        public static Collider2D OverlapPoint(Vector2 point) => OverlapPointAll(point).FirstOrDefault();
-
-        public static Collider2D[] OverlapPointAll(Vector2 point) =>
-            Engine.colliders.Where(c => !c.destroyed && c.enabled && c.m_GameObject != null && c.m_GameObject.activated && c.OverlapPoint(point)).ToArray();
 
         static bool Slab(Vector2 o, Vector2 d, Bounds b, out float tHit)
         {

@@ -140,7 +140,6 @@ namespace UnityEngine
             return op;
         }
 
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public class TextAsset : Object
@@ -189,14 +188,7 @@ namespace UnityEngine
             get => m_Height;
             set => m_Height = value;
         }
-
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
     }
-
-    public enum FilterMode { Point, Bilinear, Trilinear }
-
-    public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 
     public enum TextureFormat
     {
@@ -222,10 +214,7 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height)
         {
-            format = textureFormat;
         }
-
-        public TextureFormat format { get; } = TextureFormat.RGBA32;
 
         public void ReadPixels(Rect source, int destX, int destY)
         {
@@ -234,23 +223,11 @@ namespace UnityEngine
                     SetPixel(destX + x, destY + y, Color.black);
         }
 
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) => ReadPixels(source, destX, destY);
-
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-
-        public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < m_Width && y < m_Height ? pixels[y * m_Width + x] : Color.clear;
 
         public void SetPixel(int x, int y, Color c)
         {
             if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) pixels[y * m_Width + x] = c;
-        }
-
-        public Color[] GetPixels() => (Color[])pixels.Clone();
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors != null) Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
         }
 
         // A small JPEG-framed byte block (start and end markers around the size); there are no real pixels to encode.
@@ -265,16 +242,6 @@ namespace UnityEngine
             b.AddRange(new byte[] { 0xFF, 0xD9 });
             return b.ToArray();
         }
-
-        public byte[] EncodeToPNG()
-        {
-            var b = new List<byte> { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A };
-            b.AddRange(BitConverter.GetBytes(m_Width));
-            b.AddRange(BitConverter.GetBytes(m_Height));
-            return b.ToArray();
-        }
-
-        public bool LoadImage(byte[] data) => data != null && data.Length > 0;
     }
 
     public class Sprite : Object
@@ -319,9 +286,6 @@ namespace UnityEngine
 
         public Texture2D texture => m_Texture;
         public Rect rect => m_Rect;
-        public Rect textureRect => m_Rect;
-        public Vector2 pivot => m_Pivot;
-        public float pixelsPerUnit => m_PixelsPerUnit;
 
         // In world units, around the pivot.
         public Bounds bounds

@@ -20,9 +20,6 @@ namespace UnityEngine
 
             internal MainModule(ParticleSystem system) { this.system = system; }
 
-            public float duration { get { return system.duration; } set { system.duration = value; } }
-            public bool loop { get { return system.loop; } set { system.loop = value; } }
-            public bool playOnAwake { get { return system.playOnAwake; } set { system.playOnAwake = value; } }
             public MinMaxCurve startLifetime { get { return system.startLifetime; } set { system.startLifetime = value; } }
         }
 
