@@ -18,7 +18,7 @@ public static class GameHost
     {
         Engine.Scenes.Clear();
         Engine.Scenes.Add(new Engine.SceneDef("InitScene", typeof(InitSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController), typeof(HomeSceneContent)) { tags = new[] { "StandPoints" } });
+        Engine.Scenes.Add(new Engine.SceneDef("HomeScene", typeof(HomeSceneController), typeof(HomeSceneContent)));
         Engine.Scenes.Add(new Engine.SceneDef("LevelSelectScene", typeof(LevelSelectSceneController), typeof(MapRooms)));
         Engine.Scenes.Add(new Engine.SceneDef("HiddenObjectScene", typeof(HiddenObjectSceneController), typeof(LevelContent)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI), typeof(Match3SceneContent)));
@@ -50,7 +50,7 @@ public static class GameHost
         RegisterScenes();
         // A new start: the game's one-time setup runs again (its static flags would otherwise outlive the old world).
         Core.alreadyInit = Core.isReInit = false;
-        MapRooms.FillPrefabs();
+        PrefabContent.Fill();
         Engine.LoadScene(0);
         Engine.RunFrame();
     }
@@ -94,8 +94,9 @@ public static class GameHost
             case "drag": {
                 GameObject go = Find(a[0], output);
                 TransformGesture gesture = InParent<TransformGesture>(go);
-                if (gesture != null) gesture.Drag(new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0));
-                else if (go != null) Mouse(go.transform.position, new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0));
+                var delta = new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0);
+                if (gesture != null) gesture.Drag(delta);
+                else if (go != null) Mouse(go.transform.position, delta);
                 Engine.RunFrame();
                 break;
             }

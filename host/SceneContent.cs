@@ -1,5 +1,6 @@
 // The scenes' and prefabs' own content that the jobs need (Inspector values and hierarchy the missing scene and prefab
 // files hold), listed in the host's scene table or set on the placeholder prefabs at boot.
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using Elvevan.Match3hexa;
@@ -106,47 +107,11 @@ public class MapRooms : MonoBehaviour
     }
 
     /// <summary>A currency panel: its controller and the currency it shows.</summary>
-    static void Panel(GameObject go, GlobalPanelType type)
+    internal static void Panel(GameObject go, GlobalPanelType type)
     {
         var controllers = new[] { typeof(CoinsPanelController), typeof(GemsPanelController), typeof(ExperiencePanelController), typeof(EnergyPanelController),
             typeof(TicketPanelController), typeof(SocialEnergyPanelController), typeof(GlobalPanelController), typeof(InfluencePanelController) };
         ((GlobalPanelController)go.AddComponent(controllers[(int)type])).type = type;
-    }
-
-    /// <summary>
-    /// The prefab values the panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
-    /// first sub-tab button (cloned for the others), the storage's slot prefab and its filter's caption and entries,
-    /// the debug panel's add-item entries (the labels DebugPanelController switches on), the characters' front and back
-    /// armatures with their walk and idle animations, the dress-up window's Emma panel script, the first-week bonus's seven days.
-    /// </summary>
-    public static void FillPrefabs()
-    {
-        Resources.Load<GameObject>("AllScene/Debug Panel").GetComponent<DebugPanelController>().addItemDropdown.options =
-            new[] { "Money", "Gem", "Energy", "Ticket", "Experience", "Influence", "Materials", "Item Collection", "Chest",
-                "Unlock Scene", "Emma Outfit", "Toggle Cat Owned", "Seasonal Item" }.Select(t => new TMP_Dropdown.OptionData(t)).ToList();
-        CharacterMoveController emma = Resources.Load<GameObject>("HomeScene/Emma Character").GetComponent<EmmaCharacterController>();
-        CharacterMoveController cat = Resources.Load<GameObject>("HomeScene/Cat Character").GetComponent<CatCharacterController>();
-        foreach (CharacterMoveController character in new[] { emma, cat }) {
-            character.transform.Find("Front").GetComponent<Spine.Unity.SkeletonAnimation>();
-            character.transform.Find("Back").GetComponent<Spine.Unity.SkeletonAnimation>();
-        }
-        emma.walkAnims = new[] { "walk_HD", CharacterMoveController.ACTION_WALK };
-        cat.walkAnims = new[] { "walk_HD", "walk_HB" };
-        emma.idleAnims = new[] { "idle_HD", CharacterMoveController.ACTION_IDLE };
-        cat.idleAnims = new[] { "idle_HD", "idle_HB" };
-        Resources.Load<GameObject>("Windows/Home/WDressUp").transform.Find("emmaPanel").GetComponent<DressUpEmmaController>();
-        GameObject week = Resources.Load<GameObject>("Windows/AllScene/WFirstWeekBonus");
-        week.GetComponent<WFirstWeekBonus>().rewardGOList = Enumerable.Range(1, 7).Select(d => week.transform.Find("Day " + d).gameObject).ToList();
-        for (int i = 0; i < GlobalPanelBase.prefabNames.Length; i++) {
-            Panel(Resources.Load<GameObject>("AllScene/" + GlobalPanelBase.prefabNames[i]), (GlobalPanelType)i);
-        }
-        GameObject shop = Resources.Load<GameObject>("Windows/LevelSelect/WShop");
-        shop.GetComponent<WShop>().subTabs.Add(shop.transform.Find("Sub Tab 1").gameObject);
-        WStorage storage = Resources.Load<GameObject>("Windows/LevelSelect/WStorage").GetComponent<WStorage>();
-        storage.storageItemPF = Resources.Load<GameObject>("LevelSelect/Storage Item");
-        storage.filterDropdown.captionText = storage.filterDropdown.transform.Find("Label").GetComponent<TextMeshProUGUI>();
-        storage.filterDropdown.options = new[] { "All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event" }
-            .Select(t => new TMP_Dropdown.OptionData(t)).ToList();
     }
 }
 
@@ -158,7 +123,7 @@ public class HomeSceneContent : MonoBehaviour
 {
     void Awake()
     {
-        Transform container = GameObject.FindWithTag("StandPoints").transform;
+        Transform container = new GameObject("StandPoints") { tag = "StandPoints" }.transform;
         var points = new StandPointController[21];
         for (int i = 0; i < points.Length; i++) {
             var point = new GameObject("Stand Point " + i);
@@ -173,4 +138,45 @@ public class HomeSceneContent : MonoBehaviour
         var home = GameObject.FindWithTag("GameController").GetComponent<HomeSceneController>();
         new GameObject("Floor Tile").transform.SetParent(home.decorItemsController.decorItemContainers[13].transform, false);
     }
+}
+
+/// <summary>The prefabs' own values, set on the placeholder prefabs at boot.</summary>
+public static class PrefabContent
+{
+    /// <summary>
+    /// The prefab values the panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
+    /// first sub-tab button (cloned for the others), the storage's slot prefab and its filter's caption and entries,
+    /// the debug panel's add-item entries (the labels DebugPanelController switches on), the characters' front and back
+    /// armatures with their walk and idle animations, the dress-up window's Emma panel script, the first-week bonus's seven days.
+    /// </summary>
+    public static void Fill()
+    {
+        Resources.Load<GameObject>("AllScene/Debug Panel").GetComponent<DebugPanelController>().addItemDropdown.options = Options(
+            "Money", "Gem", "Energy", "Ticket", "Experience", "Influence", "Materials", "Item Collection", "Chest",
+            "Unlock Scene", "Emma Outfit", "Toggle Cat Owned", "Seasonal Item");
+        CharacterMoveController emma = Resources.Load<GameObject>("HomeScene/Emma Character").GetComponent<EmmaCharacterController>();
+        CharacterMoveController cat = Resources.Load<GameObject>("HomeScene/Cat Character").GetComponent<CatCharacterController>();
+        foreach (CharacterMoveController character in new[] { emma, cat }) {
+            character.transform.Find("Front").GetComponent<Spine.Unity.SkeletonAnimation>();
+            character.transform.Find("Back").GetComponent<Spine.Unity.SkeletonAnimation>();
+        }
+        emma.walkAnims = new[] { "walk_HD", CharacterMoveController.ACTION_WALK };
+        cat.walkAnims = new[] { "walk_HD", "walk_HB" };
+        emma.idleAnims = new[] { "idle_HD", CharacterMoveController.ACTION_IDLE };
+        cat.idleAnims = new[] { "idle_HD", "idle_HB" };
+        Resources.Load<GameObject>("Windows/Home/WDressUp").transform.Find("emmaPanel").GetComponent<DressUpEmmaController>();
+        GameObject week = Resources.Load<GameObject>("Windows/AllScene/WFirstWeekBonus");
+        week.GetComponent<WFirstWeekBonus>().rewardGOList = Enumerable.Range(1, 7).Select(d => week.transform.Find("Day " + d).gameObject).ToList();
+        for (int i = 0; i < GlobalPanelBase.prefabNames.Length; i++) {
+            MapRooms.Panel(Resources.Load<GameObject>("AllScene/" + GlobalPanelBase.prefabNames[i]), (GlobalPanelType)i);
+        }
+        GameObject shop = Resources.Load<GameObject>("Windows/LevelSelect/WShop");
+        shop.GetComponent<WShop>().subTabs.Add(shop.transform.Find("Sub Tab 1").gameObject);
+        WStorage storage = Resources.Load<GameObject>("Windows/LevelSelect/WStorage").GetComponent<WStorage>();
+        storage.storageItemPF = Resources.Load<GameObject>("LevelSelect/Storage Item");
+        storage.filterDropdown.captionText = storage.filterDropdown.transform.Find("Label").GetComponent<TextMeshProUGUI>();
+        storage.filterDropdown.options = Options("All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event");
+    }
+
+    static List<TMP_Dropdown.OptionData> Options(params string[] texts) => texts.Select(t => new TMP_Dropdown.OptionData(t)).ToList();
 }

@@ -14,8 +14,6 @@ namespace UnityEngine
         {
             public string name;
             public Type[] components;
-            // Further root objects the scene holds that the code finds by tag (their contents are not here): each named after its tag.
-            public string[] tags = new string[0];
 
             public SceneDef(string name, params Type[] components)
             {
@@ -601,8 +599,6 @@ namespace UnityEngine
                 go.AddComponent(type);
                 built.Add(go);
             }
-            foreach (var tag in def.tags)
-                built.Add(new GameObject(tag, false, false) { tag = tag, isPlaceholder = true });
             foreach (var go in built)
             {
                 EnterScene(go);
