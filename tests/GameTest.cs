@@ -36,6 +36,15 @@ public abstract class GameTest : IDisposable
             "wait 2");
     }
 
+    /// <summary>The save of a player named Anna who has seen every tutorial dialogue.</summary>
+    protected static PlayerData PastEveryTutorial()
+    {
+        PlayerData pd = SaveManager.playerData;
+        pd.playerName = "Anna";
+        for (int i = 0; i < pd.dialogueShowed.Count; i++) pd.dialogueShowed[i] = true;
+        return pd;
+    }
+
     /// <summary>Loads a scene the way the game does (Core.LoadScene) and lets it start.</summary>
     protected void LoadScene(SceneID scene)
     {

@@ -14,9 +14,7 @@ public class HiddenObjectTests : GameTest
     void PastTheTutorials()
     {
         Run("wait 3");
-        var pd = SaveManager.playerData;
-        pd.playerName = "Anna";
-        for (int i = 0; i < pd.dialogueShowed.Count; i++) pd.dialogueShowed[i] = true;
+        var pd = PastEveryTutorial();
         pd.HOPlayedCount = 2;
         pd.energy = 100;
         pd.sceneLastPlayedMode[0] = 4;

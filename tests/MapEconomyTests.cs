@@ -12,9 +12,7 @@ public class MapEconomyTests : GameTest
     void OpenMap(Action<PlayerData> setup)
     {
         Run("wait 3");
-        PlayerData pd = SaveManager.playerData;
-        pd.playerName = "Anna";
-        for (int i = 0; i < pd.dialogueShowed.Count; i++) pd.dialogueShowed[i] = true;
+        PlayerData pd = PastEveryTutorial();
         setup(pd);
         SaveManager.SaveGame(writeImmediately: true);
         GameHost.Boot(dataDir);

@@ -23,8 +23,7 @@ public class RewardTests : GameTest
             Run("wait 0.1");
         }
         Run("wait 1");
-        pd.playerName = "Anna";
-        for (int i = 0; i < pd.dialogueShowed.Count; i++) pd.dialogueShowed[i] = true;
+        PastEveryTutorial();
         LoadScene(scene);
     }
 
