@@ -24,7 +24,7 @@ public static class GameHost
         Engine.Scenes.Add(new Engine.SceneDef("Match3Scene", typeof(Match3SceneController), typeof(LevelManager), typeof(AI), typeof(Match3SceneContent)));
         Engine.Scenes.Add(new Engine.SceneDef("Match3HexaScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController), typeof(HexBoardScene)));
         Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
-        Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController), typeof(ThrowOnSwipe)));
+        Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController), typeof(OpeningMails)));
         Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameDataController)));
         Engine.Scenes.Add(new Engine.SceneDef("SolitaireScene", typeof(SolitaireSceneController), typeof(SolitaireTable)));
         Engine.Scenes.Add(new Engine.SceneDef("OldPlayfabLoaderScene", typeof(OldPlayfabLoaderSceneController)));

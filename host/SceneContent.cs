@@ -104,6 +104,35 @@ public class MapRooms : MonoBehaviour
         var amulets = (GameObject)Instantiate(Resources.Load<GameObject>("Amulets Display Panel"));
         amulets.name = "Amulets Display Panel";
         amulets.AddComponent<AmuletsDisplayManager>();
+        // The map's buttons (named as the code finds them, "Shop Button"), each locked while its feature is, with its badge.
+        Transform buttons = map.rightPanel.transform;
+        FeatureButton(buttons, "Main Quest Button", null, NotificationsID.MainQuest);
+        FeatureButton(buttons, "Daily Quest Button", FeaturesID.DailyQuest, NotificationsID.DailyQuest);
+        FeatureButton(buttons, "Shop Button", FeaturesID.Shop, NotificationsID.Shop);
+        FeatureButton(buttons, "Item Collection Button", FeaturesID.ItemCollection, NotificationsID.ItemCollection);
+        FeatureButton(buttons, "Chest Button", FeaturesID.Chest, NotificationsID.Chest);
+        FeatureButton(buttons, "Daily Bonus Button", FeaturesID.DailyBonus, NotificationsID.DailyBonus);
+        FeatureButton(buttons, "Mini Games Button", null, NotificationsID.Minigames);
+        FeatureButton(buttons, "Check In Button", null, NotificationsID.CheckInReward);
+        FeatureButton(buttons, "Mail Button", null, NotificationsID.Mailbox);
+    }
+
+    /// <summary>A button under PANEL: greyed, its tap a tooltip, while FEATURE is locked; a badge ("Notification") for NOTIFICATION.</summary>
+    internal static void FeatureButton(Transform panel, string name, FeaturesID? feature, NotificationsID? notification)
+    {
+        var button = new GameObject(name);
+        button.transform.SetParent(panel, false);
+        button.AddComponent<Button>();
+        if (feature != null) button.AddComponent<FeaturesButtonController>().id = feature.Value;
+        if (notification != null) Badge(button.transform, notification.Value);
+    }
+
+    /// <summary>A button's badge, "Notification", shown while the game has a notification for ID.</summary>
+    internal static void Badge(Transform button, NotificationsID id)
+    {
+        var badge = new GameObject("Notification");
+        badge.transform.SetParent(button, false);
+        badge.AddComponent<NotificationController>().notificationID = id;
     }
 
     /// <summary>A currency panel: its controller and the currency it shows.</summary>
@@ -137,6 +166,31 @@ public class HomeSceneContent : MonoBehaviour
         }
         var home = GameObject.FindWithTag("GameController").GetComponent<HomeSceneController>();
         new GameObject("Floor Tile").transform.SetParent(home.decorItemsController.decorItemContainers[13].transform, false);
+        // The home's buttons (the observe button named as its quest finds it), locked while their features are, with their badges.
+        MapRooms.FeatureButton(home.mainUIBottomPanel.transform, "btn_observe", FeaturesID.ObserveMode, null);
+        MapRooms.FeatureButton(home.mainUIBottomPanel.transform, "Achievements Button", FeaturesID.Achievement, NotificationsID.Achievement);
+        MapRooms.Badge(home.iapTreatBtnController.transform, NotificationsID.IAPTreat);
+    }
+}
+
+/// <summary>
+/// The opening scene's own content: the four mails the player swipes away (each with its gesture, body, collider and
+/// picture) and the letter, tagged "Dummy" as the opening's "tween_in_mails" finds them.
+/// </summary>
+public class OpeningMails : MonoBehaviour
+{
+    void Awake()
+    {
+        var opening = GameObject.FindWithTag("GameController").GetComponent<OpeningSceneController>();
+        opening.openMailController.tag = "Dummy";
+        for (int i = 1; i <= 4; i++) {
+            var mail = new GameObject("Mail " + i) { tag = "Dummy" };
+            mail.AddComponent<TouchScript.Gestures.TransformGestures.TransformGesture>();
+            mail.AddComponent<Rigidbody2D>();
+            mail.AddComponent<BoxCollider2D>();
+            mail.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("mail");
+            mail.AddComponent<ThrowOnSwipe>();
+        }
     }
 }
 
@@ -176,6 +230,17 @@ public static class PrefabContent
         storage.storageItemPF = Resources.Load<GameObject>("LevelSelect/Storage Item");
         storage.filterDropdown.captionText = storage.filterDropdown.transform.Find("Label").GetComponent<TextMeshProUGUI>();
         storage.filterDropdown.options = Options("All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event");
+        // The results windows' tip panels: the room's tips on the room's results, the general ones on the mini-games'.
+        TipsPanel("Windows/HO/WLevelComplete", "ho");
+        foreach (string window in new[] { "Windows/Solitaire/WLevelComplete", "Windows/M3/WLevelComplete", "Match3Hexagonal/WLevelComplete", "Onet/WLevelComplete" }) {
+            TipsPanel(window, "all");
+        }
+    }
+
+    /// <summary>A results window's tip panel, "Tips Panel", showing a tip for LOCATION (as TipsAndFactController reads it).</summary>
+    static void TipsPanel(string window, string location)
+    {
+        Resources.Load<GameObject>(window).transform.Find("Tips Panel").GetComponent<TipsAndFactController>().locationString = location;
     }
 
     static List<TMP_Dropdown.OptionData> Options(params string[] texts) => texts.Select(t => new TMP_Dropdown.OptionData(t)).ToList();

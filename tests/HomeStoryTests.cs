@@ -128,7 +128,7 @@ public class HomeStoryTests : GameTest
         Assert.True(Core.Instance.dialogueManager.IsDialogueShowing(DialogueID.Game_Opening));
 
         const string next = "call \"Overlay Canvas/DialogueManager\" OnButtonClick button1";
-        Run(next, next, "wait 2", "drag ThrowOnSwipe 2 1", "wait 1",                 // the mails come in, one is swiped away
+        Run(next, next, "wait 2", "drag \"Mail 1\" 2 1", "wait 1",                   // the mails come in, one is swiped away
             next, "drag OpeningSceneController/openMailController 0.5 0", "wait 4",  // the letter is opened
             next, next, "wait 2", next, "wait 2", next);                              // the photo slides in and out, the travel
         Assert.True(Engine.Find("OpeningSceneController/worldMapBG").activeSelf);

@@ -34,6 +34,23 @@ public class MapEconomyTests : GameTest
     }
 
     [Fact]
+    public void MapButtonsShowBadgesAndLockedFeatures()
+    {
+        OpenMap(pd => pd.playerLevel = 4);
+        const string shop = "LevelSelectSceneController/rightPanel/Shop Button";
+        Assert.True(Engine.Find("LevelSelectSceneController/rightPanel/Main Quest Button/Notification").activeInHierarchy);
+        Assert.NotNull(Window<_2dxFX_GrayScale>(shop));
+
+        Run($"click \"{shop}\"");
+        Assert.Equal("shop", Engine.Find("Top Layer Canvas/Tooltip Widget(Clone)/Tooltip Title Text").GetComponent<TMPro.TextMeshProUGUI>().text);
+
+        Core.Instance.expManager.Add(1000);
+        Run("wait 5");
+        Assert.Equal(5, SaveManager.playerData.playerLevel);
+        Assert.Null(Window<_2dxFX_GrayScale>(shop));
+    }
+
+    [Fact]
     public void BoosterBoughtForCoins()
     {
         OpenMap(pd => { pd.playerLevel = 5; pd.totalCoins = 1000; });
