@@ -89,6 +89,9 @@ public class MapRooms : MonoBehaviour
     {
         var map = GameObject.FindWithTag("GameController").GetComponent<LevelSelectSceneController>();
         map.scenesContainer.SetParent(map.scenesTG.transform, false);
+        // The map's scroll area is the object holding the rooms, two screens wide and a third higher than the screen.
+        map.scrollAreaBound = map.scenesTG.gameObject.AddComponent<BoxCollider2D>();
+        map.scrollAreaBound.size = new Vector2(20.48f, 8f);
         for (int i = 1; i <= Elvevan.HM4.Settings.totalAvailableScenes; i++) {
             var room = new GameObject("scene_" + i);
             room.transform.SetParent(map.scenesContainer, false);

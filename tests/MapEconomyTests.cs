@@ -20,6 +20,29 @@ public class MapEconomyTests : GameTest
         LoadScene(SceneID.LevelSelectScene);
     }
 
+    [Fact]
+    public void MapPansToItsEdgeAndTheGarageOpensAtLevelTwo()
+    {
+        OpenMap(pd => { });
+        Transform map = Engine.Find("LevelSelectSceneController/scenesTG").transform;
+
+        Run("drag LevelSelectSceneController/scenesMoveGesture -3 0");
+        Assert.Equal(new Vector3(-3, 0, 0), map.position);
+        Run("drag LevelSelectSceneController/scenesMoveGesture 20 5");
+        Assert.Equal(new Vector3(5.12f, 1, 0), map.position);
+
+        const string Garage = "tap LevelSelectSceneController/scenesTG/scenesContainer/scene_2";
+        Run(Garage, "wait 1");
+        Assert.True(Core.Instance.tooltipManager.tooltipWidget.activeSelf);
+        Assert.Null(Engine.Find("Overlay Canvas/WLevelInfo"));
+
+        Core.Instance.expManager.Add(100);
+        Run("wait 5", "call \"Overlay Canvas/WLevelUp\" OnButtonClick ok", "wait 2");
+        Assert.True(SaveManager.playerData.sceneUnlocked[1]);
+        Run("call \"Overlay Canvas/WUnlockedScene\" OnButtonClick ok", "wait 1", Garage, "wait 1");
+        Assert.Equal("scene_2", Engine.Find("Overlay Canvas/WLevelInfo/titleText").GetComponent<TMPro.TextMeshProUGUI>().text);
+    }
+
     const string FirstShopItem = "\"Overlay Canvas/WShop/itemsContainer/shopItemPf(Clone)\"";
 
     [Fact]
