@@ -6,7 +6,7 @@ namespace Google2u
 {
 	/// <summary>
 	/// Emma's speech bubbles at home: lines for walking to the decor items, passing the stairs,
-	/// a new purchase, a tap on her and idling.
+	/// a new purchase, a tap on her, idling and a phone call.
 	/// </summary>
 	public sealed class EmmaDecorMovement : IGoogle2uDB
 	{
@@ -14,7 +14,7 @@ namespace Google2u
 		/// Keep these names in the same order as rowIds and the Rows.Add calls.
 		/// </summary>
 		public string[] rowNames = new string[] {
-			"row1", "row2", "row3", "row4", "row5", "row6", "row7", "row8", "row9", "row10"
+			"row1", "row2", "row3", "row4", "row5", "row6", "row7", "row8", "row9", "row10", "row11"
 		};
 
 		/// <summary>
@@ -22,7 +22,7 @@ namespace Google2u
 		/// </summary>
 		public enum rowIds
 		{
-			row1, row2, row3, row4, row5, row6, row7, row8, row9, row10
+			row1, row2, row3, row4, row5, row6, row7, row8, row9, row10, row11
 		}
 
 		public List<EmmaDecorMovementRow> Rows = new List<EmmaDecorMovementRow>();
@@ -41,6 +41,7 @@ namespace Google2u
 			Rows.Add(new EmmaDecorMovementRow("row8", "8", "Reaction", "Just Purchase", "That looks nice.", "", "", "", "-", "-"));
 			Rows.Add(new EmmaDecorMovementRow("row9", "9", "Tap Response", "emma", "Hello!", "", "", "", "-", "-"));
 			Rows.Add(new EmmaDecorMovementRow("row10", "10", "Idle", "idle", "What a quiet day.", "", "", "", "-", "-"));
+			Rows.Add(new EmmaDecorMovementRow("row11", "11", "Monologue", "grab_telephone DOING", "Hello? Yes, I'll call you back.", "TELEPHONE", "", "", "-", "-"));
 		}
 
 		public IGoogle2uRow GetGenRow(string in_RowString)
