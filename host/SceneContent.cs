@@ -30,8 +30,9 @@ public class HexBoardScene : MonoBehaviour
 
 /// <summary>
 /// SolitaireScene: the field and the draw pile lie under the card container that carries the tap gesture; the card
-/// prefabs have their colliders (covering is found by their overlaps) and are kept off the table; the draw pile's
-/// slots are draw slots; the summary windows carry their scripts.
+/// prefabs have their colliders (covering is found by their overlaps) and their types, the broken stone and the water
+/// splash their scripts, all kept off the table; the draw pile's slots are draw slots; the summary windows carry their
+/// scripts.
 /// </summary>
 public class SolitaireTable : MonoBehaviour
 {
@@ -46,6 +47,12 @@ public class SolitaireTable : MonoBehaviour
             card.AddComponent<BoxCollider2D>();
             card.transform.SetParent(prefabs.transform, false);
         }
+        game.prefabSandCard.GetComponent<CardObject>().type = CardObject.Type.Sand;
+        game.prefabWaterCard.GetComponent<CardObject>().type = CardObject.Type.Water;
+        game.prefabStoneCard.GetComponent<CardObject>().type = CardObject.Type.Stone;
+        game.prefabWoodCard.GetComponent<CardObject>().type = CardObject.Type.Wood;
+        game.brokenStoneObject.AddComponent<BrokenStoneController>().transform.SetParent(prefabs.transform, false);
+        game.waterParticle.AddComponent<WaterParticleController>().transform.SetParent(prefabs.transform, false);
         for (int i = 0; i < 6; i++) game.drawController.GetTransformForSlot(i).GetComponent<CardObject>().type = CardObject.Type.DrawSlot;
         Resources.Load<GameObject>("Windows/Solitaire/WLevelComplete").GetComponent<WLevelComplete>();
     }
