@@ -103,23 +103,6 @@ public class HomeStoryTests : GameTest
     }
 
     [Fact]
-    public void ThePetIsAdoptedAndAnEmptyNameRefused()
-    {
-        GoHome(0);
-        Core.Instance.dialogueManager.ShowDialogue(DialogueID.PetEvent_1);
-        for (int i = 0; i < 12; i++) Run("call \"Overlay Canvas/DialogueManager\" OnButtonClick button1");
-        Run("wait 2");
-        Assert.True(SaveManager.playerData.catOwned);
-
-        Run("call \"Overlay Canvas/WChangePetName\" OnButtonClick ok", "wait 1");
-        Assert.Null(SaveManager.playerData.petName);
-        Assert.NotNull(Engine.Find("Overlay Canvas/WChangePetName"));
-
-        Run("type \"Overlay Canvas/WChangePetName/nameInput\" Pip", "call \"Overlay Canvas/WChangePetName\" OnButtonClick ok", "wait 1");
-        Assert.Equal("Pip", SaveManager.playerData.petName);
-    }
-
-    [Fact]
     public void TheOpeningIsShownOnceAndEndsOnTheMap()
     {
         SaveManager.playerData.playerName = "Anna";

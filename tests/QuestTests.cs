@@ -183,6 +183,33 @@ public class QuestTests : GameTest
     }
 
     [Fact]
+    public void ThePetIsAdoptedThroughItsStoryAndNamedForFree()
+    {
+        // Quest 24 asks for two levels; once it is done, the pet's story plays at home and ends in the naming window.
+        RestartWithQuestsClaimed(1, 4, 7, 10, 12, 14, 15, 16, 20, 21);
+        PastEveryTutorial().dialogueShowed[(int)DialogueID.PetEvent_1] = false;
+        PlayLevel();
+        PlayLevel();
+        Assert.True(Core.Instance.questManager.IsComplete(24));
+        int gems = SaveManager.playerData.totalGems;
+
+        LoadScene(SceneID.HomeScene);
+        Assert.True(Core.Instance.dialogueManager.IsDialogueShowing(DialogueID.PetEvent_1));
+        for (int i = 0; i < 12; i++) Run("call \"Overlay Canvas/DialogueManager\" OnButtonClick button1");
+        Run("wait 2");
+        Assert.True(SaveManager.playerData.catOwned);
+        Assert.NotNull(Object.FindObjectOfType<CatCharacterController>());
+
+        // An empty name is refused; a name is taken without gems.
+        Run("call \"Overlay Canvas/WChangePetName\" OnButtonClick ok", "wait 1");
+        Assert.Null(SaveManager.playerData.petName);
+        Run("type \"Overlay Canvas/WChangePetName/nameInput\" Pip", "call \"Overlay Canvas/WChangePetName\" OnButtonClick ok", "wait 1");
+        Assert.Equal("Pip", SaveManager.playerData.petName);
+        Assert.Equal(gems, SaveManager.playerData.totalGems);
+        Assert.Null(Engine.Find("Overlay Canvas/WChangePetName"));
+    }
+
+    [Fact]
     public void RewardTextGivesCoins()
     {
         Run("wait 3");
