@@ -114,7 +114,7 @@ public class MiniGameTests : GameTest
         Assert.Equal(lumber + 3, Core.Instance.storageManager.GetItemCount(MaterialType.Lumber));
 
         // Play again costs a ticket: refused without one, then taken.
-        Assert.Equal(0, SaveManager.playerData.currentTicket);
+        SaveManager.playerData.currentTicket = 0;
         Run("call \"Overlay Canvas/WLevelComplete\" OnButtonClick \"play again\"", "wait 3");
         Assert.NotNull(Engine.Find("Overlay Canvas/WLevelComplete"));
         SaveManager.playerData.currentTicket = 1;

@@ -37,4 +37,26 @@ public class StartTests : GameTest
         Assert.Equal("Anna", SaveManager.playerData.playerName);
         Assert.Equal(1234, SaveManager.playerData.totalCoins);
     }
+
+    [Fact]
+    public void MetersStartFullAndTimeAwayIsCredited()
+    {
+        Run("wait 3");
+        Core core = Core.Instance;
+        PlayerData pd = SaveManager.playerData;
+        Assert.Equal(core.energyManager.GetMaxValue(), pd.energy);
+        Assert.Equal(core.ticketManager.GetMaxValue(), pd.currentTicket);
+        Assert.Equal(core.socialEnergyManager.GetMaxValue(), pd.socialEnergy);
+
+        // Ten energy spent, then the game is closed for three refills' time.
+        core.energyManager.Subtract(10);
+        double away = 3 * core.cooldownManager.GetTotalCooldown(CooldownID.Energy) + 1;
+        core.cooldownManager.SetCooldownStartTime(CooldownID.Energy, core.cooldownManager.GetStartTime(CooldownID.Energy).AddSeconds(-away));
+        SaveManager.SaveGame(writeImmediately: true);
+
+        int full = core.energyManager.GetMaxValue(), refill = pd.energyRestoreValue;
+        GameHost.Boot(dataDir);
+        Run("wait 3");
+        Assert.Equal(full - 10 + 3 * refill, SaveManager.playerData.energy);
+    }
 }

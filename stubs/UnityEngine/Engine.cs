@@ -194,8 +194,11 @@ namespace UnityEngine
         {
             for (int guard = 0; pendingStart.Count > 0 && guard < 100; guard++)
             {
-                var list = pendingStart.OrderBy(c => ExecutionOrder.TryGetValue(c.GetType(), out int o) ? o : 0).ToArray();
+                var list = pendingStart.Distinct().OrderBy(c => ExecutionOrder.TryGetValue(c.GetType(), out int o) ? o : 0).ToArray();
                 pendingStart.Clear();
+                // As they start, after Awake and before any Start, behaviours get OnApplicationPause(false).
+                foreach (var c in list)
+                    if (!c.destroyed && c.enabledState && !c.started) Messages.Call(c, "OnApplicationPause", new object[] { false });
                 foreach (var c in list)
                 {
                     if (c.destroyed || !c.enabledState || c.started) continue;
