@@ -213,8 +213,8 @@ namespace UnityEngine
             parent.FindChildNoCreate(name, false) ?? CreateChild(parent, name);
 
         // Unity's defaults for a new component's serialized fields: null arrays and lists become empty and
-        // null serializable class fields get an instance; on a placeholder, null references to objects
-        // get child placeholders named after the fields.
+        // null serializable class fields get an instance; on a placeholder, null strings are empty and null
+        // references to objects get child placeholders named after the fields.
         internal static void FillFields(Component c, bool placeholder)
         {
             if (c.m_GameObject == null) return;
@@ -282,6 +282,10 @@ namespace UnityEngine
                     f.SetValue(o, arr);
                 }
                 else if (cur == null) f.SetValue(o, Array.CreateInstance(et, 0));
+            }
+            else if (ft == typeof(string))
+            {
+                if (cur == null && holder != null) f.SetValue(o, "");
             }
             else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
             {
