@@ -182,6 +182,8 @@ namespace DG.Tweening
                 if (item.tween != null)
                 {
                     if (TweenManager.IsDestroyed(item.tween.target)) item.tween.killed = true;
+                    // At the sequence's end each tween completes, whatever rounding left of its time.
+                    else if (fraction >= 1f) item.tween.Complete();
                     else item.tween.Goto(t - item.at);
                 }
                 else if (!item.fired)
