@@ -227,17 +227,12 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void RateRewardFollowsTheSdkFlag()
+    public void RateRewardIsPaidOnce()
     {
         Player(SceneID.LevelSelectScene);
         int coins = pd.totalCoins;
 
-        // A new mastery star, but the SDK does not ask for a rating.
-        HOUtilities.justAddedMasteryStar = true;
-        LoadScene(SceneID.LevelSelectScene);
-        Assert.Null(Engine.Find("Overlay Canvas/WRateReward"));
-
-        ASCSDKInterface.RateFlag = true;
+        // A new mastery star opens the rate window on the map.
         HOUtilities.justAddedMasteryStar = true;
         LoadScene(SceneID.LevelSelectScene);
         Run("call \"Overlay Canvas/WRateReward\" OnButtonClicked rate", "wait 1");

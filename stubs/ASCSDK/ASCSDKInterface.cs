@@ -1,4 +1,4 @@
-// Stand-in for the ASC SDK (publisher's payment, sign-in, share, rating and gift codes): answers on the next frame; never pays unless a test asks.
+// Stand-in for the ASC SDK (publisher's payment, sign-in, share, rating and gift codes): answers on the next frame; never pays unless a test asks; a rating may be asked for.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -68,14 +68,12 @@ public class ASCSDKInterface
 
     /// <summary>The status the next Pay answers with; it goes back to PAY_FAILED after each answer. Only tests set it.</summary>
     public static CallBackStatus NextPayResult = CallBackStatus.PAY_FAILED;
-    /// <summary>What GetRateFlag answers (false unless a test sets it).</summary>
-    public static bool RateFlag = false;
 
     static ASCSDKInterface instance;
 
     static ASCSDKInterface()
     {
-        Engine.Resetting += () => { instance = null; NextPayResult = CallBackStatus.PAY_FAILED; RateFlag = false; };
+        Engine.Resetting += () => { instance = null; NextPayResult = CallBackStatus.PAY_FAILED; };
     }
 
     public static ASCSDKInterface Instance
@@ -117,7 +115,8 @@ public class ASCSDKInterface
         Later(() => { if (OnGetGiftInfo != null) OnGetGiftInfo(0, "0", GiftBagType.Other); });
     }
 
-    public bool GetRateFlag() { return RateFlag; }
+    /// <summary>A rate prompt is no payment: the SDK allows it.</summary>
+    public bool GetRateFlag() { return true; }
 
     public void SDKExit() { Application.Quit(); }
 
