@@ -59,6 +59,8 @@ namespace UnityEngine
         static readonly List<Object> pendingDestroy = new List<Object>();
         static readonly List<KeyValuePair<double, Object>> delayedDestroy = new List<KeyValuePair<double, Object>>();
         internal static readonly List<Collider2D> colliders = new List<Collider2D>();
+        internal static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
+        internal static readonly List<Renderer> renderers = new List<Renderer>();
         static HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>(PairComparer.Instance);
         static long invokeSeq;
         static int? pendingScene;
@@ -96,6 +98,8 @@ namespace UnityEngine
             pendingDestroy.Clear();
             delayedDestroy.Clear();
             colliders.Clear();
+            bodies.Clear();
+            renderers.Clear();
             contacts.Clear();
             pendingScene = null;
             pendingSceneOp = null;
@@ -164,6 +168,7 @@ namespace UnityEngine
             }
 
             RunStarts();
+            MoveBodies();
             foreach (var c in updateList.ToArray())
                 if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "Update");
             StepCoroutines(false);
@@ -173,6 +178,7 @@ namespace UnityEngine
             foreach (var c in updateList.ToArray())
                 if (c.enabledState && c.started && !c.destroyed) Messages.Call(c, "LateUpdate");
             CheckTriggers();
+            CheckVisibility();
             StepCoroutines(true);
             RunDestroys();
             updateList.RemoveAll(c =>
@@ -552,6 +558,43 @@ namespace UnityEngine
 
         static bool HasTriggerReceiver(GameObject go) =>
             go.components.Any(c => Messages.Has(c.GetType(), "OnTriggerEnter2D") || Messages.Has(c.GetType(), "OnTriggerExit2D"));
+
+        // ---- 2D bodies and visibility ----
+
+        // Each body of an active object moves by its velocity, which gravity changes by its scale.
+        static void MoveBodies()
+        {
+            bodies.RemoveAll(b => b.destroyed);
+            foreach (var b in bodies.ToArray())
+            {
+                if (b.m_GameObject == null || !b.m_GameObject.activated) continue;
+                b.velocity += Rigidbody2D.Gravity * b.gravityScale * deltaTime;
+                b.transform.position += (Vector3)(b.velocity * deltaTime);
+            }
+        }
+
+        // A renderer whose bounds leave the main camera's view sends OnBecameInvisible to its object.
+        static void CheckVisibility()
+        {
+            renderers.RemoveAll(r => r.destroyed);
+            var watched = renderers.Where(r => r.m_GameObject != null
+                && r.m_GameObject.components.Any(c => Messages.Has(c.GetType(), "OnBecameInvisible"))).ToArray();
+            var cam = watched.Length > 0 ? Camera.main : null;
+            foreach (var r in watched)
+            {
+                bool was = r.visible;
+                // A disabled renderer, or one on an inactive object, is out of view; an inactive object gets no message.
+                r.visible = cam != null && r.enabled && r.m_GameObject.activated && InView(cam, r.bounds);
+                if (was && !r.visible && r.m_GameObject.activated) Messages.Send(r.m_GameObject, "OnBecameInvisible", null);
+            }
+        }
+
+        static bool InView(Camera cam, Bounds b)
+        {
+            Vector3 c = cam.transform.position;
+            float h = cam.orthographicSize, w = h * cam.aspect;
+            return b.max.x >= c.x - w && b.min.x <= c.x + w && b.max.y >= c.y - h && b.min.y <= c.y + h;
+        }
 
         // ---- scenes ----
 

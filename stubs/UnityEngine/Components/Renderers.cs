@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine renderers (Renderer, SpriteRenderer, MeshRenderer, LineRenderer) and materials: kept values, nothing drawn.
+// Stand-in for UnityEngine renderers (Renderer, SpriteRenderer, MeshRenderer, LineRenderer) and materials: kept values, nothing drawn; leaving the main camera's view sends OnBecameInvisible.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,6 +17,13 @@ namespace UnityEngine
     public class Renderer : Component
     {
         MaterialPropertyBlock propertyBlock;
+        // In the main camera's view at the last frame's end (the engine sends OnBecameInvisible when it leaves).
+        [System.NonSerialized] internal bool visible;
+
+        public Renderer()
+        {
+            Engine.renderers.Add(this);
+        }
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
