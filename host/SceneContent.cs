@@ -184,8 +184,8 @@ public class HomeSceneContent : MonoBehaviour
 }
 
 /// <summary>
-/// The opening scene's own content: the four mails the player swipes away (each with its gesture, body, collider and
-/// picture) and the letter, tagged "Dummy" as the opening's "tween_in_mails" finds them.
+/// The opening scene's own content: the four mails the player swipes away (each with its gesture, a body that falls only
+/// once thrown, collider and picture) and the letter, tagged "Dummy" as the opening's "tween_in_mails" finds them.
 /// </summary>
 public class OpeningMails : MonoBehaviour
 {
@@ -196,7 +196,7 @@ public class OpeningMails : MonoBehaviour
         for (int i = 1; i <= 4; i++) {
             var mail = new GameObject("Mail " + i) { tag = "Dummy" };
             mail.AddComponent<TouchScript.Gestures.TransformGestures.TransformGesture>();
-            mail.AddComponent<Rigidbody2D>();
+            mail.AddComponent<Rigidbody2D>().gravityScale = 0;
             mail.AddComponent<BoxCollider2D>();
             mail.AddComponent<SpriteRenderer>().sprite = Resources.Load<Sprite>("mail");
             mail.AddComponent<ThrowOnSwipe>();
