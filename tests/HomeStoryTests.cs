@@ -111,8 +111,13 @@ public class HomeStoryTests : GameTest
         Assert.True(Core.Instance.dialogueManager.IsDialogueShowing(DialogueID.Game_Opening));
 
         const string next = "call \"Overlay Canvas/DialogueManager\" OnButtonClick button1";
-        Run(next, next, "wait 2", "drag \"Mail 1\" 2 1", "wait 1",                   // the mails come in, one is swiped away
-            next, "drag OpeningSceneController/openMailController 0.5 0", "wait 4",  // the letter is opened
+        Run(next, next, "wait 2");                                                    // the mails come in
+        GameObject instruction = Engine.Find("OpeningSceneController/instructionText");
+        Run("drag \"Mail 1\" 2 1", "drag \"Mail 2\" -2 1", "drag \"Mail 3\" 2 -1", "wait 1");
+        Assert.True(instruction.activeSelf);
+        Run("drag \"Mail 4\" -2 -1", "wait 1");                                     // the fourth out of view hides the instruction
+        Assert.False(instruction.activeSelf);
+        Run(next, "drag OpeningSceneController/openMailController 0.5 0", "wait 4",  // the letter is opened
             next, next, "wait 2", next, "wait 2", next);                              // the photo slides in and out, the travel
         Assert.True(Engine.Find("OpeningSceneController/worldMapBG").activeSelf);
         for (int i = 0; i < 29; i++) Run(next);
