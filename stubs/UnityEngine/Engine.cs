@@ -618,29 +618,27 @@ namespace UnityEngine
 
         // ---- finding ----
 
-        // The active GameObject at a '/' path whose first part names a root object.
+        // The active GameObject at a '/' path whose first part names a root object. A part NAME[N] is the N-th (from 1)
+        // active object of that name among its siblings; a plain NAME, the first one below which the rest is found.
         public static GameObject Find(string path)
         {
             if (string.IsNullOrEmpty(path)) return null;
             var parts = path.Split('/', StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return null;
-            foreach (var r in roots.ToArray())
-            {
-                if (r.destroyed || r.name != parts[0]) continue;
-                var found = FindPath(r, parts, 1);
-                if (found != null) return found;
-            }
-            return null;
+            return FindPath(roots.ToArray(), parts, 0);
         }
 
-        static GameObject FindPath(GameObject go, string[] parts, int i)
+        static GameObject FindPath(IEnumerable<GameObject> siblings, string[] parts, int i)
         {
-            if (!go.activeInHierarchy) return null;
-            if (i == parts.Length) return go;
-            foreach (var ch in go.m_Transform.m_Children.ToArray())
+            string name = parts[i];
+            int open = name.LastIndexOf('['), nth = 0;
+            if (open > 0 && name.EndsWith("]") && int.TryParse(name.Substring(open + 1, name.Length - open - 2), out nth) && nth > 0) name = name.Substring(0, open);
+            else nth = 0;
+            var named = siblings.Where(go => !go.destroyed && go.activeInHierarchy && go.name == name);
+            foreach (var go in (nth > 0 ? named.Skip(nth - 1).Take(1) : named).ToArray())
             {
-                if (ch.destroyed || ch.m_GameObject.name != parts[i]) continue;
-                var found = FindPath(ch.m_GameObject, parts, i + 1);
+                if (i + 1 == parts.Length) return go;
+                var found = FindPath(go.m_Transform.m_Children.Select(ch => ch.m_GameObject).ToArray(), parts, i + 1);
                 if (found != null) return found;
             }
             return null;
