@@ -25,7 +25,7 @@ public static class GameHost
         Engine.Scenes.Add(new Engine.SceneDef("Match3HexaScene", typeof(Elvevan.Match3hexa.Match3HexagonalGameDataController), typeof(HexBoardScene)));
         Engine.Scenes.Add(new Engine.SceneDef("TitleScene", typeof(TitleSceneController)));
         Engine.Scenes.Add(new Engine.SceneDef("OpeningScene", typeof(OpeningSceneController), typeof(ThrowOnSwipe)));
-        Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameDataController)));
+        Engine.Scenes.Add(new Engine.SceneDef("OnetScene", typeof(Elvevan.Onet.OnetGameDataController), typeof(OnetBoardScene)));
         Engine.Scenes.Add(new Engine.SceneDef("SolitaireScene", typeof(SolitaireSceneController), typeof(SolitaireTable)));
         Engine.Scenes.Add(new Engine.SceneDef("OldPlayfabLoaderScene", typeof(OldPlayfabLoaderSceneController)));
         // The script execution order: the level's items are read before the customers ask for them.

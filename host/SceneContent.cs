@@ -51,6 +51,15 @@ public class SolitaireTable : MonoBehaviour
     }
 }
 
+/// <summary>OnetScene: the hard mode's timer runs 120 seconds.</summary>
+public class OnetBoardScene : MonoBehaviour
+{
+    void Awake()
+    {
+        GameObject.FindWithTag("GameController").GetComponent<Elvevan.Onet.OnetGameDataController>().gameTimerController.GetComponent<Slider>().maxValue = 120;
+    }
+}
+
 /// <summary>Match3Scene: the board kit's result window and the booster help window carry their scripts.</summary>
 public class Match3SceneContent : MonoBehaviour
 {
@@ -81,7 +90,7 @@ public class LevelContent : MonoBehaviour
 /// <summary>
 /// The map scene's own content: one room per available scene under the controller's scenes container, named "scene_N"
 /// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there);
-/// the map's currency panels carrying their panel controllers; the panel showing the boosters in use.
+/// the map's currency panels carrying their panel controllers; the panel showing the boosters in use; the storage button.
 /// </summary>
 public class MapRooms : MonoBehaviour
 {
@@ -104,6 +113,10 @@ public class MapRooms : MonoBehaviour
         var amulets = (GameObject)Instantiate(Resources.Load<GameObject>("Amulets Display Panel"));
         amulets.name = "Amulets Display Panel";
         amulets.AddComponent<AmuletsDisplayManager>();
+        var storage = new GameObject("Storage Button");
+        storage.transform.SetParent(map.transform, false);
+        storage.transform.position = new Vector3(3, -2.5f, 0);
+        storage.AddComponent<Button>().onClick.AddListener(() => map.OnButtonClick("storage"));
     }
 
     /// <summary>A currency panel: its controller and the currency it shows.</summary>
@@ -117,7 +130,8 @@ public class MapRooms : MonoBehaviour
 
 /// <summary>
 /// The home scene's own content: the stand points Emma and the cat walk between (one for each point the characters name,
-/// in a row, each joined to its neighbours), and the floor tile that the decor controller copies into the floor's grid.
+/// in a row, each joined to its neighbours), the floor tile that the decor controller copies into the floor's grid, the
+/// decor items' container tagged "DecorItems", the decorate panels' coins and gems panels.
 /// </summary>
 public class HomeSceneContent : MonoBehaviour
 {
@@ -137,6 +151,11 @@ public class HomeSceneContent : MonoBehaviour
         }
         var home = GameObject.FindWithTag("GameController").GetComponent<HomeSceneController>();
         new GameObject("Floor Tile").transform.SetParent(home.decorItemsController.decorItemContainers[13].transform, false);
+        home.decorItemsController.tag = "DecorItems";
+        MapRooms.Panel(home.coinsPanel, GlobalPanelType.Money);
+        MapRooms.Panel(home.gemsPanel, GlobalPanelType.Gem);
+        MapRooms.Panel(home.decorShopManager.decorateCoinsPanel, GlobalPanelType.Money);
+        MapRooms.Panel(home.decorShopManager.decorateGemsPanel, GlobalPanelType.Gem);
     }
 }
 
@@ -147,7 +166,10 @@ public static class PrefabContent
     /// The prefab values the panels and windows hold: the currency panels (AllScene/Coins Panel, ...), the shop's
     /// first sub-tab button (cloned for the others), the storage's slot prefab and its filter's caption and entries,
     /// the debug panel's add-item entries (the labels DebugPanelController switches on), the characters' front and back
-    /// armatures with their walk and idle animations, the dress-up window's Emma panel script, the first-week bonus's seven days.
+    /// armatures with their walk and idle animations and their tap gesture (nothing more: no lookup adds a part to them),
+    /// the dress-up window's Emma panel script and its preview characters with no stand points, the first-week bonus's seven days,
+    /// the ticket panels of the mini-games' windows and the build window, the expand-success window's script (WInfo), the dialogue
+    /// box's parts under its "Container" (the arrow and the skip button outside it), the review window's five stars (filled).
     /// </summary>
     public static void Fill()
     {
@@ -159,12 +181,19 @@ public static class PrefabContent
         foreach (CharacterMoveController character in new[] { emma, cat }) {
             character.transform.Find("Front").GetComponent<Spine.Unity.SkeletonAnimation>();
             character.transform.Find("Back").GetComponent<Spine.Unity.SkeletonAnimation>();
+            character.GetComponent<TouchScript.Gestures.TapGesture>();
+            character.gameObject.isPlaceholder = false;
         }
         emma.walkAnims = new[] { "walk_HD", CharacterMoveController.ACTION_WALK };
         cat.walkAnims = new[] { "walk_HD", "walk_HB" };
         emma.idleAnims = new[] { "idle_HD", CharacterMoveController.ACTION_IDLE };
         cat.idleAnims = new[] { "idle_HD", "idle_HB" };
-        Resources.Load<GameObject>("Windows/Home/WDressUp").transform.Find("emmaPanel").GetComponent<DressUpEmmaController>();
+        GameObject dressUp = Resources.Load<GameObject>("Windows/Home/WDressUp");
+        foreach (CharacterMoveController preview in new CharacterMoveController[] {
+            dressUp.transform.Find("emmaPanel").GetComponent<DressUpEmmaController>().previewController, dressUp.GetComponent<WDressUp>().catPreviewController }) {
+            Object.DestroyImmediate(preview.standPointContainer);
+            preview.standPointContainer = null;
+        }
         GameObject week = Resources.Load<GameObject>("Windows/AllScene/WFirstWeekBonus");
         week.GetComponent<WFirstWeekBonus>().rewardGOList = Enumerable.Range(1, 7).Select(d => week.transform.Find("Day " + d).gameObject).ToList();
         for (int i = 0; i < GlobalPanelBase.prefabNames.Length; i++) {
@@ -176,6 +205,28 @@ public static class PrefabContent
         storage.storageItemPF = Resources.Load<GameObject>("LevelSelect/Storage Item");
         storage.filterDropdown.captionText = storage.filterDropdown.transform.Find("Label").GetComponent<TextMeshProUGUI>();
         storage.filterDropdown.options = Options("All", "Materials", "Pet Items", "Item Collection", "Wishlist Items", "Hints", "Boosters", "Event");
+        foreach (GameObject panel in new[] {
+            Resources.Load<GameObject>("Windows/LevelSelect/WMiniGames").GetComponent<WMiniGames>().ticketPanel,
+            Resources.Load<GameObject>("Windows/Solitaire/WLevelComplete").GetComponent<WLevelComplete>().ticketPanel,
+            Resources.Load<GameObject>("Windows/Solitaire/WLevelFailed").GetComponent<WLevelFailed>().ticketPanel,
+            Resources.Load<GameObject>("Windows/M3/WLevelComplete").GetComponent<Windows.M3.WLevelComplete>().ticketPanel,
+            Resources.Load<GameObject>("Match3Hexagonal/WLevelComplete").GetComponent<Elvevan.Match3hexa.WLevelComplete>().ticketPanel,
+            Resources.Load<GameObject>("Onet/WLevelComplete").GetComponent<Elvevan.Onet.WLevelComplete>().ticketPanel,
+            Resources.Load<GameObject>("Windows/Home/WBuildDecor").GetComponent<WBuildDecor>().ticketPanel }) {
+            MapRooms.Panel(panel, GlobalPanelType.Ticket);
+        }
+        Resources.Load<GameObject>("Windows/LevelSelect/WExpandSuccess").GetComponent<WInfo>();
+        DialogueManager dialogue = Resources.Load<GameObject>("AllScene/DialogueManager").GetComponent<DialogueManager>();
+        foreach (Component part in new Component[] { dialogue.charTransform, dialogue.charNameText, dialogue.textboxText, dialogue.textboxBG,
+            dialogue.textbox, dialogue.charBG, dialogue.buttonsPanel, dialogue.firstButton, dialogue.secondButton }) {
+            part.transform.SetParent(dialogue.transform.Find("Container"), false);
+        }
+        WReviewApp review = Resources.Load<GameObject>("Windows/AllScene/WReviewApp").GetComponent<WReviewApp>();
+        foreach (int i in Enumerable.Range(1, 5)) {
+            Transform star = review.transform.Find("Star " + i);
+            star.GetComponent<Image>().sprite = review.starImage;
+            review.stars.Add(star.gameObject);
+        }
     }
 
     static List<TMP_Dropdown.OptionData> Options(params string[] texts) => texts.Select(t => new TMP_Dropdown.OptionData(t)).ToList();

@@ -15,7 +15,8 @@ public class OnetTests : GameTest
     {
         MakeProfile("Anna");
         LoadScene(SceneID.OnetScene);
-        Core.Instance.dialogueManager.firstButton.gameObject.SetActive(false);
+        // Its tutorial first: no tap is taken while the dialogue shows.
+        for (int i = 0; i < 20 && Core.Instance.dialogueManager.IsShowing; i++) Run("call \"Overlay Canvas/DialogueManager\" OnButtonClick button1");
         game = Engine.Find("OnetGameDataController").GetComponent<OnetGameController>();
         Assert.True(game.IsGameReady);
     }
