@@ -105,4 +105,31 @@ public class HiddenObjectTests : GameTest
         Assert.NotNull(Window<WBuyAmulet>("Overlay Canvas/WBuyAmulet"));
         Assert.DoesNotContain("compass", Level.hoSystem.usedHint);
     }
+
+    [Fact]
+    public void PauseStopsTheClockUntilResumedAndLeavesForTheMap()
+    {
+        InRoom1();
+        Run("wait 3");
+        var timer = Level.timerManager;
+        float left = timer.timeLeft;
+        Assert.True(left < timer.totalTime);
+
+        Run("call HiddenObjectSceneController OnButtonClick pause", "wait 1");
+        left = timer.timeLeft;
+        Run("wait 5");
+        Assert.Equal(0, Time.timeScale);
+        Assert.Equal(left, timer.timeLeft);
+
+        Run("call \"Overlay Canvas/WPauseGame\" OnButtonClick resume", "wait 2");
+        Assert.Null(Engine.Find("Overlay Canvas/WPauseGame"));
+        Assert.True(timer.timeLeft < left);
+
+        // "map" asks first; "yes" goes back to the map.
+        Run("call HiddenObjectSceneController OnButtonClick pause", "wait 1",
+            "call \"Overlay Canvas/WPauseGame\" OnButtonClick map", "wait 1");
+        Assert.Equal("HiddenObjectScene", SceneManager.GetActiveScene().name);
+        Run("call \"Overlay Canvas/WConfirmation\" OnButtonClick yes", "wait 3");
+        Assert.Equal("LevelSelectScene", SceneManager.GetActiveScene().name);
+    }
 }

@@ -140,4 +140,34 @@ public class MapEconomyTests : GameTest
         Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, "Book"));
         Assert.Equal(1, trades);
     }
+
+    [Fact]
+    public void BoosterUsedFromStorageCountsInTheNextRoom()
+    {
+        OpenMap(pd =>
+        {
+            pd.HOPlayedCount = 2;
+            pd.storageItems.Add(new StorageItem { type = StorageItemType.Booster, name = "Maneki Neko", count = 1, idx = (int)AmuletID.ManekiNeko });
+        });
+        Run("call LevelSelectSceneController OnButtonClick storage", "wait 1",
+            "call \"Overlay Canvas/WStorage/content/Storage Item(Clone)\" OnClick",
+            "call \"Overlay Canvas/WStorage\" OnButtonClick use", "wait 1",
+            "call \"Overlay Canvas/WUseBooster\" OnButtonClick yes", "wait 2");
+        Assert.Equal(0, Core.Instance.storageManager.GetItemCount(AmuletID.ManekiNeko));
+        // The boosters panel shows it.
+        Assert.Equal("maneki_neko", Window<UnityEngine.UI.Image>("Amulets Display Panel/amuletFirstItem/BG/Item")?.sprite.name);
+
+        // In the next room each served customer leaves three coins more.
+        SaveManager.playerData.energy = 100;
+        Run("tap LevelSelectSceneController/scenesTG/scenesContainer/scene_1", "wait 1",
+            "call \"Overlay Canvas/WLevelInfo\" OnButtonClick play", "wait 3");
+        var level = UnityEngine.Object.FindObjectOfType<HiddenObjectSceneController>();
+        HOCustomer customer = level.customers.First(c => c.active);
+        foreach (string item in customer.itemsWanted.ToList())
+            Run($"tap \"HiddenObjectSceneController/timerManager/hoSystem/{item}\"");
+        Run("wait 4");
+        double coins = level.coinsManager.totalValue;
+        Run($"tap \"HiddenObjectSceneController/customersContainer/{customer.name}/coin\"");
+        Assert.Equal(coins + customer.money + 3, level.coinsManager.totalValue);
+    }
 }

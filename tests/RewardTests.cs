@@ -9,6 +9,7 @@ public class RewardTests : GameTest
 {
     const string Bonus = "Overlay Canvas/WDailyBonus";
     const string Chests = "Overlay Canvas/WTreasureChest";
+    const string Week = "Overlay Canvas/WFirstWeekBonus";
 
     static PlayerData pd => SaveManager.playerData;
 
@@ -247,5 +248,39 @@ public class RewardTests : GameTest
         HOUtilities.justAddedMasteryStar = true;
         LoadScene(SceneID.LevelSelectScene);
         Assert.Null(Engine.Find("Overlay Canvas/WRateReward"));
+    }
+
+    /// <summary>Closes with the back key the home's pop-ups shown before the first-week bonus (an event's announcement).</summary>
+    void PastThePopUpsBeforeTheBonus()
+    {
+        for (int i = 0; i < 3 && Engine.Find(Week) == null && Core.Instance.windowManager.currentActiveWindow != null; i++)
+            Run("key Escape", "wait 1");
+    }
+
+    [Fact]
+    public void FirstWeekBonusGivesADayADay()
+    {
+        Player(SceneID.HomeScene);
+        PastThePopUpsBeforeTheBonus();
+        var storage = Core.Instance.storageManager;
+        int magnifiers = storage.GetItemCount(AmuletID.Magnifier);
+        Run($"call \"{Week}\" OnButtonClicked claim", "wait 2");
+        Assert.Equal(magnifiers + 6, storage.GetItemCount(AmuletID.Magnifier));
+        Assert.Null(Engine.Find(Week));
+
+        // The same day the home does not offer it again.
+        LoadScene(SceneID.HomeScene);
+        PastThePopUpsBeforeTheBonus();
+        Assert.Null(Engine.Find(Week));
+
+        // A day later (and a quarter hour, as the game's clock ran ahead of the real one here): day 2's three thermometers.
+        GameHost.Boot(dataDir, days: 1.01);
+        Player(SceneID.HomeScene);
+        PastThePopUpsBeforeTheBonus();
+        storage = Core.Instance.storageManager;
+        int thermometers = storage.GetItemCount(AmuletID.Thermometer);
+        Run($"call \"{Week}\" OnButtonClicked claim", "wait 2");
+        Assert.Equal(thermometers + 3, storage.GetItemCount(AmuletID.Thermometer));
+        Assert.Equal(2, pd.firstWeekBonusClaimedDay);
     }
 }

@@ -37,4 +37,20 @@ public class StartTests : GameTest
         Assert.Equal("Anna", SaveManager.playerData.playerName);
         Assert.Equal(1234, SaveManager.playerData.totalCoins);
     }
+
+    [Fact]
+    public void TitleShowsTheCreditsAndExits()
+    {
+        Run("wait 3", "call TitleSceneController OnButtonClicked credits", "wait 1");
+        CreditsController credits = Object.FindObjectOfType<CreditsController>();
+        Assert.NotNull(credits);
+        Assert.True(credits.isShowing);
+
+        // Exit schedules the reminders, then the publisher's SDK ends the program.
+        Run("call TitleSceneController OnButtonClicked exit");
+        Assert.True(Engine.QuitRequested);
+        Assert.Contains(UTNotifications.Manager.Instance.Scheduled, n => n.id == (int)LocalNotificationID.Day1);
+        // The game's quit flag is static and a new start does not clear it: cleared for the tests after this one.
+        Core.isQuitting = false;
+    }
 }
