@@ -49,7 +49,7 @@ public static class GameHost
         Engine.DebugBuild = debug;
         RegisterScenes();
         // A new start: the game's one-time setup runs again (its static flags would otherwise outlive the old world).
-        Core.alreadyInit = Core.isReInit = false;
+        Core.alreadyInit = Core.isReInit = Core.isQuitting = false;
         PrefabContent.Fill();
         Engine.LoadScene(0);
         Engine.RunFrame();

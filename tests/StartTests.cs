@@ -59,4 +59,18 @@ public class StartTests : GameTest
         Run("wait 3");
         Assert.Equal(full - 10 + 3 * refill, SaveManager.playerData.energy);
     }
+
+    [Fact]
+    public void TitleShowsTheCreditsAndExits()
+    {
+        Run("wait 3", "call TitleSceneController OnButtonClicked credits", "wait 1");
+        CreditsController credits = Object.FindObjectOfType<CreditsController>();
+        Assert.NotNull(credits);
+        Assert.True(credits.isShowing);
+
+        // Exit schedules the reminders, then the publisher's SDK ends the program.
+        Run("call TitleSceneController OnButtonClicked exit");
+        Assert.True(Engine.QuitRequested);
+        Assert.Contains(UTNotifications.Manager.Instance.Scheduled, n => n.id == (int)LocalNotificationID.Day1);
+    }
 }
