@@ -48,10 +48,11 @@ public class StartTests : GameTest
         Assert.Equal(core.ticketManager.GetMaxValue(), pd.currentTicket);
         Assert.Equal(core.socialEnergyManager.GetMaxValue(), pd.socialEnergy);
 
-        // Ten energy spent, then the game is closed for three refills' time.
+        // Ten energy spent, then the game is closed for three refills' time, on this machine's clock (which the credit
+        // reads; the game's clock runs ahead of it with the frames).
         core.energyManager.Subtract(10);
         double away = 3 * core.cooldownManager.GetTotalCooldown(CooldownID.Energy) + 1;
-        core.cooldownManager.SetCooldownStartTime(CooldownID.Energy, core.cooldownManager.GetStartTime(CooldownID.Energy).AddSeconds(-away));
+        core.cooldownManager.SetCooldownStartTime(CooldownID.Energy, System.DateTime.UtcNow.AddSeconds(-away));
         SaveManager.SaveGame(writeImmediately: true);
 
         int full = core.energyManager.GetMaxValue(), refill = pd.energyRestoreValue;
