@@ -76,7 +76,10 @@ public static class GameHost
                 GameObject go = Find(rest, output);
                 if (go == null) break;
                 if (go.TryGetComponent(out Toggle toggle)) toggle.isOn = !toggle.isOn;
-                else if (go.TryGetComponent(out Button button) && button.interactable) button.onClick.Invoke();
+                else if (go.TryGetComponent(out Button button) && button.interactable) {
+                    // As the event system does, an exception in a listener is logged.
+                    try { button.onClick.Invoke(); } catch (Exception e) { Debug.LogException(e); }
+                }
                 else output.WriteLine("no button at " + rest);
                 Engine.RunFrame();
                 break;
@@ -107,6 +110,8 @@ public static class GameHost
                     field.onEndEdit.Invoke(field.text);
                 } else if (go != null && go.TryGetComponent(out TMP_Dropdown dropdown)) {
                     dropdown.value = dropdown.options.FindIndex(o => o.text == (a.Length > 1 ? a[1] : ""));
+                } else if (go != null && go.TryGetComponent(out Slider slider)) {
+                    slider.value = ParseFloat(a.Length > 1 ? a[1] : "0");
                 } else if (go != null) output.WriteLine("no input field at " + a[0]);
                 Engine.RunFrame();
                 break;

@@ -5,7 +5,9 @@ using System.Linq;
 using TMPro;
 using Elvevan.Match3hexa;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
+using UnityEditor.Events;
 
 /// <summary>
 /// Match3HexaScene: the timer counts down from 120 seconds, and each tile's collider (tagged "tile_collider", one cell
@@ -98,7 +100,7 @@ public class LevelContent : MonoBehaviour
 /// The map scene's own content: one room per available scene under the controller's scenes container, named "scene_N"
 /// with its locked overlay and a collider, below the object carrying the map's tap gesture (the host's `tap` finds it there);
 /// the map's currency panels carrying their panel controllers; the panel showing the boosters in use; the storage button;
-/// the feature buttons with their locks and badges.
+/// the feature buttons with their actions, locks and badges.
 /// </summary>
 public class MapRooms : MonoBehaviour
 {
@@ -130,23 +132,26 @@ public class MapRooms : MonoBehaviour
         storage.AddComponent<Button>().onClick.AddListener(() => map.OnButtonClick("storage"));
         // The map's buttons (named as the code finds them, "Shop Button"), each locked while its feature is, with its badge.
         Transform buttons = map.rightPanel.transform;
-        FeatureButton(buttons, "Main Quest Button", null, NotificationsID.MainQuest);
-        FeatureButton(buttons, "Daily Quest Button", FeaturesID.DailyQuest, NotificationsID.DailyQuest);
-        FeatureButton(buttons, "Shop Button", FeaturesID.Shop, NotificationsID.Shop);
-        FeatureButton(buttons, "Item Collection Button", FeaturesID.ItemCollection, NotificationsID.ItemCollection);
-        FeatureButton(buttons, "Chest Button", FeaturesID.Chest, NotificationsID.Chest);
-        FeatureButton(buttons, "Daily Bonus Button", FeaturesID.DailyBonus, NotificationsID.DailyBonus);
-        FeatureButton(buttons, "Mini Games Button", null, NotificationsID.Minigames);
-        FeatureButton(buttons, "Check In Button", null, NotificationsID.CheckInReward);
-        FeatureButton(buttons, "Mail Button", null, NotificationsID.Mailbox);
+        FeatureButton(buttons, "Main Quest Button", null, NotificationsID.MainQuest, map.OnButtonClick, "main_quest");
+        FeatureButton(buttons, "Daily Quest Button", FeaturesID.DailyQuest, NotificationsID.DailyQuest, map.OnButtonClick, "daily_quest");
+        FeatureButton(buttons, "Shop Button", FeaturesID.Shop, NotificationsID.Shop, map.OnButtonClick, "shop");
+        FeatureButton(buttons, "Item Collection Button", FeaturesID.ItemCollection, NotificationsID.ItemCollection, map.OnButtonClick, "item_collection");
+        FeatureButton(buttons, "Chest Button", FeaturesID.Chest, NotificationsID.Chest, map.OnButtonClick, "chest");
+        FeatureButton(buttons, "Daily Bonus Button", FeaturesID.DailyBonus, NotificationsID.DailyBonus, map.OnButtonClick, "daily_bonus");
+        FeatureButton(buttons, "Mini Games Button", null, NotificationsID.Minigames, map.OnButtonClick, "mini_games");
+        FeatureButton(buttons, "Check In Button", null, NotificationsID.CheckInReward, map.OnButtonClick, "daily_check_in");
+        FeatureButton(buttons, "Mail Button", null, NotificationsID.Mailbox, map.OnButtonClick, "mail");
     }
 
-    /// <summary>A button under PANEL: greyed, its tap a tooltip, while FEATURE is locked; a badge ("Notification") for NOTIFICATION.</summary>
-    internal static void FeatureButton(Transform panel, string name, FeaturesID? feature, NotificationsID? notification)
+    /// <summary>
+    /// A button under PANEL whose Inspector action (persistent listener 0) is ACTION(ARGUMENT): greyed, its tap a tooltip
+    /// instead, while FEATURE is locked; a badge ("Notification") for NOTIFICATION.
+    /// </summary>
+    internal static void FeatureButton(Transform panel, string name, FeaturesID? feature, NotificationsID? notification, UnityAction<string> action, string argument)
     {
         var button = new GameObject(name);
         button.transform.SetParent(panel, false);
-        button.AddComponent<Button>();
+        UnityEventTools.AddStringPersistentListener(button.AddComponent<Button>().onClick, action, argument);
         if (feature != null) button.AddComponent<FeaturesButtonController>().id = feature.Value;
         if (notification != null) Badge(button.transform, notification.Value);
     }
@@ -159,12 +164,15 @@ public class MapRooms : MonoBehaviour
         badge.AddComponent<NotificationController>().notificationID = id;
     }
 
-    /// <summary>A currency panel: its controller and the currency it shows.</summary>
+    /// <summary>A currency panel: its controller and the currency it shows, set before the panel is enabled, as the Inspector's is.</summary>
     internal static void Panel(GameObject go, GlobalPanelType type)
     {
         var controllers = new[] { typeof(CoinsPanelController), typeof(GemsPanelController), typeof(ExperiencePanelController), typeof(EnergyPanelController),
             typeof(TicketPanelController), typeof(SocialEnergyPanelController), typeof(GlobalPanelController), typeof(InfluencePanelController) };
+        bool active = go.activeSelf;
+        go.SetActive(false);
         ((GlobalPanelController)go.AddComponent(controllers[(int)type])).type = type;
+        go.SetActive(active);
     }
 }
 
@@ -197,8 +205,8 @@ public class HomeSceneContent : MonoBehaviour
         MapRooms.Panel(home.decorShopManager.decorateCoinsPanel, GlobalPanelType.Money);
         MapRooms.Panel(home.decorShopManager.decorateGemsPanel, GlobalPanelType.Gem);
         // The home's buttons (the observe button named as its quest finds it), locked while their features are, with their badges.
-        MapRooms.FeatureButton(home.mainUIBottomPanel.transform, "btn_observe", FeaturesID.ObserveMode, null);
-        MapRooms.FeatureButton(home.mainUIBottomPanel.transform, "Achievements Button", FeaturesID.Achievement, NotificationsID.Achievement);
+        MapRooms.FeatureButton(home.mainUIBottomPanel.transform, "btn_observe", FeaturesID.ObserveMode, null, home.OnButtonClick, "observe");
+        MapRooms.FeatureButton(home.mainUIBottomPanel.transform, "Achievements Button", FeaturesID.Achievement, NotificationsID.Achievement, home.OnButtonClick, "achievements");
         MapRooms.Badge(home.iapTreatBtnController.transform, NotificationsID.IAPTreat);
     }
 }
@@ -234,7 +242,8 @@ public static class PrefabContent
     /// armatures with their walk and idle animations and their tap gesture (nothing more: no lookup adds a part to them),
     /// the dress-up window's Emma panel script and its preview characters with no stand points, the first-week bonus's seven days,
     /// the ticket panels of the mini-games' windows and the build window, the expand-success window's script (WInfo), the dialogue
-    /// box's parts under its "Container" (the arrow and the skip button outside it), the review window's five stars (filled).
+    /// box's parts under its "Container" (the arrow and the skip button outside it), the review window's five stars (filled),
+    /// the trade and expand buttons' actions, the buy and sell windows' sliders.
     /// </summary>
     public static void Fill()
     {
@@ -292,6 +301,18 @@ public static class PrefabContent
             star.GetComponent<Image>().sprite = review.starImage;
             review.stars.Add(star.gameObject);
         }
+        // The buttons' Inspector actions that the code switches off and on (persistent listener 0), and the count sliders'
+        // minimum of one, each slider calling its window back as it moves.
+        WTradeItem trade = Resources.Load<GameObject>("Windows/LevelSelect/WTradeItem").GetComponent<WTradeItem>();
+        UnityEventTools.AddStringPersistentListener(trade.tradeButton.onClick, trade.OnButtonClick, "trade");
+        WExpandStorage expand = Resources.Load<GameObject>("Windows/LevelSelect/WExpandStorage").GetComponent<WExpandStorage>();
+        UnityEventTools.AddStringPersistentListener(expand.expandButton.onClick, expand.OnButtonClick, "expand");
+        WBuyAmulet buy = Resources.Load<GameObject>("Windows/AllScene/WBuyAmulet").GetComponent<WBuyAmulet>();
+        buy.slider.minValue = 1;
+        UnityEventTools.AddVoidPersistentListener(buy.slider.onValueChanged, buy.OnSliderValueChange);
+        WSellStorageItem sell = Resources.Load<GameObject>("Windows/LevelSelect/WSellStorageItem").GetComponent<WSellStorageItem>();
+        sell.slider.minValue = 1;
+        UnityEventTools.AddVoidPersistentListener(sell.slider.onValueChanged, sell.OnSliderValueChange);
         // The results windows' tip panels: the room's tips on the room's results, the general ones on the mini-games'.
         TipsPanel("Windows/HO/WLevelComplete", "ho");
         foreach (string window in new[] { "Windows/Solitaire/WLevelComplete", "Windows/M3/WLevelComplete", "Match3Hexagonal/WLevelComplete", "Onet/WLevelComplete" }) {

@@ -32,21 +32,21 @@ public class WSelectHOSearchMode : MonoBehaviour
 
             case "picture":
                 Resources.FindObjectsOfTypeAll<WLevelInfo>()[0].ChangeHOGameMode(gameMode, "P");
-                // Closed twice, so both this window and the mode picker beneath it close.
+                // Both this window and the mode picker beneath it close.
                 GetComponent<WindowController>().CloseWindow();
-                GetComponent<WindowController>().CloseWindow();
+                FindObjectOfType<WSelectHOGameMode>().GetComponent<WindowController>().CloseWindow();
                 break;
 
             case "silhouette":
                 Resources.FindObjectsOfTypeAll<WLevelInfo>()[0].ChangeHOGameMode(gameMode, "S");
                 GetComponent<WindowController>().CloseWindow();
-                GetComponent<WindowController>().CloseWindow();
+                FindObjectOfType<WSelectHOGameMode>().GetComponent<WindowController>().CloseWindow();
                 break;
 
             case "word":
                 Resources.FindObjectsOfTypeAll<WLevelInfo>()[0].ChangeHOGameMode(gameMode, "W");
                 GetComponent<WindowController>().CloseWindow();
-                GetComponent<WindowController>().CloseWindow();
+                FindObjectOfType<WSelectHOGameMode>().GetComponent<WindowController>().CloseWindow();
                 break;
         }
     }

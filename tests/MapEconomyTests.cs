@@ -71,6 +71,8 @@ public class MapEconomyTests : GameTest
         Run("wait 5");
         Assert.Equal(5, SaveManager.playerData.playerLevel);
         Assert.Null(Window<_2dxFX_GrayScale>(shop));
+        Run($"click \"{shop}\"", "wait 1");
+        Assert.NotNull(Engine.Find("Overlay Canvas/WShop"));
     }
 
     [Fact]
@@ -164,16 +166,24 @@ public class MapEconomyTests : GameTest
             pd.playerLevel = 6;
             pd.claimedQuest = Enumerable.Range(1, 20).ToList();
             pd.storageItems.Add(new StorageItem { type = StorageItemType.WishlistItem, name = "Knife", count = 2 });
-            pd.storageItems.Add(new StorageItem { type = StorageItemType.WishlistItem, name = "Book", count = 1 });
         });
         NPCController visitor = Engine.Find("LevelSelectSceneController/npcManager").GetComponentsInChildren<NPCController>()
             .First(n => n.npcData._No == 1);
         int coins = SaveManager.playerData.totalCoins;
         int trades = 0;
         Core.Instance.tradeManager.TradePerformed += (sender, rewards) => trades++;
+        const string trade = "click \"Overlay Canvas/WTradeItem/tradeButton\"";
 
+        // Without the book the button is red and trades nothing.
         visitor.OnClick();
-        Run("wait 1", "call \"Overlay Canvas/WTradeItem\" OnButtonClick trade", "wait 2");
+        Run("wait 1", trade, "wait 2");
+        Assert.Equal(0, trades);
+        Assert.Equal(2, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, "Knife"));
+
+        Run("call \"Overlay Canvas/WTradeItem\" OnButtonClick close", "wait 1");
+        Core.Instance.storageManager.AddItem(StorageItemType.WishlistItem, "Book", 1);
+        visitor.OnClick();
+        Run("wait 1", trade, "wait 2");
 
         Assert.Equal(coins + 100, SaveManager.playerData.totalCoins);
         Assert.Equal(0, Core.Instance.storageManager.GetItemCount(StorageItemType.WishlistItem, "Knife"));

@@ -291,9 +291,11 @@ namespace UnityEngine
             {
                 if (cur == null && Serializable(ft.GetGenericArguments()[0])) f.SetValue(o, Activator.CreateInstance(ft));
             }
-            else if (cur == null && level < 4 && ft.IsClass && Serializable(ft) && ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+            else if (cur == null && level < 4 && ft.IsClass && Serializable(ft))
             {
-                var inst = Activator.CreateInstance(ft, true);
+                // As Unity's serializer does, a class with no parameterless constructor is made without one.
+                var inst = ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(ft, true) : RuntimeHelpers.GetUninitializedObject(ft);
                 FillObject(inst, ft, null, level + 1);
                 f.SetValue(o, inst);
             }

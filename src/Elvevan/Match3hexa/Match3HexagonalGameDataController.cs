@@ -197,18 +197,6 @@ namespace Elvevan.Match3hexa
                 }
             }
 
-            if (gameMode == GameMode.Casual)
-            {
-                // ">=" lets a match with several honey tiles overshoot and still end the game,
-                // e.g. 24 + 3 = 27.
-                if (honeyCollected >= casualModeHoneyCountTarget)
-                {
-                    match3HexagonalController.EndGame();
-                    PushResultToSaveGame();
-                    ShowCompletedSummary();
-                }
-            }
-
             if (gameMode == GameMode.Hard)
             {
                 // Reward bonus time for bigger than 3 matches
@@ -234,6 +222,18 @@ namespace Elvevan.Match3hexa
             moneyEarned += 2;
             StopCoroutine(AnimateMoneyEarnedTo(0, 0));
             StartCoroutine(AnimateMoneyEarnedTo(prevMoneyEarned, moneyEarned));
+
+            if (gameMode == GameMode.Casual)
+            {
+                // ">=" lets a match with several honey tiles overshoot and still end the game,
+                // e.g. 24 + 3 = 27.
+                if (honeyCollected >= casualModeHoneyCountTarget)
+                {
+                    match3HexagonalController.EndGame();
+                    PushResultToSaveGame();
+                    ShowCompletedSummary();
+                }
+            }
         }
         public void AddHoney(int count)
         {
