@@ -72,7 +72,7 @@ public class AnalyticsManager
 		Dictionary<string, string> param = new Dictionary<string,string>();
 
 		param.Add("af_currency", currencyCode);
-		param.Add("af_revenue", price.ToString());
+		param.Add("af_revenue", price.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		param.Add("af_content_id", productID);
 		
 		AppsFlyer.trackRichEvent("af_purchase", param);
