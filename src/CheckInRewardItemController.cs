@@ -36,6 +36,7 @@ public class CheckInRewardItemController : MonoBehaviour {
 
 		for (int i=0; i<rewards.Count; i++) {
 			GameObject reward = GetItemGO(i);
+			reward.SetActive(true);
 
 			Image itemImage = reward.transform.Find("Image").GetComponent<Image>();
 			TextMeshProUGUI itemAmountText = reward.transform.Find("Amount").GetComponent<TextMeshProUGUI>();
