@@ -672,7 +672,32 @@ public class GlobalLogHandler : MonoBehaviour
         Application.logMessageReceivedThreaded -= OnLog;
     }
 
+    private readonly Queue<object[]> pendingLogs = new Queue<object[]>();
+
+    void Update()
+    {
+        object[][] logs;
+        lock (pendingLogs)
+        {
+            logs = pendingLogs.ToArray();
+            pendingLogs.Clear();
+        }
+        foreach (object[] log in logs)
+        {
+            HandleLog((string)log[0], (string)log[1], (LogType)log[2]);
+        }
+    }
+
     void OnLog(string condition, string stackTrace, LogType type)
+    {
+        // Messages are queued here and handled on the main thread in Update.
+        lock (pendingLogs)
+        {
+            pendingLogs.Enqueue(new object[] { condition, stackTrace, type });
+        }
+    }
+
+    private void HandleLog(string condition, string stackTrace, LogType type)
     {
         switch (type)
         {
