@@ -273,12 +273,15 @@ public class DebugPanelController : MonoBehaviour
 
                 // Writes to the Android clipboard through JNI, then again through UniClipboard.
                 // The JNI calls need an Android player.
-                AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
-                AndroidJavaObject clipboard = currentActivity.Call<AndroidJavaObject>("getSystemService", "clipboard");
-                AndroidJavaClass clipData = new AndroidJavaClass("android.content.ClipData");
-                AndroidJavaObject clip = clipData.CallStatic<AndroidJavaObject>("newPlainText", "label", playerDataStr);
-                clipboard.Call("setPrimaryClip", clip);
+                if (Application.platform == RuntimePlatform.Android)
+                {
+                    AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                    AndroidJavaObject clipboard = currentActivity.Call<AndroidJavaObject>("getSystemService", "clipboard");
+                    AndroidJavaClass clipData = new AndroidJavaClass("android.content.ClipData");
+                    AndroidJavaObject clip = clipData.CallStatic<AndroidJavaObject>("newPlainText", "label", playerDataStr);
+                    clipboard.Call("setPrimaryClip", clip);
+                }
 
                 UniClipboard.SetText(playerDataStr);
                 break;
