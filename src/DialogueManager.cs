@@ -625,9 +625,7 @@ public class DialogueManager : MonoBehaviour
                     }
                     if (!string.IsNullOrEmpty(actionName))
                     {
-                        var secondActionList = new List<string>();
-                        secondActionList.Add(actionName);
-                        ExecuteAction(secondActionList);
+                        DialogueActionEvent.Invoke(actionName);
                     }
                 }
 
