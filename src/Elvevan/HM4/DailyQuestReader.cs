@@ -37,7 +37,7 @@ namespace Elvevan.HM4
 
         /// <summary>
         /// Picks a random quest of the category from those whose "require" is empty or passes. If
-        /// none pass, keys is empty, Next(0, 0) returns 0, and keys[0] throws.
+        /// none pass, null is returned.
         /// </summary>
         public Quest GetQuest(int questCategory)
         {
@@ -52,6 +52,9 @@ namespace Elvevan.HM4
                 }
                 return false;
             });
+
+            if (keys.Count == 0)
+                return null;
 
             System.Random ran = new System.Random();
             int nextIndex = ran.Next(0, keys.Count);
