@@ -19,20 +19,24 @@ namespace Elvevan.HM4.Onet {
     public void Show() {
       if (showingCoroutine != null) {
         StopCoroutine(showingCoroutine);
+        transform.localScale = savedScale;
       }
       gameObject.SetActive(true);
       // Read before the coroutine starts, so the scale at call time becomes the target; a call
-      // made mid-animation captures a partly scaled value.
+      // made mid-animation first restores the saved scale.
       savedScale = transform.localScale;
       showingCoroutine = StartCoroutine(ScaleEaseOutBack(transform, 0.3f));
     }
 
     /// <summary>
-    /// Only stops the animation; the object stays active at whatever scale it had reached.
+    /// Stops the animation, restores the saved scale and deactivates the object.
     /// </summary>
     public void Hide() {
       if (showingCoroutine != null) {
         StopCoroutine(showingCoroutine);
+        showingCoroutine = null;
+        transform.localScale = savedScale;
+        gameObject.SetActive(false);
       }
     }
 
