@@ -51,7 +51,7 @@ namespace Elvevan.HM4.Onet
 			if (originId == targetId)
 				return new Direction[0];
 
-			List<int> evaluatedSlots = new List<int>();
+			Dictionary<int, Dictionary<Direction, int>> bestTurns = new Dictionary<int, Dictionary<Direction, int>>();
 			Queue<SlotEvaluationInfo> slotQueue = new Queue<SlotEvaluationInfo>();
 
 			Dictionary<Direction, int> links = path.GetLinksDictionary(originId);
@@ -72,8 +72,6 @@ namespace Elvevan.HM4.Onet
 				);
 			}
 
-			evaluatedSlots.Add(originId);
-			
 			while (slotQueue.Count > 0)
 			{
 				SlotEvaluationInfo queuedSlot = slotQueue.Dequeue();
@@ -81,10 +79,7 @@ namespace Elvevan.HM4.Onet
 				// can still be reached as an end point but is never passed through.
 				if (queuedSlot.slotId == targetId)
 					return queuedSlot.previousDirections;
-				
-				// Slots are marked when dequeued, not when queued, so one slot may sit in the
-				// queue more than once.
-				evaluatedSlots.Add(queuedSlot.slotId);
+
 				if (path.IsChainable(queuedSlot.slotId))
 				{
 					links = path.GetLinksDictionary(queuedSlot.slotId);
@@ -100,7 +95,7 @@ namespace Elvevan.HM4.Onet
 						if (IsOppositeDirection(linkedDirection, queuedSlotMostRecentDirection))
 							continue;
 
-						if (evaluatedSlots.Contains(pair.Value))
+						if (pair.Value == originId)
 							continue;
 
 						int queuedSlotTurnCount = queuedSlot.turnCount;
@@ -110,6 +105,19 @@ namespace Elvevan.HM4.Onet
 							queuedSlotTurnCount++;
 						if (turnsLimit > 0 && queuedSlotTurnCount > turnsLimit)
 							continue;
+
+						// A slot is queued again only when entered in a heading with fewer turns
+						// than before, so a longer way with fewer turns is not lost.
+						Dictionary<Direction, int> slotBestTurns;
+						if (!bestTurns.TryGetValue(pair.Value, out slotBestTurns))
+						{
+							slotBestTurns = new Dictionary<Direction, int>();
+							bestTurns[pair.Value] = slotBestTurns;
+						}
+						int bestTurnCount;
+						if (slotBestTurns.TryGetValue(linkedDirection, out bestTurnCount) && bestTurnCount <= queuedSlotTurnCount)
+							continue;
+						slotBestTurns[linkedDirection] = queuedSlotTurnCount;
 
 						int length = queuedSlot.previousDirections.Length;
 						Direction[] newList = new Direction[length + 1];
