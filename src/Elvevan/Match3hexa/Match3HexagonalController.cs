@@ -865,6 +865,15 @@ namespace Elvevan.Match3hexa
         //shuffle all tile with new Order
         public void ResetTiles()
         {
+            // Any current selection is dropped, since its tiles leave their cells while shuffling.
+            foreach (int tileIndex in selectedTileIndexes)
+            {
+                TileController tileController = tiles[tileIndex].GetComponent<TileController>();
+                tileController.AnimateIdle();
+                tileController.setDirection(Moves.Direction.None);
+            }
+            selectedTileIndexes.Clear();
+
             // The new colours are chosen before any tile moves, so the recolour callbacks read
             // them.
             tileColors = ShuffleColors();
