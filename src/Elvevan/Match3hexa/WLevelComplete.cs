@@ -73,6 +73,7 @@ namespace Elvevan.Match3hexa
         }
 
         private float moneyEarned;
+        private float lastShownMoney;
         public float MoneyEarned
         {
             get { return moneyEarned; }
@@ -124,7 +125,9 @@ namespace Elvevan.Match3hexa
         }
         public IEnumerator AnimateText(float newValue, TextMeshProUGUI theText)
         {
-            var displayingValue = float.Parse(theText.text);
+            float displayingValue;
+            if (!float.TryParse(theText.text, out displayingValue))
+                displayingValue = lastShownMoney;
 
             var duration = Mathf.Abs(newValue - displayingValue) * 0.1f;
             if (duration > MAX_ANIMATE_VALUE_DURATION) { duration = MAX_ANIMATE_VALUE_DURATION; }
@@ -136,6 +139,7 @@ namespace Elvevan.Match3hexa
                 t = (Time.time - startTime) / duration;
 
                 var value = Mathf.Lerp(displayingValue, newValue, t);
+                lastShownMoney = value;
                 // "N" adds group separators and two decimals in the current culture.
                 theText.text = Utilities.GetIcon("money") + " " + value.ToString("N");
                 yield return null;
