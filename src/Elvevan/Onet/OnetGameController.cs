@@ -638,6 +638,14 @@ namespace Elvevan.Onet
             if (flag)
             {
                 this.possibleMove = null;
+                if (this.hintState)
+                {
+                    this.hintState = false;
+                    if (this.HintStateChanged != null)
+                    {
+                        this.HintStateChanged(this.hintState);
+                    }
+                }
                 this.EndGame(this.chestType);
                 return;
             }
