@@ -87,14 +87,14 @@ namespace Google2u
         {
             string[] vectorComponents = __Position.Split(",".ToCharArray(), StringSplitOptions.RemoveEmptyEntries);
             // A count other than two is only logged; parsing still continues. With fewer than two
-            // parts the loop below reads past the array and throws, and any parts beyond two are
+            // parts the missing components stay 0, and any parts beyond two are
             // ignored.
             if (vectorComponents.Length != 2)
             {
                 Debug.LogError("Incorrect number of parameters for Vector2 in " + __Position);
 			}
-			float[] vectorFloats = new float[vectorComponents.Length];
-			for (int i = 0; i < 2; i++)
+			float[] vectorFloats = new float[2];
+			for (int i = 0; i < 2 && i < vectorComponents.Length; i++)
 			{
 				float result;
 				// A component that fails to parse leaves its slot at 0, so "3,abc" gives (3, 0)
