@@ -109,12 +109,12 @@ namespace Google2u
 			string s = string.Empty;
 			switch(index)
 			{
-				case 0: s = _HOGameMode.ToString(); break;
+				case 0: s = string.Join("|", _HOGameMode.ToArray()); break;
 				case 1: s = _BonusModeEnergyCost.ToString(); break;
 				case 2: s = _ExpReward.ToString(); break;
 				case 3: s = _VisibleItems.ToString(); break;
-				case 4: s = _DropRegular.ToString(); break;
-				case 5: s = _DropRegularChance.ToString(); break;
+				case 4: s = string.Join("|", _DropRegular.ToArray()); break;
+				case 5: s = string.Join(",", _DropRegularChance.ConvertAll(f => f.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray()); break;
 			}
 			return s;
 		}
@@ -128,12 +128,12 @@ namespace Google2u
 			string s = string.Empty;
 			switch(colID)
 			{
-				case "HOGameMode": s = _HOGameMode.ToString(); break;
+				case "HOGameMode": s = string.Join("|", _HOGameMode.ToArray()); break;
 				case "BonusModeEnergyCost": s = _BonusModeEnergyCost.ToString(); break;
 				case "ExpReward": s = _ExpReward.ToString(); break;
 				case "VisibleItems": s = _VisibleItems.ToString(); break;
-				case "DropRegular": s = _DropRegular.ToString(); break;
-				case "DropRegularChance": s = _DropRegularChance.ToString(); break;
+				case "DropRegular": s = string.Join("|", _DropRegular.ToArray()); break;
+				case "DropRegularChance": s = string.Join(",", _DropRegularChance.ConvertAll(f => f.ToString(System.Globalization.CultureInfo.InvariantCulture)).ToArray()); break;
 			}
 			return s;
 		}
