@@ -370,8 +370,8 @@ public class HiddenObjectSceneController : MonoBehaviour
 
         timerManager.disabled = true;
         HOUtilities.SetLastSetPlayed(HOGameplayManager.HOSceneIdx, hoSystem.currentScenePack);
-        // If no customers were served this divides by zero and yields NaN or infinity.
-        float averageSatisfaction = ((float)HOCustomer.totalSatisfaction / (float)customersServed);
+        // If no customers were served the average is 0.
+        float averageSatisfaction = customersServed > 0 ? ((float)HOCustomer.totalSatisfaction / (float)customersServed) : 0f;
 
         if (Debug.isDebugBuild)
             Debug.Log("Average Satisfaction: " + averageSatisfaction);
