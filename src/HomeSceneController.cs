@@ -594,6 +594,7 @@ public class HomeSceneController : MonoBehaviour
 			butSendEnergy.SetActive(true);
 			butSendMagnifier.SetActive(true);
 		} else {
+			RenderVisitingPlayersWishlist(wishlistString, isFriend);
 			butSendEnergy.SetActive(false);
 			butSendMagnifier.SetActive(false);
 		}
