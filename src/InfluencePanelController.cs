@@ -97,7 +97,7 @@ public class InfluencePanelController : GlobalPanelController {
     }
 
     protected override void OnCompleteUpdateValue () {
-        if (infNeeded > 0 && valueDisplayed >= infNeeded) {
+        if (infNeeded > 0 && valueDisplayed >= infNeeded && !Core.Instance.influenceManager.IsMaxLevel ()) {
             if (isTemporaryWidget) {
                 Core.Instance.globalTweens.Remove (text);
             }
