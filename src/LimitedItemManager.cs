@@ -242,9 +242,18 @@ public class LimitedItemManager : MonoBehaviour
             currCount = limitedData.count;
         }
 
-        // limitedData is dereferenced here before its null check, so an unknown id throws rather
-        // than reaching the branch that creates a new entry.
-        int limit = limitedData.limit;
+        // With no saved entry the limit comes from limitTotal when the id names a LimitedItemID;
+        // otherwise it stays 0 and the request is refused.
+        int limit = 0;
+        LimitedItemID parsedId;
+        if (limitedData != null)
+        {
+            limit = limitedData.limit;
+        }
+        else if (System.Enum.TryParse(id, out parsedId) && System.Enum.IsDefined(typeof(LimitedItemID), parsedId))
+        {
+            limit = limitTotal[(int)parsedId];
+        }
 
         // A request that would pass the limit is refused as a whole, for example 4 of 5 used plus
         // 2 returns false rather than filling to 5.
@@ -271,7 +280,8 @@ public class LimitedItemManager : MonoBehaviour
                 SaveManager.playerData.limitedItems.Add(new LimitedItem()
                 {
                     id = id,
-                    count = count
+                    count = count,
+                    limit = limit
                 });
             }
             
