@@ -40,6 +40,7 @@ public class MainQuestManager : QuestManager
 			quest.Stop();
 		registeredQuestList.Clear();
 		claimedHash.Clear();
+		unhandledSavedQuest = JSON.Parse ("[]").AsArray;
 
 		// load questList from a text file in Resources
 		if (Debug.isDebugBuild) Debug.Log("QuestManager is using data original data");
@@ -48,6 +49,8 @@ public class MainQuestManager : QuestManager
 
 		if (SaveManager.playerData.unlockedQuest != null) {
 			unlockedQuestNumbers = SaveManager.playerData.unlockedQuest;
+		} else {
+			SaveManager.playerData.unlockedQuest = unlockedQuestNumbers;
 		}
 
 		if (SaveManager.playerData.claimedQuest != null) {
@@ -63,8 +66,8 @@ public class MainQuestManager : QuestManager
 		foreach (JSONNode savedQuest in savedQuestList) {
 			// if the saved quest no longer exist, skip it
 			if (!questReader.questList.ContainsKey ((int)savedQuest ["no"])) {
-				// Only the number is kept here.
-				unhandledSavedQuest.Add (savedQuest ["no"]);
+				// The whole entry is kept here.
+				unhandledSavedQuest.Add (savedQuest);
 				continue;
 			}
 			Quest quest = MainQuestReader.CreateQuest (questReader.questList [(int)savedQuest ["no"]]);
@@ -88,7 +91,8 @@ public class MainQuestManager : QuestManager
 						if (childTask is IProgressSetForQuestTask) {
 							var iChildTask = (IProgressSetForQuestTask)childTask;
 							int childTaskIndex = childTasks.IndexOf (childTask);
-							iChildTask.SetProgress (savedQuest ["tasks"] [taskIndex] ["items"] [childTaskIndex] ["progress"].AsInt);
+							string childKey = (childTask is ItemCollectionFindQuestTask || childTask is ItemCollectionCraftQuestTask) ? "items" : "childTasks";
+							iChildTask.SetProgress (savedQuest ["tasks"] [taskIndex] [childKey] [childTaskIndex] ["progress"].AsInt);
 						}
 					}
 				}
@@ -99,6 +103,10 @@ public class MainQuestManager : QuestManager
 			RegisterQuest(quest);
 		}
 			
+		QuestStateChanged -= QuestStateChangedHandler;
+		QuestRegistered -= QuestRegistrationHandler;
+		QuestUnregistered -= QuestRegistrationHandler;
+		ClaimsAdded -= QuestClaimHandler;
 		QuestStateChanged += QuestStateChangedHandler;
 		QuestRegistered += QuestRegistrationHandler;
 		QuestUnregistered += QuestRegistrationHandler;
@@ -221,7 +229,7 @@ public class MainQuestManager : QuestManager
 					foreach (IQuestTask childTask in childTasks) {
 						// Item find and craft children are saved under "items" with a name,
 						// matching the restore path; other children go under "childTasks", which
-						// the restore does not read.
+						// the restore also reads.
 						if (childTask is ItemCollectionFindQuestTask || childTask is ItemCollectionCraftQuestTask) { 
 							int childTaskIndex = childTasks.IndexOf (childTask);
 							serializedQuest ["tasks"] [taskIndex] ["items"] [childTaskIndex] ["name"] = questData ["tasks"] [taskIndex] ["items"] [childTaskIndex] ["name"];
