@@ -32,7 +32,7 @@ public class MiniDialogManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Shows a localized dialogue row; the row is stored first so Hide can look up its linkage and
+	/// Shows a localized dialogue row; the row is stored after the text so Hide can look up its linkage and
 	/// chain the next row.
 	/// </summary>
 	public float Show(EmmaDecorMovementRow text, bool overrideOther = true, MiniDialogArrow arrow = MiniDialogArrow.AUTO)
@@ -42,14 +42,17 @@ public class MiniDialogManager : MonoBehaviour
 		if (!overrideOther && isShowing)
 			return 0;
 
+		var shownTime = Show(LeanLocalization.GetTranslationText("emma_dialogue_"+text._No), overrideOther, arrow);
 		currentDialogRow = text;
-		return Show(LeanLocalization.GetTranslationText("emma_dialogue_"+text._No), overrideOther, arrow);
+		return shownTime;
 	}
 
 	public float Show(string text, bool overrideOther = true, MiniDialogArrow arrow = MiniDialogArrow.AUTO)
 	{
 		if (!overrideOther && isShowing)
 			return 0;
+
+		currentDialogRow = null;
 
 		// Cancelling the pending Hide and position updates keeps an earlier bubble's timer from
 		// closing this one early.
@@ -87,7 +90,7 @@ public class MiniDialogManager : MonoBehaviour
 		// A linkage of "start" or "next" chains into the next row; since Rows is indexed by _No
 		// without subtracting one, this shows the row after the current one. Any other linkage
 		// ends the dialog and fires OnDialogEnded.
-		if (CheckLinkage(currentDialogRow._Linkage, false))
+		if (currentDialogRow != null && CheckLinkage(currentDialogRow._Linkage, false))
 		{
 			Show(EmmaDecorMovement.Instance.Rows[currentDialogRow._No]);
 		}
