@@ -102,7 +102,7 @@ public class NPCManager : MonoBehaviour
 	{
 		for (var i = 0; i < NPC_COUNT; i++)
 		{
-			if (npcConts[i].npcData._No == eventID)
+			if (npcConts[i].gameObject.activeSelf && npcConts[i].npcData._No == eventID)
 			{
 				npcConts[i].Regenerate();
 			}
