@@ -379,8 +379,10 @@ public static class SaveManager
             playerData.unlockedQuest = new List<int>();
         if (playerData.quests == null)
             playerData.quests = string.Empty;
-        // The null test is on claimedQuest, but the list filled is claimedDailyQuest.
+        // Both quest claim lists are filled when missing.
         if (playerData.claimedQuest == null)
+            playerData.claimedQuest = new List<int>();
+        if (playerData.claimedDailyQuest == null)
             playerData.claimedDailyQuest = new List<int>();
         if (playerData.limitedItems == null)
             playerData.limitedItems = new List<LimitedItem>();
@@ -1169,7 +1171,7 @@ public static class SaveManager
                 newData.storageItems.Add(si);
             }
         }
-        for (int i = 0; i < SceneInfo.Instance.Rows.Count; i++)
+        for (int i = 0; i < SceneInfo.Instance.Rows.Count && i < oldData.sceneCurrentStars.Count; i++)
         {
             newData.sceneCurrentStars[i] = oldData.sceneCurrentStars[i];
         }
