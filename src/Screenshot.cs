@@ -36,6 +36,7 @@ public class Screenshot : MonoBehaviour
         screenTexture.Apply();
 
         lastScreenshotTextureData = screenTexture.EncodeToJPG();
+        Destroy(screenTexture);
 
         NativeGallery.SaveToGallery(lastScreenshotTextureData, Application.productName, myFilename, true);
         lastScreenshotFileName = myFilename;
