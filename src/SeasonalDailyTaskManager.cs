@@ -382,6 +382,10 @@ public class SeasonalDailyTaskManager
         {
             JSONNode item = JSONNode.Parse("{}");
             int no = (int)jsonTask["no"];
+            if (!tasks.ContainsKey(no))
+            {
+                continue;
+            }
             item["no"] = no;
             item["label"] = jsonTask["task"]["label"];
             item["state"] = (int)GetState(no);
