@@ -65,7 +65,7 @@ public class SeasonalManager
             string strStartDate = node["startDate"];
             try
             {                
-                startDate = DateTime.Parse(strStartDate).ToUniversalTime();
+                startDate = DateTime.Parse(strStartDate, null, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal);
                 // The season starts on the start day itself, comparing today's UTC date with the
                 // start date.
                 shouldStart = DateTime.UtcNow.Date.CompareTo(startDate) >= 0;
@@ -78,7 +78,7 @@ public class SeasonalManager
             string strEndDate = node["endDate"];
             try
             {
-                endDate = DateTime.Parse(strEndDate).ToUniversalTime();
+                endDate = DateTime.Parse(strEndDate, null, System.Globalization.DateTimeStyles.AssumeUniversal | System.Globalization.DateTimeStyles.AdjustToUniversal);
                 // CompareTo returning 1 means today is after the end date, so the end day itself
                 // still counts as inside the season.
                 shouldEnd = DateTime.UtcNow.Date.CompareTo(endDate) == 1;
@@ -211,9 +211,8 @@ public class SeasonalManager
 
         if (OnSeasonalItemChanged != null)
         {
-            // Uses the seasonalItem entry at data.idx, while the total in seasonalItemCount is
-            // what changes above.
-            int prevValue = SaveManager.playerData.seasonalItem[data.idx] - data.amount;
+            // The total in seasonalItemCount is what changes above.
+            int prevValue = SaveManager.playerData.seasonalItemCount - data.amount;
 
             OnSeasonalItemChanged(SaveManager.playerData.seasonalItemCount, prevValue);
         }
@@ -238,7 +237,7 @@ public class SeasonalManager
 
         if (OnSeasonalItemChanged != null)
         {
-            int prevValue = SaveManager.playerData.seasonalItem[data.idx] - data.amount;
+            int prevValue = SaveManager.playerData.seasonalItemCount + data.amount;
 
             OnSeasonalItemChanged(SaveManager.playerData.seasonalItemCount, prevValue);
         }
