@@ -202,10 +202,10 @@ public class ShopItemController : MonoBehaviour
         if (WShop.HasDiscount())
         {
             coret.SetActive(discountPercentage > 0f);
-            discountText.gameObject.SetActive(discountPercentage > 0f);
+            discountPrice.gameObject.SetActive(discountPercentage > 0f);
             if (discountPercentage > 0f)
                 discountPrice.text = Utilities.GetIcon(data._PriceType) + Math.Ceiling(buyCount * data._Price * ((100 - discountPercentage) / 100f)) + string.Empty;
-            discountPrice.gameObject.SetActive(!string.IsNullOrEmpty(stickerText));
+            discountText.gameObject.SetActive(!string.IsNullOrEmpty(stickerText));
             discountSticker.SetActive(!string.IsNullOrEmpty(stickerText));
             if (!string.IsNullOrEmpty(stickerText))
             {
@@ -521,6 +521,8 @@ public class ShopItemController : MonoBehaviour
             if (boosterData._Type == "crate")
             {
                 Utilities.AddRegular(Utilities.ParseRegular("1 " + boosterData._Name.ToLower(), ParseRegularFormat.NormalWithAmount,null));
+
+                Init(boosterData);
             }
             else if (boosterData._Type == "event")
             {
