@@ -113,9 +113,9 @@ public class StorageManager : GlobalPanelBase
 				int remainder = MAX_STACK_COUNT - (existingItem.count % MAX_STACK_COUNT);
 				if (remainder >= MAX_STACK_COUNT) // Existing item count is divisible by 99, nothing to top up
 				{
-					// Skips the save and the change event when no top-up happens, even if stacks
+					// Skips the save and the change event when no top-up happens and no stacks
 					// were moved in the loop above.
-					doSave = false;
+					doSave = item.count != count;
 				}
 				else
 				{
@@ -126,6 +126,8 @@ public class StorageManager : GlobalPanelBase
 
 			// Without an existing entry the whole item goes pending and nothing is stored.
 			pendingItemsToAdd.Add(item);
+			if (existingItem == null)
+				doSave = false;
 		}
 
 		// Kills the earlier timer so a burst of adds gives one prompt, 0.5 s after the last add.
@@ -142,9 +144,9 @@ public class StorageManager : GlobalPanelBase
 		}
 		else
 		{
-			// For a new entry the result is the added count, even when the item was only put in
+			// For a new entry the result is the added count, or 0 when the item was only put in
 			// pending.
-			newItemCount = count;
+			newItemCount = doSave ? count : 0;
 		}
 		
 
