@@ -845,7 +845,7 @@ public class TimeManager : MonoBehaviour
 			{
 				// Expects the RFC 1123 form, e.g. "Tue, 05 Mar 2024 10:00:00 GMT"; any other form
 				// makes ParseExact throw.
-				DateTime serverDate = DateTime.ParseExact (dateString, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal);
+				DateTime serverDate = DateTime.ParseExact (dateString, "ddd, dd MMM yyyy HH:mm:ss 'GMT'", CultureInfo.InvariantCulture.DateTimeFormat, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal);
 
 				//already connected other than here, cancel
 				if (isServerTimeAvailable)
