@@ -18,17 +18,17 @@ public class TipsAndFactsManager : MonoBehaviour
         //= RANDOM TIP/FACT
         int index = Random.Range(0, filteredData.Count);
         TipsAndFactsRow stuff = filteredData [index];
+        int rowIndex = TipsAndFacts.Instance.Rows.IndexOf(stuff);
 
 		string tip;
 		if (stuff._Category == "Fun Facts")
 		{
-			// The key uses the index within the filtered list, not a row id, so the text depends
-			// on the filter result.
-			tip = LeanLocalization.GetTranslationText ("fun_facts") + "|" + LeanLocalization.GetTranslationText ("tips_facts_" + index);
+			// The key uses the index of the chosen row within the full list.
+			tip = LeanLocalization.GetTranslationText ("fun_facts") + "|" + LeanLocalization.GetTranslationText ("tips_facts_" + rowIndex);
 		}
 		else
 		{
-			tip = LeanLocalization.GetTranslationText ("tips") + "|" + LeanLocalization.GetTranslationText ("tips_facts_" + index);
+			tip = LeanLocalization.GetTranslationText ("tips") + "|" + LeanLocalization.GetTranslationText ("tips_facts_" + rowIndex);
 		}
 
         return tip;
