@@ -38,6 +38,8 @@ public class WCloudSave : MonoBehaviour {
 
     int lastCloudRequestId;
 
+    string latestCloudTimestamp = string.Empty;
+
     /// <summary>
     /// Maps each date button to the cloud data key it loads. An empty string hides that button.
     /// </summary>
@@ -243,6 +245,9 @@ public class WCloudSave : MonoBehaviour {
                 timeStampText = Utilities.TimeFrom(servertime, TryParseKeyToDate(playerDataKey));
                 cloudTimestamp = TryParseKeyToDateString(playerDataKey);
             }
+            if (playerDataKey == "playerData_latest") {
+                latestCloudTimestamp = cloudTimestamp;
+            }
             cloudView.RenderData(timeStampText, cloudDataResult, () => {
                 GetComponent<WindowController>().CloseWindow(true, true, () => {
                     if (choosesCloudAction != null) {
@@ -300,9 +305,9 @@ public class WCloudSave : MonoBehaviour {
                             latestWithinOneWeek = backupDatesKey;
                         } else {
                             var tmpDate = TryParseKeyToDate(latestWithinOneWeek);
-                            // CompareTo returns -1, 0 or 1, so "< 1" keeps the earlier or equal
-                            // date. Each bucket therefore ends on its oldest key, not its newest.
-                            if (date.CompareTo(tmpDate) < 1) {
+                            // CompareTo returns -1, 0 or 1, so "> 0" keeps only a later date.
+                            // Each bucket therefore ends on its newest key.
+                            if (date.CompareTo(tmpDate) > 0) {
                                 latestWithinOneWeek = backupDatesKey;
                             }
                         }
@@ -311,7 +316,7 @@ public class WCloudSave : MonoBehaviour {
                             latestWithinTwoWeeks = backupDatesKey;
                         } else {
                             var tmpDate = TryParseKeyToDate(latestWithinTwoWeeks);
-                            if (date.CompareTo(tmpDate) < 1) {
+                            if (date.CompareTo(tmpDate) > 0) {
                                 latestWithinTwoWeeks = backupDatesKey;
                             }
                         }
@@ -320,7 +325,7 @@ public class WCloudSave : MonoBehaviour {
                             latestBeyondTwoWeeks = backupDatesKey;
                         } else {
                             var tmpDate = TryParseKeyToDate(latestBeyondTwoWeeks);
-                            if (date.CompareTo(tmpDate) < 1) {
+                            if (date.CompareTo(tmpDate) > 0) {
                                 latestBeyondTwoWeeks = backupDatesKey;
                             }
                         }
@@ -374,8 +379,8 @@ public class WCloudSave : MonoBehaviour {
     /// </summary>
     void dateClickedHandler(Transform date) {
         var dataKey = keysDict[date];
-        // For the "playerData_latest" key this splits to "data", not a date.
-        var cloudTimestampText = TryParseKeyToDateString(dataKey);
+        // The "playerData_latest" key holds no date, so it uses the timestamp from its last load.
+        var cloudTimestampText = dataKey == "playerData_latest" ? latestCloudTimestamp : TryParseKeyToDateString(dataKey);
         var datetext = date.Find("text").GetComponent<TextMeshProUGUI>().text;
 
         if (playerDateDicts.ContainsKey(date)) {
