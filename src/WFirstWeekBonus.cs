@@ -83,6 +83,10 @@ public class WFirstWeekBonus : MonoBehaviour {
 
 			// Disabled first so a second tap cannot claim twice before the window closes.
 			claimButton.enabled = false;
+			if (SaveManager.playerData.firstWeekBonusClaimedDay >= REWARD_LIST.Count) {
+				Core.Instance.windowManager.CloseActiveWindow();
+				break;
+			}
 			ClaimReward(SaveManager.playerData.firstWeekBonusClaimedDay);
 			// The claimed count is still the index of today's reward here; it goes up only after
 			// the check animates.
