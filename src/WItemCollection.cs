@@ -101,6 +101,7 @@ public class WItemCollection : MonoBehaviour
       Transform tr;
       if (count < itemControllers.Count) {
         tr = itemControllers[count];
+        tr.gameObject.SetActive(true);
       }
       else {
         GameObject go = Instantiate(itemPf, itemListContainer, false);
