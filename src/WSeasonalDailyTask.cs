@@ -151,8 +151,8 @@ public class WSeasonalDailyTask : MonoBehaviour {
     }
 
     /// <summary>
-    /// The claim button appears only when the item count equals the target exactly, and no reward
-    /// has been claimed yet. A count above the target hides the button.
+    /// The claim button appears only when the item count reaches the target, and no reward
+    /// has been claimed yet.
     /// </summary>
     private void RenderOverallSection() {
         // show the progress
@@ -167,7 +167,7 @@ public class WSeasonalDailyTask : MonoBehaviour {
         // then marks the claimed state.
         completeAllRewardsContainer.gameObject.SetActive(true);
         completeAllClaimButton.gameObject.SetActive(!Core.Instance.seasonalDailyTaskManager.isCompleteAllClaimed 
-            && SaveManager.playerData.seasonalItemCount == target.amount);
+            && SaveManager.playerData.seasonalItemCount >= target.amount);
         completeAllCheckImage.gameObject.SetActive(Core.Instance.seasonalDailyTaskManager.isCompleteAllClaimed);
     }
 
