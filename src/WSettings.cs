@@ -217,6 +217,12 @@ public class WSettings : MonoBehaviour {
         {
             // The server answers with JSON, and its "result" string picks the outcome shown to the
             // player.
+            if (result.Error != null || result.FunctionResult == null) {
+                wInfo.SetIsLoading(false);
+                wInfo.SetMessage(LeanLocalization.GetTranslationText("fail_redeem_unknown"));
+                wInfo.SetCloseable(true);
+                return;
+            }
             var response = SimpleJSON.JSON.Parse(result.FunctionResult.ToString());
             var result_str = response["result"].Value;
             switch (result_str) {
@@ -312,11 +318,13 @@ public class WSettings : MonoBehaviour {
                         }
                     });
                     break;
-                // For "not_authenticated" and any unknown result the window stays in loading and
-                // cannot be closed.
+                // For "not_authenticated" and any unknown result the window shows an unknown
+                // failure and can be closed.
                 case "not_authenticated":
-                    break;
                 default:
+                    wInfo.SetIsLoading(false);
+                    wInfo.SetMessage(LeanLocalization.GetTranslationText("fail_redeem_unknown"));
+                    wInfo.SetCloseable(true);
                     break;
             }
         },
