@@ -214,10 +214,10 @@ namespace Windows.LevelSelect {
 
       // Handle search
       if (searchMode != string.Empty) {
-        // Search mode is added a second time for "C" and "M", so the stored code can differ from
-        // the sprite code.
+        // The stored code is built from the mode and search letter, so it can differ from the
+        // sprite code.
         if (mode == "C" || mode == "M" || mode == "Mr") {
-          modeCode = modeCode + searchMode;
+          modeCode = mode + searchMode;
         }
       }
       HOUtilities.SetGameMode(modeCode);
