@@ -22,14 +22,15 @@ namespace Google2u
         {
             _Name = __Name.Trim();
             // Empty pieces are dropped, so "1,,2" still gives two components. If there are more
-            // than two components, the mismatch is logged and only the first two are used.
+            // than two components, the mismatch is logged and only the first two are used; missing
+            // components stay 0.
             string[] _Position_v2Parse = __Position.Split(",".ToCharArray(),StringSplitOptions.RemoveEmptyEntries);
             if(_Position_v2Parse.Length != 2)
             {
                 Debug.LogError("Incorrect number of parameters for Vector2 in "+__Position);
             }
-            float[] _Position_floatParse = new float[_Position_v2Parse.Length];
-            for(int i = 0; i < 2; i++)
+            float[] _Position_floatParse = new float[2];
+            for(int i = 0; i < 2 && i < _Position_v2Parse.Length; i++)
             {
                 float _Position_curConv;
                 // A component that fails to parse is logged and left at 0. For example, "abc,5"
@@ -52,8 +53,8 @@ namespace Google2u
             {
                 Debug.LogError("Incorrect number of parameters for Vector2 in "+__Scale);
             }
-            float[] _Scale_floatParse = new float[_Scale_v2Parse.Length];
-            for(int i = 0; i < 2; i++)
+            float[] _Scale_floatParse = new float[2];
+            for(int i = 0; i < 2 && i < _Scale_v2Parse.Length; i++)
             {
                 float _Scale_curConv;
                 if(float.TryParse(_Scale_v2Parse[i],NumberStyles.Float,CultureInfo.InvariantCulture,out _Scale_curConv))
