@@ -154,7 +154,7 @@ namespace Google2u
 			{
 				case 0:			strRes = _OfferID.ToString();			break;
 				case 1:			strRes = _ButtonID.ToString();			break;
-				case 2:			strRes = _Requirement.ToString();			break;
+				case 2:			strRes = string.Join("|", _Requirement.ToArray());			break;
 				case 3:			strRes = _Duration.ToString();			break;
 				case 4:			strRes = _Description.ToString();			break;
 				case 5:			strRes = _Headline.ToString();			break;
@@ -165,7 +165,7 @@ namespace Google2u
 				case 10:			strRes = _TextureName.ToString();			break;
 				case 11:			strRes = _Price.ToString();			break;
 				case 12:			strRes = _PriceBefore.ToString();			break;
-				case 13:			strRes = _Rewards.ToString();			break;
+				case 13:			strRes = string.Join("|", _Rewards.ToArray());			break;
 			}
 			
 			return strRes;			
@@ -181,7 +181,7 @@ namespace Google2u
 			{
 				case "OfferID":			strRes = _OfferID.ToString();			break;
 				case "ButtonID":			strRes = _ButtonID.ToString();			break;
-				case "Requirement":			strRes = _Requirement.ToString();			break;
+				case "Requirement":			strRes = string.Join("|", _Requirement.ToArray());			break;
 				case "Duration":			strRes = _Duration.ToString();			break;
 				case "Description":			strRes = _Description.ToString();			break;
 				case "Headline":			strRes = _Headline.ToString();			break;
@@ -192,7 +192,7 @@ namespace Google2u
 				case "TextureName":			strRes = _TextureName.ToString();			break;
 				case "Price":			strRes = _Price.ToString();			break;
 				case "PriceBefore":			strRes = _PriceBefore.ToString();			break;
-				case "Rewards":			strRes = _Rewards.ToString();			break;
+				case "Rewards":			strRes = string.Join("|", _Rewards.ToArray());			break;
 			}
 			
 			return strRes;
