@@ -36,6 +36,11 @@ public class OnetTests : GameTest
         Assert.Equal(2, game.TotalCardsDestroyedCount);
         Assert.NotEqual(content, Board.GetContent(move.originId));
         Assert.NotEqual(content, Board.GetContent(move.targetId));
+
+        // The only way in two turns is longer than one with more turns that reaches its slots first.
+        Path path = BoardReader.GeneratePath(4, 4);
+        foreach (int card in new[] { 1, 2, 3, 7, 9, 11, 15 }) path.SetChainable(card, false);
+        Assert.Equal(7, Path.GetRoute(1, 15, path, Board.TurnsLimit).Length);
     }
 
     [Fact]
