@@ -92,11 +92,11 @@ public class SeasonalDailyTaskItemController : MonoBehaviour
 				if (dataReward.GetRewardType() == RegularType.CustomBooster)
 				{
 					prefabReward.transform.Find("txtAmount").GetComponent<TextMeshProUGUI>().text = string.Empty;
-					// For a CustomBooster the amount string is read as seconds and shown in whole
-					// hours. For example, "7200" / 60 = 120, which is displayed as "120h".
-					int minutes = int.Parse(dataReward.GetAmountString()) / 60;
+					// For a CustomBooster the amount string is a duration in minutes, the cooldowns'
+					// unit, shown in whole hours. For example, "120" / 60 = 2, displayed as "2h".
+					int hours = int.Parse(dataReward.GetAmountString()) / 60;
 					showTooltip.isRawText = true;
-					showTooltip.tooltipTitleText = minutes + "h " + dataReward.GetTitle();
+					showTooltip.tooltipTitleText = hours + "h " + dataReward.GetTitle();
 				}
 				else
 				{
