@@ -287,7 +287,7 @@ public class AmuletsManager
 
             #region Expert Ticket
 		    case AmuletID.ExpertTicket:
-			    // The ticket gives two effects that run for the same 240 s: unlimited energy and
+			    // The ticket gives two effects that run for the same 240 minutes: unlimited energy and
 			    // double minigame reward.
 			    Core.Instance.cooldownManager.StartCooldown(CooldownID.UnlimitedEnergy, EXPERT_TICKET_DURATION);
 			    Core.Instance.cooldownManager.StartCooldown(CooldownID.DoubleMinigameReward, EXPERT_TICKET_DURATION);

@@ -1,7 +1,7 @@
 using UnityEngine;
 	
 /// <summary>
-/// Ticket panel, built like the social energy panel, with a 180 s refill.
+/// Ticket panel, built like the social energy panel, with a 180-minute refill (cooldowns are in minutes).
 /// </summary>
 public class TicketManager : GlobalPanelBase
 {

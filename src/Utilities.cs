@@ -1637,7 +1637,7 @@ public static class Utilities
     }
 
     /// <summary>
-    /// Describes how long ago "from" was relative to "to", using only the largest unit, with hours
+    /// Describes how long before "from" the time "to" was, using only the largest unit, with hours
     /// adding minutes. For example, 2h 5m reads "2" + hour suffix + " 5" + minute suffix + " " +
     /// ago. Less than a second counts as one second. Times in the future drop the "ago" text. Equal
     /// times give the "current" text.
