@@ -175,13 +175,13 @@ namespace Elvevan.HM4.Onet {
       System.Random rand = new System.Random();
 
       for (int i = 0; i < ids.Length; i++) {
-        int id2 = rand.Next(ids.Length);
+        int randomIndex = rand.Next(ids.Length);
         int id = ids[i];
-        int ids2 = ids[id2];
+        int randomId = ids[randomIndex];
 
         int tempContent = result[id];
-        result[id] = result[ids2];
-        result[ids2] = tempContent;
+        result[id] = result[randomId];
+        result[randomId] = tempContent;
       }
 
       return result;
