@@ -24,10 +24,10 @@ public class DecorItemsController : MonoBehaviour
 	{
 		// Child 0 of container 13 is the template; it is copied into a 14-row by 16-column grid,
 		// skipping (0,0) which is the template itself.
-		GameObject gameObject = this.decorItemContainers[13].transform.GetChild(0).gameObject;
-		float x = gameObject.transform.position.x;
-		float y = gameObject.transform.position.y;
-		Transform parent = gameObject.transform.parent;
+		GameObject tileTemplate = this.decorItemContainers[(int)DecorID.CERAMIC].transform.GetChild(0).gameObject;
+		float x = tileTemplate.transform.position.x;
+		float y = tileTemplate.transform.position.y;
+		Transform parent = tileTemplate.transform.parent;
 		for (int i = 0; i < 14; i++)
 		{
 			for (int j = 0; j < 16; j++)
@@ -36,8 +36,8 @@ public class DecorItemsController : MonoBehaviour
 				{
 					// Odd rows shift right by half a step (0.33 of 0.66), giving a staggered
 					// layout; e.g. row 1, column 2 sits at x + 1.65, y - 0.16.
-					GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject, new Vector3(x + (float)j * 0.66f + ((i % 2 != 0) ? 0.33f : 0f), y - (float)i * 0.16f, 1f), Quaternion.identity, parent);
-					gameObject2.name = gameObject.name;
+					GameObject tile = UnityEngine.Object.Instantiate<GameObject>(tileTemplate, new Vector3(x + (float)j * 0.66f + ((i % 2 != 0) ? 0.33f : 0f), y - (float)i * 0.16f, 1f), Quaternion.identity, parent);
+					tile.name = tileTemplate.name;
 				}
 			}
 		}
@@ -80,7 +80,7 @@ public class DecorItemsController : MonoBehaviour
 		}
 		if (!this.hideFireplaceFire)
 		{
-			this.SetFirePlaceFirePosition(SaveManager.playerData.decorItemLevel[8]);
+			this.SetFirePlaceFirePosition(SaveManager.playerData.decorItemLevel[(int)DecorID.FIREPLACE]);
 		}
 		else
 		{
@@ -115,8 +115,8 @@ public class DecorItemsController : MonoBehaviour
 		while (list.Count < DecorManager.TOTAL_DECOR_COUNT)
 		{
 			int category = list.Count;
-			bool flag = DecorManager.IsDecorHasDefault(category);
-			if (flag)
+			bool hasDefault = DecorManager.IsDecorHasDefault(category);
+			if (hasDefault)
 			{
 				list.Add(0);
 			}
@@ -157,23 +157,23 @@ public class DecorItemsController : MonoBehaviour
 			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
 				SpriteRenderer spriteRenderer = componentsInChildren[i];
-				string text = spriteRenderer.name + "_" + variant;
-				if (this.homeSceneController.homeSceneAtlas.ContainsKey(text))
+				string spriteName = spriteRenderer.name + "_" + variant;
+				if (this.homeSceneController.homeSceneAtlas.ContainsKey(spriteName))
 				{
-					spriteRenderer.sprite = this.homeSceneController.homeSceneAtlas[text];
+					spriteRenderer.sprite = this.homeSceneController.homeSceneAtlas[spriteName];
 				}
 				else
 				{
 					// Resources.Load returns null when the path is missing, leaving the renderer
 					// with no sprite.
-					spriteRenderer.sprite = Resources.Load<Sprite>("HomeScene/Decor/" + DecorManager.DECOR_NAMES[category] + "/" + text);
+					spriteRenderer.sprite = Resources.Load<Sprite>("HomeScene/Decor/" + DecorManager.DECOR_NAMES[category] + "/" + spriteName);
 				}
 			}
 		}
 		this.UpdateDecorVisibility(category);
-		if (category != 8)
+		if (category != (int)DecorID.FIREPLACE)
 		{
-			if (category == 25)
+			if (category == (int)DecorID.WALL_DECORATION)
 			{
 				// Only variant 6 of category 25 shows the pulsing logo.
 				this.wallDecorationLogo.gameObject.SetActive(variant == 6);
@@ -209,9 +209,9 @@ public class DecorItemsController : MonoBehaviour
 
 	public void UpdateDecorVisibility(int category)
 	{
-		if (category != 20)
+		if (category != (int)DecorID.AQUARIUM)
 		{
-			if (category == 25)
+			if (category == (int)DecorID.WALL_DECORATION)
 			{
 				this.wallDecorationLogo.gameObject.SetActive(false);
 				this.SetWallLogoAnim(this.wallDecorationLogo.gameObject.activeSelf);
@@ -239,15 +239,15 @@ public class DecorItemsController : MonoBehaviour
 		{
 			return;
 		}
-		string text = collider.name;
+		string decorItemName = collider.name;
 		if (Debug.isDebugBuild)
 		{
-			Debug.Log("Clicked decor item: " + text);
+			Debug.Log("Clicked decor item: " + decorItemName);
 		}
 		if (this.homeSceneController.IsEmmaVisible())
 		{
 			// Decor names are passed lowercased to the heroine.
-			this.homeSceneController.emmaController.OnDecorItemClick(text.ToLower());
+			this.homeSceneController.emmaController.OnDecorItemClick(decorItemName.ToLower());
 		}
 	}
 
@@ -337,46 +337,46 @@ public class DecorItemsController : MonoBehaviour
 		}
 		case DecorID.MUSIC_INSTRUMENT:
 		{
-			Transform transform2 = this.decorItemContainers[(int)category].transform;
+			Transform instrumentTransform = this.decorItemContainers[(int)category].transform;
 			switch (variant)
 			{
 			case 0:
-				transform2.position = new Vector2(0.17f, -1.76f);
+				instrumentTransform.position = new Vector2(0.17f, -1.76f);
 				break;
 			case 1:
-				transform2.position = new Vector2(0.16f, -1.38f);
+				instrumentTransform.position = new Vector2(0.16f, -1.38f);
 				break;
 			case 2:
-				transform2.position = new Vector2(0.16f, -1.53f);
+				instrumentTransform.position = new Vector2(0.16f, -1.53f);
 				break;
 			case 3:
-				transform2.position = new Vector2(0.16f, -1.38f);
+				instrumentTransform.position = new Vector2(0.16f, -1.38f);
 				break;
 			case 4:
-				transform2.position = new Vector2(0.17f, -1.76f);
+				instrumentTransform.position = new Vector2(0.17f, -1.76f);
 				break;
 			}
 			break;
 		}
 		case DecorID.STATUE:
 		{
-			Transform transform3 = this.decorItemContainers[(int)category].transform;
+			Transform statueTransform = this.decorItemContainers[(int)category].transform;
 			switch (variant)
 			{
 			case 0:
-				transform3.position = new Vector2(2.92f, 1.3f);
+				statueTransform.position = new Vector2(2.92f, 1.3f);
 				break;
 			case 1:
-				transform3.position = new Vector2(2.92f, 1.3f);
+				statueTransform.position = new Vector2(2.92f, 1.3f);
 				break;
 			case 2:
-				transform3.position = new Vector2(2.64f, 1.47f);
+				statueTransform.position = new Vector2(2.64f, 1.47f);
 				break;
 			case 3:
-				transform3.position = new Vector2(3.02f, 1.27f);
+				statueTransform.position = new Vector2(3.02f, 1.27f);
 				break;
 			case 4:
-				transform3.position = new Vector2(3.02f, 1.38f);
+				statueTransform.position = new Vector2(3.02f, 1.38f);
 				break;
 			}
 			break;
@@ -439,7 +439,7 @@ public class DecorItemsController : MonoBehaviour
 			return;
 		}
 		int childCount = this.decorItemContainers[this.lastBuyDecorCategory].transform.childCount;
-		float num = 0f;
+		float delay = 0f;
 		// With no children the container itself animates once.
 		for (int i = 0; i < Mathf.Max(1, childCount); i++)
 		{
@@ -452,14 +452,14 @@ public class DecorItemsController : MonoBehaviour
 			{
 				transform = this.decorItemContainers[this.lastBuyDecorCategory].transform.GetChild(i);
 			}
-			SpriteRenderer component = transform.GetComponent<SpriteRenderer>();
+			SpriteRenderer spriteRenderer = transform.GetComponent<SpriteRenderer>();
 			// From() makes each piece fade in and drop 0.5 units into place; delays spread over
 			// one second, e.g. 4 children start at 0, 0.25, 0.5, 0.75.
-			component.DOFade(0f, 0.7f).From<Tweener>().SetDelay(num);
-			transform.DOMoveY(transform.position.y + 0.5f, 0.7f, false).From<Tweener>().SetEase(Ease.OutBack).SetDelay(num);
+			spriteRenderer.DOFade(0f, 0.7f).From<Tweener>().SetDelay(delay);
+			transform.DOMoveY(transform.position.y + 0.5f, 0.7f, false).From<Tweener>().SetEase(Ease.OutBack).SetDelay(delay);
 			// With zero children this adds infinity, but the loop runs only once then, so it has
 			// no effect.
-			num += 1f / (float)childCount;
+			delay += 1f / (float)childCount;
 		}
 		this.lastBuyDecorCategory = -1;
 	}
