@@ -36,20 +36,20 @@ public class DressUpEmmaController : MonoBehaviour
 
 	public void UpdateDesc()
 	{
-		string text = SaveManager.playerData.emmaOutfits[this.optionsSelectionIndex].ToString();
+		string outfitName = SaveManager.playerData.emmaOutfits[this.optionsSelectionIndex].ToString();
 		Regex regex = new Regex("[^A-Za-z 0-9\\n\\t\\r]+");
 		// Strips symbols, turns spaces into underscores and converts to snake case to build the
 		// localization key.
-		this.itemTitleText.SetText(LeanLocalization.GetTranslationText(Utilities.TitleCaseToSnakeCase(regex.Replace(text, string.Empty).Replace(" ", "_"))));
+		this.itemTitleText.SetText(LeanLocalization.GetTranslationText(Utilities.TitleCaseToSnakeCase(regex.Replace(outfitName, string.Empty).Replace(" ", "_"))));
 		this.leftButton.SetActive(this.optionsSelectionIndex > 0);
 		this.rightButton.SetActive(this.optionsSelectionIndex < SaveManager.playerData.emmaOutfits.Count - 1);
-		string text2 = "emma_normal_outfit";
+		string iconName = "emma_normal_outfit";
 		// Index 0 is treated as the default outfit with its own fixed icon.
 		if (this.optionsSelectionIndex > 0)
 		{
-			text2 = text.ToLower() + "_outfit_1";
+			iconName = outfitName.ToLower() + "_outfit_1";
 		}
-		this.itemImg.sprite = Singleton<Core>.Instance.iconsAtlas[text2];
+		this.itemImg.sprite = Singleton<Core>.Instance.iconsAtlas[iconName];
 		this.itemImg.SetNativeSize();
 		// Phrase names double as button state: "in_use" for the worn default, "put_off" for
 		// another worn outfit, "use" otherwise.
