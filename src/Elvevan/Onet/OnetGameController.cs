@@ -278,8 +278,7 @@ namespace Elvevan.Onet
         public Dictionary<string, Sprite> LoadSprites()
         {
             this.sprites = new Dictionary<string, Sprite>();
-            Sprite[] array = Resources.LoadAll<Sprite>("Onet/OnetScreen");
-            Sprite[] preSprites = array;
+            Sprite[] preSprites = Resources.LoadAll<Sprite>("Onet/OnetScreen");
             foreach (Sprite s in preSprites)
             {
                 this.sprites[s.name] = s;
@@ -624,18 +623,18 @@ namespace Elvevan.Onet
                     this.possibleMove.Invalidate(slotId);
                 }
             }
-            bool flag = false;
+            bool gameOver = false;
             // The game ends when every tile and revealed chest is gone, or as soon as a chest pair
             // is matched or bombed.
             if (this.totalCardsDestroyedCount >= this.totalPlayingCards)
             {
-                flag = true;
+                gameOver = true;
             }
-            else if (destroyedContent >= 1000)
+            else if (this.ContentIsChest(destroyedContent))
             {
-                flag = true;
+                gameOver = true;
             }
-            if (flag)
+            if (gameOver)
             {
                 this.possibleMove = null;
                 if (this.hintState)
@@ -706,7 +705,7 @@ namespace Elvevan.Onet
                 List<int> ids = new List<int>(currentContents.Keys);
                 // Hidden chests are re-drawn among non-chest slots after a shuffle, keeping their
                 // count.
-                ids.RemoveAll((int id) => currentContents[id] >= 1000);
+                ids.RemoveAll((int id) => this.ContentIsChest(currentContents[id]));
                 int hiddenChestCount = this.hiddenChestSlots.Count;
                 this.hiddenChestSlots = this.RandomFromList(ids, hiddenChestCount);
             }
@@ -744,8 +743,7 @@ namespace Elvevan.Onet
             int index = 0;
             points[index] = this.CenterOfSlot(this.slotPositions[originId]);
             int blockPosition = originId;
-            Direction[] array = directions;
-            foreach (Direction direction in array)
+            foreach (Direction direction in directions)
             {
                 index++;
                 blockPosition = this.board.GetDirection(blockPosition, direction);
