@@ -327,17 +327,17 @@ namespace Elvevan.HM4
 					};
 					break;
 				case "ITEM_COLLECTION_FIND":
-					GroupedItemCollectionFindQuestTask ff = new GroupedItemCollectionFindQuestTask()
+					GroupedItemCollectionFindQuestTask findGroup = new GroupedItemCollectionFindQuestTask()
 					{
 						description = (string)task["description"]
 					};
 					foreach (SimpleJSON.JSONNode it in task["items"].AsArray)
 					{
-						ff.AddTask(new ItemCollectionFindQuestTask(
+						findGroup.AddTask(new ItemCollectionFindQuestTask(
 							HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
 							(string)it["name"], (int)it["value"], Singleton<Core>.Instance.hoGameplayManager));
 					}
-					questTask = ff;
+					questTask = findGroup;
 					break;
 				case "ITEM_DROP_AT":
 					questTask = new ItemCollectionFindQuestTask(HOUtilities.GetHOSceneIdxFromName((string)task["scene"]),
@@ -411,14 +411,14 @@ namespace Elvevan.HM4
 				case "ITEM_COLLECTION_OWN":
 					// With items, this becomes a group with one own-task per item. With no items,
 					// it becomes a single task using "name" and "target".
-					SimpleJSON.JSONArray item2 = task["items"].AsArray;
-					if (item2.Count > 0)
+					SimpleJSON.JSONArray items = task["items"].AsArray;
+					if (items.Count > 0)
 					{
 						GroupedItemCollectionOwnQuestTask own = new GroupedItemCollectionOwnQuestTask()
 						{
 							description = (string)task["description"]
 						};
-						foreach (SimpleJSON.JSONNode it in item2)
+						foreach (SimpleJSON.JSONNode it in items)
 						{
 							own.AddTask(
 								new ItemCollectionOwnQuestTask((string)it["name"],
@@ -643,17 +643,17 @@ namespace Elvevan.HM4
 					break;
 				case "ITEM_COLLECTION_COMPLETE":
 				case "ITEM_COLLECTION_CRAFT":
-					GroupedItemCollectionCraftQuestTask c2 = new GroupedItemCollectionCraftQuestTask()
+					GroupedItemCollectionCraftQuestTask craftGroup = new GroupedItemCollectionCraftQuestTask()
 					{
 						description = (string)task["description"]
 					};
 					foreach (SimpleJSON.JSONNode it in task["items"].AsArray)
 					{
-						c2.AddTask(new ItemCollectionCraftQuestTask((string)it["name"],
+						craftGroup.AddTask(new ItemCollectionCraftQuestTask((string)it["name"],
 							(int)it["value"], Singleton<Core>.Instance.itemCollectionManager));
 					}
 
-					questTask = c2;
+					questTask = craftGroup;
 					break;
 				case "SCREENSHOT_SHARE":
 					questTask = new ScreenshotSharedQuestTask(Singleton<Core>.Instance.facebookManager)
