@@ -118,17 +118,15 @@ public class QuestTaskItemController : MonoBehaviour {
 
             //ITEMS CONTRIBUTED
         } else if (task.GetType() == typeof(ContributeQuestTask)) {
-            ContributeQuestTask groupedTask = (ContributeQuestTask) task;
+            ContributeQuestTask contributeTask = (ContributeQuestTask) task;
             GameObject itemListContainer = Instantiate(Resources.Load("AllScene/ItemListContainerForQuestTask")) as GameObject;
             // Contributed amounts are shown once and never subscribed, so they stay as first
             // drawn.
-            foreach (var t in groupedTask.GetItems()) {
-                RegularData itemTask = (RegularData) t;
-
+            foreach (RegularData contributedItem in contributeTask.GetItems()) {
                 GameObject newItem = Instantiate(Resources.Load<GameObject>("AllScene/ItemForQuestTask"));
                 {
-                    newItem.transform.Find("icon").GetComponent<Image>().sprite = Core.Instance.iconsAtlas[Utilities.TitleCaseToSnakeCase(itemTask.name)];
-                    newItem.transform.Find("txtAmount").GetComponent<TextMeshProUGUI>().SetText(itemTask.amount.ToString());
+                    newItem.transform.Find("icon").GetComponent<Image>().sprite = Core.Instance.iconsAtlas[Utilities.TitleCaseToSnakeCase(contributedItem.name)];
+                    newItem.transform.Find("txtAmount").GetComponent<TextMeshProUGUI>().SetText(contributedItem.amount.ToString());
                     newItem.transform.SetParent(itemListContainer.transform, false);
                 }
             }
