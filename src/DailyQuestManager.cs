@@ -222,14 +222,14 @@ public class DailyQuestManager : QuestManager
 
         foreach (IQuestTask task in quest.tasks)
         {
-            if (task is IProgressSetForQuestTask task2)
+            if (task is IProgressSetForQuestTask progressTask)
             {
                 // Every progress tick writes the whole quest list to the save.
-                task2.ProgressChanged += (t, prevProgress) => PersistQuests();
+                progressTask.ProgressChanged += (t, prevProgress) => PersistQuests();
             }
-            else if (task is IGroupedQuestTask task3)
+            else if (task is IGroupedQuestTask groupedTask)
             {
-                foreach (IQuestTask item in task3.GetTasks())
+                foreach (IQuestTask item in groupedTask.GetTasks())
                 {
                     item.ProgressChanged += (t, prevProgress) => PersistQuests();
                 }
