@@ -555,10 +555,10 @@ public class Core : Singleton<Core>
     public void ClearUnblockableObjects() {
         // The keys are copied first because RemoveUnblockableObject removes entries from the
         // dictionary while this loop runs.
-        List<GameObject> temps = new List<GameObject>(unblockableObjects.Keys);
+        List<GameObject> registeredObjects = new List<GameObject>(unblockableObjects.Keys);
 
-        foreach (GameObject temp in temps) {
-            RemoveUnblockableObject(temp);
+        foreach (GameObject registeredObject in registeredObjects) {
+            RemoveUnblockableObject(registeredObject);
         }
     }
 
@@ -571,16 +571,16 @@ public class Core : Singleton<Core>
 
         if (includeChildren)
         {
-            Transform[] trans = parent.transform.GetComponentsInChildren<Transform>(true);
-            foreach (Transform trns in trans)
+            Transform[] transforms = parent.transform.GetComponentsInChildren<Transform>(true);
+            foreach (Transform child in transforms)
             {
                 // Children that are already saved keep their first recorded layer, so nested or
                 // repeated calls do not overwrite it with "Unblockable". GetComponentsInChildren
                 // includes the parent itself, which is skipped here because it was saved above.
-                if (unblockableObjects.ContainsKey(trns.gameObject))
+                if (unblockableObjects.ContainsKey(child.gameObject))
                     continue;
-                unblockableObjects[trns.gameObject] = trns.gameObject.layer;
-                trns.gameObject.layer = layer;
+                unblockableObjects[child.gameObject] = child.gameObject.layer;
+                child.gameObject.layer = layer;
             }
         }
     }
