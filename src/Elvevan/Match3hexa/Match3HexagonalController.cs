@@ -364,19 +364,19 @@ namespace Elvevan.Match3hexa
         // Mengecek dan memutuskan apakah ada kemungkinan gerakan yang dapat dilakukan pada board
         public bool CekPossibleMoves(Dictionary<int, int> tileColors)
         {
-            // a starts at 1 for the tile itself, so two same-coloured neighbours of one tile make
-            // a chain of three. Only chains that pass through a single tile's direct neighbours
-            // are found.
+            // chainLength starts at 1 for the tile itself, so two same-coloured neighbours of one
+            // tile make a chain of three. Only chains that pass through a single tile's direct
+            // neighbours are found.
             foreach (var tile in moves)
             {
-                int a = 1;
+                int chainLength = 1;
                 int tileINDEX = tile.Key;
                 foreach (int selfTileIndex in tile.Value.Keys)
                 {
                     if (tileColors[tileINDEX] == tileColors[selfTileIndex])
                     {
-                        a++;
-                        if (a > 2)
+                        chainLength++;
+                        if (chainLength > 2)
                         {
                             return true;
                         }
@@ -699,7 +699,7 @@ namespace Elvevan.Match3hexa
                 {
                     selectedTileIndexesTemp.Add(tileIndex);
                     colorList.Add(tileColors[tileIndex]);
-                    var val = tileColors[tileIndex];
+                    var color = tileColors[tileIndex];
                     // Cells are marked empty (-1, null) before DropTiles, which refills only -1
                     // cells.
                     tileColors[tileIndex] = -1;
@@ -709,7 +709,7 @@ namespace Elvevan.Match3hexa
                     // spawn.
                     nullCounter++;
 
-                    if (val == 0)
+                    if (color == 0)
                     {
                         // Honey
                         tile.transform.Find("isi").GetComponent<SpriteRenderer>().sortingLayerName = "UI Canvas";

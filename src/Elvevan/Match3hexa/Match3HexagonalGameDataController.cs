@@ -212,10 +212,10 @@ namespace Elvevan.Match3hexa
             matchedCount++;
             // The longest match is measured by color count, while the time bonus uses the index
             // count.
-            var count1 = argument.tileColors.Length;
-            if (count1 > longestMatch)
+            var colorCount = argument.tileColors.Length;
+            if (colorCount > longestMatch)
             {
-                longestMatch = count1;
+                longestMatch = colorCount;
             }
             var prevMoneyEarned = moneyEarned;
             // Every match pays a flat 2 coins, whatever its size.
