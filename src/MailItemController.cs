@@ -148,8 +148,8 @@ public class MailItemController : MonoBehaviour
             return;
         }
 
-        string str1 = LeanLocalization.GetTranslationText("confirm");
-        string str2 = LeanLocalization.GetTranslationText("confirm_delete_mail");
+        string title = LeanLocalization.GetTranslationText("confirm");
+        string message = LeanLocalization.GetTranslationText("confirm_delete_mail");
         Action onYes = delegate
         {
             // The loading dialog stays open during the request. On failure it becomes a closeable
@@ -165,6 +165,6 @@ public class MailItemController : MonoBehaviour
                 loadingDialog.SetMessage(LeanLocalization.GetTranslationText("playfab_connecting_server_fail"));
             });
         };
-        Singleton<Core>.Instance.windowManager.ShowWindow("AllScene/WConfirmation", new WConfirmationData(str1, str2, onYes, null), true, null);
+        Singleton<Core>.Instance.windowManager.ShowWindow("AllScene/WConfirmation", new WConfirmationData(title, message, onYes, null), true, null);
     }
 }

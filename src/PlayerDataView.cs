@@ -126,8 +126,8 @@ public class PlayerDataView : MonoBehaviour
         {
             if (!string.IsNullOrEmpty(confirmationMessagePhrase))
             {
-                string str2 = LeanLocalization.GetTranslationText(confirmationMessagePhrase);
-                var confirmationData = new WConfirmationData(string.Empty, str2, delegate
+                string message = LeanLocalization.GetTranslationText(confirmationMessagePhrase);
+                var confirmationData = new WConfirmationData(string.Empty, message, delegate
                 {
                     // A null useAction makes the button do nothing beyond the optional
                     // confirmation.
