@@ -93,7 +93,7 @@ public class LocalNotificationManager : MonoBehaviour
 
         int ticketNeedToFull = Core.Instance.ticketManager.GetMaxValue() - Core.Instance.ticketManager.GetValue();
         // Tickets refill one every 180 minutes, so 2 missing give 21600 seconds.
-        int refillTicketTime = (int)(ticketNeedToFull * 180f * 60f);
+        int refillTicketTime = (int)(ticketNeedToFull * TicketManager.REFILL_BASE_COOLDOWN * 60f);
         System.DateTime lastRefillTicketTime = Core.Instance.cooldownManager.GetStartTime(CooldownID.Ticket);
 
         if (ticketNeedToFull > 0 && !lastRefillTicketTime.Equals(System.DateTime.MinValue))
@@ -115,7 +115,7 @@ public class LocalNotificationManager : MonoBehaviour
         int soonestChestOpenTime = int.MaxValue;
         // Checks chest slots 0 to 2 and keeps the smallest positive time left; int.MaxValue stays
         // when none is pending.
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < ChestManager.WORKING_CHEST_CAPACITY; i++)
         { //get the soonest chest unlocked from all type
             int timeLeft = Core.Instance.chestManager.GetOpenChestTimeLeft(i);
             if (timeLeft < soonestChestOpenTime && timeLeft > 0)

@@ -63,9 +63,9 @@ public class WTreasureChest : MonoBehaviour
     private void Awake()
     {
         // The arrays are sized for the three working slots and indexed by slot number throughout.
-        skeletons = new SkeletonGraphic[3];
+        skeletons = new SkeletonGraphic[ChestManager.WORKING_CHEST_CAPACITY];
         skeletonDataAssets = new Dictionary<int, SkeletonDataAsset>();
-        workingButtonTextIDs = new string[3];
+        workingButtonTextIDs = new string[ChestManager.WORKING_CHEST_CAPACITY];
     }
 
     private void Start()
@@ -103,7 +103,7 @@ public class WTreasureChest : MonoBehaviour
             // "current_3" gives 3; only indices 0 to 9 can be read this way.
             int idx = (int)Char.GetNumericValue(btnName[8]);
             int newWorkingChestIdx = -1;
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < ChestManager.WORKING_CHEST_CAPACITY; i++)
             {
                 if (SaveManager.playerData.workingChests[i] == null)
                 {
@@ -287,7 +287,7 @@ public class WTreasureChest : MonoBehaviour
 
     public void UpdateAllWorkingChestInfo()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < ChestManager.WORKING_CHEST_CAPACITY; i++)
         {
             UpdateWorkingChestInfo(i);
         }
@@ -355,7 +355,7 @@ public class WTreasureChest : MonoBehaviour
     public void UpdateCurrentChestInfo()
     {
         // Seven waiting places are shown; chests past the seventh are not drawn.
-        for (int i = 0; i < 7; i++)
+        for (int i = 0; i < ChestManager.CHEST_CAPACITY; i++)
         {
             if (i < SaveManager.playerData.currentChests.Count)
             {
@@ -373,7 +373,7 @@ public class WTreasureChest : MonoBehaviour
 
     private void UpdateChestTimers()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < ChestManager.WORKING_CHEST_CAPACITY; i++)
         {
             CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)i);
             if (SaveManager.playerData.workingChests[i] != null && workingTimerTexts[i].IsActive())
@@ -423,7 +423,7 @@ public class WTreasureChest : MonoBehaviour
 
     void OnWindowClosed()
     {
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < ChestManager.WORKING_CHEST_CAPACITY; i++)
         {
             if (skeletons[i] != null)
             {
