@@ -353,7 +353,7 @@ public class EmmaCharacterController : CharacterMoveController
             l.Add(new KeyValuePair<string, int>(ACTION_DUSTING, 5));
             l.Add(new KeyValuePair<string, int>(ACTION_GRAB_TELEPHONE, 5));
             // Watering only joins the pool once decor item 3 has been bought.
-            if (SaveManager.playerData.decorItemBought[3] > 0)
+            if (SaveManager.playerData.decorItemBought[(int)DecorID.SMALL_PLANT] > 0)
             {
                 l.Add(new KeyValuePair<string, int>(ACTION_WATER_PLANT, 5));
             }
