@@ -431,7 +431,7 @@ public class HiddenObjectSceneController : MonoBehaviour
         // rounds and in modes outside story mode.
         if (HOUtilities.GetHOPlayedCount() % 5 == 0)
         {
-            for (int i = 0; i < 5; i++) //reset NPC order row
+            for (int i = 0; i < NPCManager.NPC_COUNT; i++) //reset NPC order row
                 SaveManager.playerData.lastNPCRowID[i] = -1;
         }
 

@@ -354,14 +354,14 @@ public static class SaveManager
             playerData.emmaOutfits.Add(EmmaOutfitID.Normal);
         }
         if (playerData.catCostumeLevel == null)
-            playerData.catCostumeLevel = new List<int>(new int[6]);
+            playerData.catCostumeLevel = new List<int>(new int[CatCharacterController.TOTAL_CATEGORY]);
         if (playerData.catCostumeBought == null)
-            playerData.catCostumeBought = new List<int>(new int[6]);
+            playerData.catCostumeBought = new List<int>(new int[CatCharacterController.TOTAL_CATEGORY]);
         if (playerData.catCostumePieceStatus == null)
         {
-            playerData.catCostumePieceStatus = new List<List<int>>(new List<int>[6]);
-            for (int i = 0; i < 6; i++)
-                playerData.catCostumePieceStatus[i] = new List<int>(new int[5]);
+            playerData.catCostumePieceStatus = new List<List<int>>(new List<int>[CatCharacterController.TOTAL_CATEGORY]);
+            for (int i = 0; i < CatCharacterController.TOTAL_CATEGORY; i++)
+                playerData.catCostumePieceStatus[i] = new List<int>(new int[CatCharacterController.TOTAL_DRESSUP_VARIATION]);
         }
         if(playerData.skippedDailyBonusDays == null)
             playerData.skippedDailyBonusDays = new List<int>();
@@ -370,7 +370,7 @@ public static class SaveManager
         if (playerData.achievementState == null)
             playerData.achievementState = new List<int>(new int[AchievementsData.Instance.Rows.Count]);
         if (playerData.lastNPCRowID == null)
-            playerData.lastNPCRowID = new List<int>(new int[5]);
+            playerData.lastNPCRowID = new List<int>(new int[NPCManager.NPC_COUNT]);
         if (playerData.dialogueShowed == null)
             playerData.dialogueShowed = new List<bool>(new bool[DialogueEventData.Instance.Rows.Count]);
         if (playerData.pendingAmulets == null)
@@ -467,20 +467,20 @@ public static class SaveManager
             playerData.workingChests.Add(null);
         }
         // new pets added
-        while (playerData.catCostumeLevel.Count < 6)
+        while (playerData.catCostumeLevel.Count < CatCharacterController.TOTAL_CATEGORY)
         {
             playerData.catCostumeLevel.Add(0);
             playerData.catCostumeBought.Add(0);
             playerData.catCostumePieceStatus.Add(new List<int>());
         }
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < CatCharacterController.TOTAL_CATEGORY; i++)
         {
-            while (playerData.catCostumePieceStatus[i].Count < 5)
+            while (playerData.catCostumePieceStatus[i].Count < CatCharacterController.TOTAL_DRESSUP_VARIATION)
             {
                 playerData.catCostumePieceStatus[i].Add(0);
             }
         }
-        while (playerData.lastNPCRowID.Count < 5)
+        while (playerData.lastNPCRowID.Count < NPCManager.NPC_COUNT)
         {
             playerData.lastNPCRowID.Add(0);
         }
