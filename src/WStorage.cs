@@ -78,7 +78,7 @@ public class WStorage : MonoBehaviour {
       case "expand":
         // Offers at most ITEMS_PER_FRAME extra slots, capped by the room left under 400; with
         // capacity 395 the offer is 5.
-        if(!Singleton<Core>.Instance.storageManager.IsStorageMaxed()) Singleton<Core>.Instance.windowManager.ShowWindow("LevelSelect/WExpandStorage", new WExpandStorageData(Mathf.Min(ITEMS_PER_FRAME, 400 - Singleton<Core>.Instance.storageManager.GetCapacity())));
+        if(!Singleton<Core>.Instance.storageManager.IsStorageMaxed()) Singleton<Core>.Instance.windowManager.ShowWindow("LevelSelect/WExpandStorage", new WExpandStorageData(Mathf.Min(ITEMS_PER_FRAME, StorageManager.MAX_CAPACITY_CAP - Singleton<Core>.Instance.storageManager.GetCapacity())));
         break;
       case "sell":
         Singleton<Core>.Instance.windowManager.ShowWindow("LevelSelect/WSellStorageItem", selectedItem);
@@ -164,7 +164,7 @@ public class WStorage : MonoBehaviour {
       while(count > 0) {
         // A slot shows at most 99 of one item, so a stack of 250 fills three slots showing 99, 99
         // and 52.
-        int amountToShow = Mathf.Min(count, 99);
+        int amountToShow = Mathf.Min(count, StorageManager.MAX_STACK_COUNT);
         count -= amountToShow;
         StorageItemController stController;
         // Existing slot objects are reused in order; new ones are created only when the pool runs
