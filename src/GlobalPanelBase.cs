@@ -140,7 +140,7 @@ public class GlobalPanelBase : MonoBehaviour
             if(type == GlobalPanelType.Experience)
             {
                 // Levels are 1-based, so the row is level − 1.
-                int expNeeded = (int)Google2u.PlayerLevel.Instance.Rows[SaveManager.playerData.playerLevel - 1]._Exp;
+                int expNeeded = Google2u.PlayerLevel.Instance.Rows[SaveManager.playerData.playerLevel - 1]._Exp;
 
                 // One level below the cap, the gain is trimmed so the bar fills exactly. For
                 // example, with 900 needed and 850 held, a gain of 200 becomes 50. At the cap
@@ -165,7 +165,7 @@ public class GlobalPanelBase : MonoBehaviour
             }
             else if(type == GlobalPanelType.Influence)
             {
-                int totalExpNeeded = (int)Google2u.SocialLevel.Instance.Rows[SaveManager.playerData.socialLevel - 1]._InfluenceNeeded;
+                int totalExpNeeded = Google2u.SocialLevel.Instance.Rows[SaveManager.playerData.socialLevel - 1]._InfluenceNeeded;
                 
                 if(SaveManager.playerData.socialLevel == Core.Instance.influenceManager.maxLevelCap - 1 &&
                     SaveManager.playerData.socialExp + (int)amount > totalExpNeeded)
@@ -183,7 +183,7 @@ public class GlobalPanelBase : MonoBehaviour
             {
                 // Gains are truncated to int when stored, so fractional amounts are lost for
                 // global panels.
-                if((int)type == (int)GlobalPanelType.Money)
+                if(type == GlobalPanelType.Money)
                     SaveManager.playerData.totalCoins += (int)amount;
                 else if(type == GlobalPanelType.Gem)
                     SaveManager.playerData.totalGems += (int)amount;
@@ -306,7 +306,7 @@ public class GlobalPanelBase : MonoBehaviour
         {
             // Each subtraction is clamped so the balance stops at 0 and never goes negative.
             // Experience and Influence are not reduced here.
-            if((int)type == (int)GlobalPanelType.Money)
+            if(type == GlobalPanelType.Money)
                 SaveManager.playerData.totalCoins -= (SaveManager.playerData.totalCoins < (int)amount)?
                 SaveManager.playerData.totalCoins : (int)amount;
             else if(type == GlobalPanelType.Gem)

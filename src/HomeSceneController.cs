@@ -1068,7 +1068,7 @@ public class HomeSceneController : MonoBehaviour
 				
 				// The notification ids for blueprints are consecutive, starting at
 				// Blueprint1, one per blueprint slot.
-				Singleton<Core>.Instance.notificationsManager.UpdateNotification((NotificationsID) (NotificationsID.Blueprint1 + i));
+				Singleton<Core>.Instance.notificationsManager.UpdateNotification(NotificationsID.Blueprint1 + i);
 			} else {
 				blueprintTexts[i].transform.parent.gameObject.SetActive(false);
 			}

@@ -125,7 +125,7 @@ public class WTreasureChest : MonoBehaviour
 
             // Slot n uses cooldown Chest1 + n, so ending it here clears any leftover timer
             // from the chest that was in this slot before.
-            CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)newWorkingChestIdx);
+            CooldownID cid = CooldownID.Chest1 + newWorkingChestIdx;
             Singleton<Core>.Instance.cooldownManager.EndCooldown(cid);
 
             // If there are pending chests, add it to the slot
@@ -298,7 +298,7 @@ public class WTreasureChest : MonoBehaviour
         bool isEmpty = (SaveManager.playerData.workingChests[idx] == null);
         bool isChestOpened = !isEmpty && SaveManager.playerData.workingChests[idx].isOpened;
         string timerText = "0s";
-        CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)idx);
+        CooldownID cid = CooldownID.Chest1 + idx;
         if (!isEmpty)
         {
             timerText = Singleton<Core>.Instance.cooldownManager.GetCooldownString(cid);
@@ -375,7 +375,7 @@ public class WTreasureChest : MonoBehaviour
     {
         for (int i = 0; i < ChestManager.WORKING_CHEST_CAPACITY; i++)
         {
-            CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)i);
+            CooldownID cid = CooldownID.Chest1 + i;
             if (SaveManager.playerData.workingChests[i] != null && workingTimerTexts[i].IsActive())
             {
                 if (Singleton<Core>.Instance.cooldownManager.IsOnCooldown(cid))
