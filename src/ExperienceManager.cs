@@ -71,7 +71,7 @@ public class ExperienceManager : GlobalPanelBase
     /// </summary>
     public int GetExpNeeded()
     {
-        return (int)Google2u.PlayerLevel.Instance.Rows[GetLevel() - 1]._Exp;
+        return Google2u.PlayerLevel.Instance.Rows[GetLevel() - 1]._Exp;
     }
     
     public int GetValue()

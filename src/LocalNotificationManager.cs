@@ -140,10 +140,10 @@ public class LocalNotificationManager : MonoBehaviour
             data.Add(new LocalNotificationData(LocalNotificationID.DailyBonusAvailable,
                     LeanLocalization.GetTranslationText("daily_bonus_notification_title"),
                     LeanLocalization.GetTranslationText("daily_bonus_notification_info"),
-                    (int)dailyBonusCooldown));
+                    dailyBonusCooldown));
 
             if (Debug.isDebugBuild)
-                Debug.Log(string.Format("Notif Daily Bonus Available in {0} seconds.", (int)dailyBonusCooldown));
+                Debug.Log(string.Format("Notif Daily Bonus Available in {0} seconds.", dailyBonusCooldown));
         }
 
         foreach (LocalNotificationData d in data)

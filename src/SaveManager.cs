@@ -680,7 +680,7 @@ public static class SaveManager
                                 // Progress-set tasks read their progress from questCount, indexed
                                 // by the QuestTaskLabel value parsed from the label; a label that
                                 // fails to parse drops to progress 0 in the catch.
-                                int taskProgress = (int)oldData.questCount[taskTarget];
+                                int taskProgress = oldData.questCount[taskTarget];
                                 jQuestState["tasks"][j]["progress"] = taskProgress;
                             }
                             catch
