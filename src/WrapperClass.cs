@@ -49,8 +49,7 @@ public static class WrapperClass
             return true;
 
         // Outside test mode this always returns false.
-        bool isReady = false;
-        return isReady;
+        return false;
     }
 
     //play the ad
