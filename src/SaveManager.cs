@@ -462,7 +462,7 @@ public static class SaveManager
             playerData.sceneLastPlayedModeChallenging.Add(0);
         }
         // Three working chest slots are kept, null meaning empty; migration indexes 0 to 2.
-        while (playerData.workingChests.Count < 3)
+        while (playerData.workingChests.Count < ChestManager.WORKING_CHEST_CAPACITY)
         {
             playerData.workingChests.Add(null);
         }

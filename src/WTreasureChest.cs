@@ -159,7 +159,7 @@ public class WTreasureChest : MonoBehaviour
         else if (btnName.StartsWith("working"))
         {
             int idx = (int)Char.GetNumericValue(btnName[8]);
-            CooldownID cid = (CooldownID)(CooldownID.Chest1 + (int)idx);
+            CooldownID cid = CooldownID.Chest1 + idx;
 
             // The action follows the state label set by UpdateWorkingChestInfo, not the button
             // text, so both must stay in step.
