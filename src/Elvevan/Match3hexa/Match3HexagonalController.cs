@@ -866,13 +866,10 @@ namespace Elvevan.Match3hexa
         public void ResetTiles()
         {
             // Any current selection is dropped, since its tiles leave their cells while shuffling.
-            foreach (int tileIndex in selectedTileIndexes)
+            while (selectedTileIndexes.Count > 0)
             {
-                TileController tileController = tiles[tileIndex].GetComponent<TileController>();
-                tileController.AnimateIdle();
-                tileController.setDirection(Moves.Direction.None);
+                RemoveFromSelection(selectedTileIndexes[0]);
             }
-            selectedTileIndexes.Clear();
 
             // The new colours are chosen before any tile moves, so the recolour callbacks read
             // them.
