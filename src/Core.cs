@@ -672,19 +672,19 @@ public class GlobalLogHandler : MonoBehaviour
         Application.logMessageReceivedThreaded -= OnLog;
     }
 
-    private readonly Queue<object[]> pendingLogs = new Queue<object[]>();
+    private readonly Queue<Action> pendingLogs = new Queue<Action>();
 
     void Update()
     {
-        object[][] logs;
+        Action[] logs;
         lock (pendingLogs)
         {
             logs = pendingLogs.ToArray();
             pendingLogs.Clear();
         }
-        foreach (object[] log in logs)
+        foreach (Action handleLog in logs)
         {
-            HandleLog((string)log[0], (string)log[1], (LogType)log[2]);
+            handleLog();
         }
     }
 
@@ -693,7 +693,7 @@ public class GlobalLogHandler : MonoBehaviour
         // Messages are queued here and handled on the main thread in Update.
         lock (pendingLogs)
         {
-            pendingLogs.Enqueue(new object[] { condition, stackTrace, type });
+            pendingLogs.Enqueue(() => HandleLog(condition, stackTrace, type));
         }
     }
 
