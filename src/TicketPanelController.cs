@@ -13,6 +13,9 @@ public class TicketPanelController : GlobalPanelController
     {
         Singleton<Core>.Instance.ticketManager.OnDisplayUpdated += OnDisplayUpdatedHandler;
         base.OnEnable();
+
+        // Disabling this object stops the coroutine, so it is started again on each enable.
+        StartCoroutine(UpdateRefillText());
     }
 
     /// <summary>
@@ -32,9 +35,6 @@ public class TicketPanelController : GlobalPanelController
     public override void Start()
     {
         base.Start();
-
-        // Runs until this object is disabled or destroyed, which stops the coroutine.
-        StartCoroutine(UpdateRefillText());
     }
 
     protected override void OnUpdateValue()

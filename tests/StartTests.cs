@@ -59,6 +59,18 @@ public class StartTests : GameTest
         GameHost.Boot(dataDir);
         Run("wait 3");
         Assert.Equal(full - 10 + 3 * refill, SaveManager.playerData.energy);
+
+        // The map's ticket panel, hidden and shown again, still follows the meter: a ticket spent and given back hides
+        // its refill countdown.
+        LoadScene(SceneID.LevelSelectScene);
+        Core.Instance.ticketManager.Subtract(1);
+        Run("wait 1");
+        var ticketPanel = Object.FindObjectOfType<TicketPanelController>();
+        ticketPanel.gameObject.SetActive(false);
+        ticketPanel.gameObject.SetActive(true);
+        Core.Instance.ticketManager.Add(1);
+        Run("wait 2");
+        Assert.False(ticketPanel.refillText.gameObject.activeSelf);
     }
 
     [Fact]
