@@ -159,6 +159,8 @@ public class MailManager : MonoBehaviour
 			// keep the wait loop below spinning forever.
 			bool checkingTitleNews = true;
 			Singleton<Core>.Instance.playfabManager.GetTitleNews (delegate (ExecuteCloudScriptResult result) {
+				// Cleared before parsing, so an exception while parsing still lets the wait loop end.
+				checkingTitleNews = false;
 				if (result.Error != null) {
 					Debug.LogError (result.Error);
 				} else {
@@ -203,7 +205,6 @@ public class MailManager : MonoBehaviour
 						mails.Add (mail);
 					}
 				}
-				checkingTitleNews = false;
 			}, delegate (PlayFabError error) {
 				Debug.Log (error.ErrorMessage);
 				checkingTitleNews = false;
