@@ -18,12 +18,12 @@ namespace Elvevan.HM4
         }
 
         /// <summary>
-        /// This constructor limits counting to scene 0, not to every scene.
+        /// With no scene given, games in every scene count.
         /// </summary>
         public JumbleSaleAtQuestTask(int targetCount, HOGameplayManager hoGameplayManager) : base(targetCount)
         {
             this.hoGameplayManager = hoGameplayManager;
-            sceneIdx = 0;
+            sceneIdx = -1;
         }
 
         public override void Start()
